@@ -1,0 +1,49 @@
+namespace Valnezo.Api {
+	using System;
+	using System.Collections.Generic;
+	using System.Net.Http;
+	using System.Threading.Tasks;
+	using System.Windows.Forms;
+
+	public class Orders : Base {
+		/// <summary>
+		/// Same contract as the order item mail call, but for a whole cart: true only when State
+		/// contains "true".
+		/// </summary>
+		public static bool SendMail(LocalDatabase.Tables.Warenkorb Bill, bool A4 = true) {
+			Task<Dictionary<string, string>> responsetask;
+			Dictionary<string, string> response;
+			try {
+				Dictionary<string, string> param = new Dictionary<string, string>();
+				param.Add("cartId", Bill.Id.ToString());
+				param.Add("format", A4 ? "A4" : "Bon");
+				param.Add("companyId", Valnezo.Configuration.Terminal.companyId.ToString());
+				// Run on the thread pool and blocked on with Result, so the await inside does not
+				// resume on the calling UI context.
+				responsetask = Task.Run(async () => await CallApiAsync("carts,sendmail", param));
+				response = responsetask.Result;
+				if (response.ContainsKey("Error") && response["Error"].ToLower().Contains("missing_smtp")) throw new MissingSmtpException();
+				return response.ContainsKey("State") && response["State"].ToLower().Contains("true");
+			} catch (Exception e) {
+				// Errors from Result arrive as AggregateException and are wrapped, not matched
+				// here.
+				if (e.GetType() == typeof(MissingSmtpException)) throw e;
+				throw new UnknownApiException(e);
+			}
+		}
+
+		public class MissingSmtpException : Exception {
+			public MissingSmtpException() : base() { }
+		}
+
+		public class UnknownApiException : Exception {
+			/// <summary>
+			/// An exception thrown under different circumstances.
+			/// </summary>
+			public readonly Exception InnerException;
+			public UnknownApiException(Exception BaseException) : base() {
+				this.InnerException = BaseException;
+			}
+		}
+	}
+}

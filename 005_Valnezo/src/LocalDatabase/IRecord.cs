@@ -1,0 +1,12 @@
+namespace Valnezo.LocalDatabase {
+	/// <summary>
+	/// Interface for a database record with important implementations.
+	/// </summary>
+	public interface IRecord {
+		/// <summary>
+		/// Writes the record to the local database.
+		/// </summary>
+		void Save();
+		void Delete();
+	}
+}
