@@ -1,0 +1,31 @@
+#!/bin/bash
+# Sourced by the other scripts: installs what this machine lacks, starts MariaDB and Xvfb,
+# loads the database schema and sets the environment the programs run in.
+ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
+need=()
+command -v mono >/dev/null || need+=(mono-complete)
+command -v Xvfb >/dev/null || need+=(xvfb xauth)
+command -v mariadbd >/dev/null || command -v mysqld >/dev/null || need+=(mariadb-server)
+[ -e /usr/lib/libgdiplus.so ] || [ -e /usr/lib/x86_64-linux-gnu/libgdiplus.so.0 ] || need+=(libgdiplus)
+command -v gcc >/dev/null || need+=(gcc)
+command -v openssl >/dev/null || need+=(openssl)
+if [ ${#need[@]} -gt 0 ]; then
+  apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null || exit 1
+fi
+
+# MariaDB on this machine
+if ! mysqladmin ping >/dev/null 2>&1; then
+  (service mariadb start || service mysql start) >/dev/null 2>&1
+  for i in $(seq 1 30); do mysqladmin ping >/dev/null 2>&1 && break; sleep 1; done
+fi
+
+# A display for the windows
+export DISPLAY="${DISPLAY:-:99}"
+if ! xdpyinfo >/dev/null 2>&1 && [ ! -e "/tmp/.X11-unix/X${DISPLAY#:}" ]; then
+  (Xvfb "$DISPLAY" -screen 0 1280x1024x24 >/dev/null 2>&1 &)
+  sleep 1
+fi
+
+export MONO_IOMAP=all
+export RUN_DIR="$ROOT/run"
+mkdir -p "$RUN_DIR"
