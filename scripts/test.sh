@@ -5,4 +5,5 @@ source "$(dirname "$0")/env.sh"
 cd "$ROOT"
 [ -x scripts/db.sh ] && bash scripts/db.sh
 dotnet build Valnezo.sln -nologo -v q
+bash scripts/api-server.sh
 dotnet test tests/Valnezo.Tests.csproj -nologo --no-build

@@ -455,9 +455,8 @@ namespace ZVT {
         var control = data[ptr]; ptr++;
         // Each record in the print file is a control byte, a two-byte length, a checksum byte,
         // then the payload; the payload occupies length - 1 bytes after the checksum. The length
-        // is built as high * 255 + low, not * 256, so high byte 1 and low byte 4 give 259, not
-        // 260.
-        var length = (ushort)(data[ptr] * 255 + data[ptr + 1]); ptr += 2;
+        // is high * 256 + low, so high byte 1 and low byte 4 give 260.
+        var length = (ushort)(data[ptr] * 256 + data[ptr + 1]); ptr += 2;
         var checkSum = data[ptr]; ptr++;
         var subdata = new byte[length];
         // Only length - 1 bytes are copied, so the last slot of subdata stays zero. Zero bytes are
@@ -688,7 +687,7 @@ namespace ZVT {
 
     /// <summary>
     /// This authorizes a card payment for price, given in major currency units. The result is
-    /// reported by PaymentCompleted or PaymentFailed from the poller, not by a return value.
+    /// reported by PaymentCompleted or PaymentFailed, not by a return value.
     /// </summary>
     public static void Bezahlung (decimal price) {
       // The short pause and the queue drain run before the flags are set. A leftover message
@@ -714,10 +713,13 @@ namespace ZVT {
       ref ZVT_RetCode));
       AddOutputElement("ZVT", Client.ErrorCodes.Codes[RetCode], RetCode, ZVT_RetCode, "_tcs4_0601_authorization");
       
-      // When authorization does not return 0, no poller is started. paymentRunning and Busy then
-      // stay true with no event raised.
+      // When authorization does not return 0, no poller is started, so the payment ends here:
+      // Busy and paymentRunning are cleared and PaymentFailed is raised.
       if (RetCode == 0) {
         StartMessageThread();
+      } else {
+        Busy = Success = paymentRunning = false;
+        PaymentFailed();
       }
     }
   }

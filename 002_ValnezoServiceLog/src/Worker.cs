@@ -17,8 +17,8 @@ namespace Valnezo.Service.Log
 			timer = new Timer(timerInterval) { AutoReset = true };
 			timer.Elapsed += Work;
 
-			host = new ServiceHost(typeof(BrokerTarget), new Uri("net.pipe://localhost"));
-			host.AddServiceEndpoint(typeof(IBrokerTarget), new NetNamedPipeBinding(), "LogBrokerPipe");
+			host = new ServiceHost(typeof(BrokerTarget), new Uri(Broker.Address));
+			host.AddServiceEndpoint(typeof(IBrokerTarget), Broker.Binding, "LogBrokerPipe");
 		}
 
 		private void Work(object sender, ElapsedEventArgs e)

@@ -6,7 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 
 using QRCoder;
 
@@ -994,7 +994,7 @@ namespace Valnezo.Keygen
 			var keyFile = Configuration.Configuration.KeyFile;
 
 			// XOR gegen den Schlüssel
-			for (int i = 0; i < send.Length; i++)
+			for (int i = 0; i < send.Length && keyFile.Length > 0; i++)      // ohne Schlüssel bleibt der Code unverändert
 			{
 				send[i] ^= keyFile[i % keyFile.Length];
 			}

@@ -300,7 +300,9 @@ namespace Valnezo
 
         public enum CodeGeneration
         {
-            Default, Extended
+            Default, Extended,
+            // The names the register uses: V1 is the default format, V2 the extended one.
+            V1 = Default, V2 = Extended
         }
 
 

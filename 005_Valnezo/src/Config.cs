@@ -64,6 +64,14 @@ namespace Valnezo
                         Password = "<DB_PASSWORD_COMPANY_8>";
                     }
 
+                    // A configured connection string wins here as in ConnectionString, so the
+                    // Dumper reaches the same database.
+                    if (Configuration.Core.localDatabaseString != "")
+                    {
+                        MySqlConnectionStringBuilder configured = new MySqlConnectionStringBuilder(Configuration.Core.localDatabaseString);
+                        Host = configured.Server; UserID = configured.UserID; Password = configured.Password; Database = configured.Database;
+                    }
+
                 }
                 catch
                 {

@@ -1,7 +1,8 @@
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
 

@@ -45,8 +45,8 @@ namespace Valnezo
                 // into the next window.
                 Configuration.Kiosk.LastExport = currentTime;
 
-                // On this early return the lock is released; on every other path it is still set
-                // after the dialog closes.
+                // On this early return the lock is released; otherwise the kiosk form releases
+                // it when it closes.
                 if (items.Count == 0)
                 {
                     Config.BillManagerLock = false;

@@ -1,7 +1,7 @@
 using System;
 using MySqlConnector;
-using Valnezo.Configuration;
-using static Valnezo.LocalDatabase;
+using static Valnezo.Configuration;
+using Valnezo.LocalDatabase;
 
 namespace Valnezo {
 

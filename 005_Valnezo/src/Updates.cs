@@ -1,7 +1,7 @@
 using System;
 using System.Net;
 using System.IO;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 
 namespace Valnezo {
     /// <summary>
@@ -92,7 +92,7 @@ namespace Valnezo {
 
             // Reads the installed version from a file in the roaming AppData folder; if that file
             // is missing, Check throws before any channel is queried.
-            BaseFolder = Path.Combine( Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Valnezo GmbH", "Quasimix");
+            BaseFolder = Path.Combine( System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "Valnezo GmbH", "Quasimix");
             LocalVersion = File.ReadAllText( Path.Combine(BaseFolder, "Kasse.version") );
 
             // All five channels are queried on every check, whichever channel is selected, and any

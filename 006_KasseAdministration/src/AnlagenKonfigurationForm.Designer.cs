@@ -23,7 +23,7 @@ namespace KasseAdministration
         {
             InitializeComponent();
 
-            FormClosed += (o, e) => { Program.MainForm.CurrentGebührenForm = null; };
+            FormClosed += (o, e) => { Program.MainForm.CurrentAnlagenKonfigurationForm = null; };
 
             Shown += delegate
             {

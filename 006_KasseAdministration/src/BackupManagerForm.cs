@@ -7,6 +7,7 @@ using System.Drawing;
 
 using Valnezo;
 using Valnezo.LocalDatabase.Tables;
+using LocalDatabase = Valnezo.LocalDatabase;
 
 namespace KasseAdministration {
 	/// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Valnezo;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using MySqlConnector;
 using Valnezo.RemoteDatabase;
 

@@ -1,5 +1,4 @@
 using Valnezo;
-using Valnezo.Kasse.Payment;
 using Valnezo.LocalDatabase;
 using Valnezo.LocalDatabase.Tables;
 using System;
@@ -182,10 +181,10 @@ namespace KasseAdministration
                     l += ";\"" + wk.Timestamp.ToString() + "\"";
                     l += ";\"" + wk.CreateDate.ToString() + "\"";
                     l += ";\"" + wk.CustomerString + "\"";
-                    // CustomerId is nullable, and the cast to decimal is reached only when it has
+                    // CustomerId is nullable, and the cast to Guid is reached only when it has
                     // a value. The customer number column prefers LocalReference and falls back to
                     // NumberFormatted when LocalReference is blank.
-                    var customer = (wk.CustomerId == null ? null : Kunde.NachId((decimal)wk.CustomerId));
+                    var customer = (wk.CustomerId == null ? null : Kunde.NachId((Guid)wk.CustomerId));
                     l += ";\"" + (customer != null ? (String.IsNullOrWhiteSpace(customer.LocalReference) ? customer.NumberFormatted : customer.LocalReference) : "") + "\"";
                     l += ";\"" + wk.UserString + "\"";
                     l += ";\"" + wk.Payment + "\"";
@@ -424,7 +423,7 @@ namespace KasseAdministration
                 ws.Cell("B" + row.ToString()).Value = wk.Timestamp.ToString();
                 ws.Cell("C" + row.ToString()).Value = wk.CreateDate.ToString();
                 ws.Cell("D" + row.ToString()).Value = wk.CustomerString;
-                var customer = (wk.CustomerId == null ? null : Kunde.NachId((decimal)wk.CustomerId));
+                var customer = (wk.CustomerId == null ? null : Kunde.NachId((Guid)wk.CustomerId));
                 ws.Cell("E" + row.ToString()).Value = (customer != null ? (String.IsNullOrWhiteSpace(customer.LocalReference) ? customer.NumberFormatted : customer.LocalReference) : "");
                 ws.Cell("F" + row.ToString()).Value = wk.UserString;
                 ws.Cell("G" + row.ToString()).Value = wk.Payment;
@@ -871,6 +870,8 @@ namespace KasseAdministration
         {
             Excel = 0,
             CSV = 1,
+            // The names the export settings form uses.
+            ExcelFile = Excel, CSVFile = CSV,
         }
 
         public enum ExportConfigurationKassenbuchFormat
@@ -878,6 +879,7 @@ namespace KasseAdministration
             WithoutItems = 0,
             ItemsOnSameSheet = 1,
             ItemsOnDifferentSheet = 2,
+            Umsatz_Tageppsumme = WithoutItems, Einzelpositionen = ItemsOnSameSheet, Zwischensumme_Tagespostioon = ItemsOnDifferentSheet,
         }
 
         public enum ExportConfigurationTimerange
@@ -885,6 +887,7 @@ namespace KasseAdministration
             New = 0,
             NewAndChanged = 1,
             All = 2,
+            Alphabetically = New, LastExportDate = NewAndChanged, CompleteSet = All,
         }
 
         public enum ExportConfigurationType

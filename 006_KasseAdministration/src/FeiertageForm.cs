@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.LocalDatabase;
 using Valnezo.LocalDatabase.Tables;
 

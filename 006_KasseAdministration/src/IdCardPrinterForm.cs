@@ -1,6 +1,6 @@
 using MySqlConnector;
 using Valnezo;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.RemoteDatabase;
 using System;
 using System.Windows.Forms;

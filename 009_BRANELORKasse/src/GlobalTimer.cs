@@ -27,7 +27,7 @@ namespace BRANELOR.Kasse
                 }
                 if (Valnezo.Configuration.Kiosk.ShowExport && Valnezo.Configuration.Kiosk.LastExport.Date < System.DateTime.Now.Date)
                 {
-                    Valnezo.Bills.KioskManager.CheckForOpenBills(false);
+                    Valnezo.KioskManager.CheckForOpenBills(false);
                 }
             }
 

@@ -4,11 +4,10 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Valnezo;
-using Valnezo.Message;
-using artworxBitmapIO;
 using Microsoft.Web.WebView2.Core;
-using Valnezo.SystemInfo;
 using System.Resources;
+using Log = Valnezo.Log;
+using RemoteDatabase = Valnezo.RemoteDatabase;
 
 namespace BRANELOR.Kasse
 {

@@ -1,5 +1,5 @@
 using MySqlConnector;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.RemoteDatabase;
 
 namespace BRANELOR.Kasse

@@ -17,11 +17,15 @@ namespace Valnezo.Logging
         
         private static event NewMessagesHandler NewMessages;
 
+        // The log service on this machine, over HTTP: Mono's WCF cannot call named pipes. Large enough for GetMessagesAfter.
+        public const string Address = "http://127.0.0.1:50211/";
+        public static BasicHttpBinding Binding => new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue, MaxBufferSize = int.MaxValue };
+
         static Broker()
         {
             // The channel is created once per process and reused for every call, and nothing here
             // opens or closes it explicitly.
-            ChannelFactory<IBrokerTarget> factory = new ChannelFactory<IBrokerTarget>(new NetNamedPipeBinding(), new EndpointAddress("net.pipe://localhost/LogBrokerPipe"));
+            ChannelFactory<IBrokerTarget> factory = new ChannelFactory<IBrokerTarget>(Binding, new EndpointAddress(Address + "LogBrokerPipe"));
             brokerProxy = factory.CreateChannel();
         }
 

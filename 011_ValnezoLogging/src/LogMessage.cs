@@ -21,7 +21,8 @@ namespace Valnezo.Logging
             Info = 2,
             Warning = 4,
             Error = 8,
-            Critical = 16
+            Critical = 16,
+            DEBUG = Debug, INFO = Info, SYSTEM = Error
         }
 
         [Serializable()]

@@ -8,6 +8,7 @@ using _strings = Valnezo.Properties.Resources;
 
 namespace Valnezo.Bills
 {
+    using MigraDoc = MigraDocCore;
     /// <summary>
     /// Builds a cancellation bill for an existing invoice. The class loads the invoice's orders and
     /// customer, renders a PDF in which every amount is negated, and can store the result as a new
@@ -126,7 +127,7 @@ namespace Valnezo.Bills
             tempPath = Path.Combine(Path.GetTempPath(), "Quasimix", "betontankstelle-logo.png");
             headerLogo.Save(tempPath, System.Drawing.Imaging.ImageFormat.Png);
 
-            headerImage = section.Headers.Primary.AddImage(tempPath);
+            headerImage = section.Headers.Primary.AddImage(PdfImage.FromFile(tempPath));
             headerImage.Width = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(13);
             headerImage.LockAspectRatio = true;
             headerImage.RelativeVertical = MigraDoc.DocumentObjectModel.Shapes.RelativeVertical.Line;
@@ -956,7 +957,7 @@ namespace Valnezo.Bills
                 tempPath = Path.Combine(Path.GetTempPath(), "Quasimix", "betontankstelle-logo.png");
                 File.WriteAllBytes(tempPath, bytes);
 
-                headerImage = section.Headers.Primary.AddImage(tempPath);
+                headerImage = section.Headers.Primary.AddImage(PdfImage.FromFile(tempPath));
                 headerImage.Height = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(2.5);
                 headerImage.LockAspectRatio = true;
                 headerImage.RelativeVertical = MigraDoc.DocumentObjectModel.Shapes.RelativeVertical.Line;

@@ -5,7 +5,7 @@ using System.Drawing;
 using Valnezo.Properties;
 using System.Drawing.Drawing2D;
 using Valnezo;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 
 namespace Valnezo.Controls
 {

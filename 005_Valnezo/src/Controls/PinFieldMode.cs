@@ -4,6 +4,8 @@ namespace Valnezo.Controls {
 	/// </summary>
 	public enum PinFieldMode {
 		UserID,
-		PinCode
+		PinCode,
+		// The user number field under the name the admin login uses.
+		Text = UserID
 	}
 }

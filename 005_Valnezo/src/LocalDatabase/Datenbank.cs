@@ -5,10 +5,8 @@ using System.Data.Common;
 using System.Diagnostics;
 using System.Reflection;
 using MySqlConnector;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.Log;
-using Valnezo.Mandant;
-using Valnezo.Sync;
 
 namespace Valnezo.LocalDatabase
 {

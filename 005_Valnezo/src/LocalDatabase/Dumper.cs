@@ -13,8 +13,8 @@ namespace Valnezo.LocalDatabase
             ProcessStartInfo psi = new ProcessStartInfo();
             psi.UseShellExecute = false;
             psi.CreateNoWindow = true;
-            // The first path that exists wins. If none exists, the last candidate is used anyway
-            // and starting the process fails.
+            // The first path that exists wins. If none exists, the program is looked up on the
+            // PATH.
             String bin = @"C:\Program Files\MariaDB 10.5\bin\mysqldump.exe";
             if (!File.Exists(bin))
                 bin = @"C:\Program Files\MariaDB 10.6\bin\mysqldump.exe";
@@ -28,6 +28,8 @@ namespace Valnezo.LocalDatabase
                 bin = @"C:\Program Files\MariaDB 10.10\bin\mysqldump.exe";
             if (!File.Exists(bin))
                 bin = @"C:\Program Files\MariaDB 11.6\bin\mysqldump.exe";
+            if (!File.Exists(bin))
+                bin = "mysqldump";
             psi.FileName = bin;
             // The password goes through the environment rather than the argument list.
             psi.EnvironmentVariables["MYSQL_PWD"] = Config.LocalDatabase.Password;
@@ -67,6 +69,8 @@ namespace Valnezo.LocalDatabase
                 bin = @"C:\Program Files\MariaDB 10.10\bin\mysql.exe";
             if (!File.Exists(bin))
                 bin = @"C:\Program Files\MariaDB 11.6\bin\mysql.exe";
+            if (!File.Exists(bin))
+                bin = "mysql";
             psi.FileName = bin;
             psi.EnvironmentVariables["MYSQL_PWD"] = Config.LocalDatabase.Password;
             // The dump file is run with the client's source command, passed in through -e.

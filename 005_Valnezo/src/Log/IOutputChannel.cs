@@ -24,7 +24,19 @@ namespace Valnezo.Log {
 		/// <summary>
 		/// Information that is required for debugging.
 		/// </summary>
-		Debug
+		Debug,
+		/// <summary>
+		/// Finer detail than Debug: traces of single steps.
+		/// </summary>
+		Trace,
+		/// <summary>
+		/// What the user does on the screens (views loaded, buttons pressed).
+		/// </summary>
+		ACTIVITY,
+		// The same types under the names other callers use.
+		DEBUG = Debug, debug = Debug, TRACE = Trace, Verbose = Trace, FINE = Trace,
+		ERROR = Error, error = Error, Warn = Warning, INFO = Info, info = Info, Information = Info,
+		Core = ACTIVITY, Library = ACTIVITY, StagnantPad = ACTIVITY
 	}
 
 	/// <summary>

@@ -109,11 +109,11 @@ namespace Valnezo.Log
         /// <summary>
         /// Send an informational log message.
         /// </summary>
-        /// <param name="Module">The name of the calling module/method.</param>
-        /// <param name="Message">The log message.</param>
-        public static void Add(string Module, string Message)
+        /// <param name="en">The name of the calling module/method.</param>
+        /// <param name="message">The log message.</param>
+        public static void Add(string en, string message)
         {
-            Add(Module, Message, Type.Info);
+            Add(en, message, Type.Info);
         }
         #endregion
 

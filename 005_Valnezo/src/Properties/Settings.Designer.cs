@@ -1,6 +1,6 @@
 namespace Valnezo.Properties
 {
-    public sealed class Settings
+    public sealed partial class Settings
     {
         public Settings()
         {

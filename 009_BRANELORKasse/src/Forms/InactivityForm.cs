@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Valnezo;
+using Log = Valnezo.Log;
 
 namespace BRANELOR.Kasse.Forms
 {

@@ -6,31 +6,15 @@ using System.Runtime.InteropServices;
 using System.Runtime.Remoting.Contexts;
 using System.Web;
 using System.Windows.Forms;
-using BRANELOR.Kasse.CashDrawer;
-using BRANELOR.Kasse.DocumentPrinter;
-using BRANELOR.Kasse.Scanners;
 using BRANELOR.Kasse.Properties;
 using Valnezo;
-using Valnezo.Configuration;
-using Valnezo.Datanorm;
-using Valnezo.KasseOnlineShop.Responses;
+using static Valnezo.Configuration;
 using Valnezo.LocalDatabase.Tables;
-using Valnezo.Printing;
-using Valnezo.PrintSerial;
 using QRCoder;
-using static Valnezo.KasseOnlineShop.Responses.GetProductDetailsResponseBetoneigenschaftenAllOf;
 using static BRANELOR.Kasse.Forms.NewMainForm.betonGebühren;
 using t = System.Windows.Forms.TabPage;
-using BRANELOR.Kasse.Payment;
-using static Valnezo.LocalDatabase.Tables.Email;
-using MySql.Data.MySqlClient;
+using MySqlConnector;
 using Valnezo.Forms;
-using Valnezo.Payment;
-using Valnezo.Payment.SumUp;
-using Valnezo.Payment.SumUp.Services;
-using Valnezo.Forms.Controls;
-using Valnezo.KasseOnlineShop.Responses.SumUp;
-using Valnezo.Payment.Sumup.Responses;
 
 namespace BRANELOR.Kasse.Forms
 {

@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using BRANELOR.Kasse.Properties;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
-using Valnezo.Configuration;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using static Valnezo.Configuration;
 using Valnezo.Forms;
 using Valnezo.LocalDatabase.Tables;
-using static Valnezo.Configuration.Core;
 using Path = System.IO.Path;
 
 namespace BRANELOR.Kasse.Forms
@@ -64,7 +63,7 @@ namespace BRANELOR.Kasse.Forms
                 var section = document.AddSection();
                 // With net display, every price column shows the rounded net value, and the gross
                 // total is rebuilt at the end from the net sum plus the tax rows.
-                var convertNetPrice = documentNetPrices || eRechnungActive;
+                var convertNetPrice = Core.documentNetPrices || Core.eRechnungActive;
 
                 var image = Resources.selbera_banner;
                 tmpImgPath = Path.Combine(Path.GetTempPath(), "Selnevo", "betontankstelle-logo.png");
@@ -73,7 +72,7 @@ namespace BRANELOR.Kasse.Forms
                 image.Save(tmpImgPath, System.Drawing.Imaging.ImageFormat.Png);
                 // Placed in the primary header, so the banner repeats on every page of the
                 // section.
-                var graphics = section.Headers.Primary.AddImage(tmpImgPath);
+                var graphics = section.Headers.Primary.AddImage(Valnezo.Bills.PdfImage.FromFile(tmpImgPath));
                 graphics.Width = "13cm";
                 graphics.LockAspectRatio = true;
                 graphics.RelativeVertical = RelativeVertical.Line;
@@ -1210,13 +1209,13 @@ namespace BRANELOR.Kasse.Forms
                         // This adds a string resource as if it were an image path. AddImage only
                         // stores the name here; how a missing file renders is up to the MigraDoc
                         // renderer.
-                        row.Cells[1].AddImage(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4Product);
+                        row.Cells[1].AddImage(Valnezo.Bills.PdfImage.FromFile(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4Product));
                         // Same fixed temp file for every call, so two documents rendered at once
                         // would overwrite each other's signature image.
                         tmpImgPath = Path.Combine(Path.GetTempPath(), "Selnevo", "betontankstelle-unterschrift.png");
 
                         Unterschrift.Save(tmpImgPath, System.Drawing.Imaging.ImageFormat.Png);
-                        graphics = row.Cells[1].AddImage(tmpImgPath);
+                        graphics = row.Cells[1].AddImage(Valnezo.Bills.PdfImage.FromFile(tmpImgPath));
                         graphics.Height = "5cm";
                         graphics.Width = "5cm";
                         graphics.LockAspectRatio = true;

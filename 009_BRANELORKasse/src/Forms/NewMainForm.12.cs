@@ -35,19 +35,19 @@ namespace BRANELOR.Kasse.Forms {
             }
 
             internal string GenerateLieferscheinA4PDFSelbera(string Lieferscheinnummer) {
-                MigraDoc.DocumentObjectModel.Document document = new MigraDoc.DocumentObjectModel.Document();
+                MigraDocCore.DocumentObjectModel.Document document = new MigraDocCore.DocumentObjectModel.Document();
                 document.Info.Title = _strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4DeliveryNo.Replace(":", "") + " " + Record.NumberFormatted;
                 document.DefaultPageSetup.TopMargin = "6.5cm";
                 document.DefaultPageSetup.BottomMargin = "4.5cm";
 
-                MigraDoc.DocumentObjectModel.Style style = document.Styles["Normal"];
+                MigraDocCore.DocumentObjectModel.Style style = document.Styles["Normal"];
                 style.Font.Name = "Verdana";
 
                 style = document.Styles["Header"];
-                style.ParagraphFormat.AddTabStop("16cm", MigraDoc.DocumentObjectModel.TabAlignment.Right);
+                style.ParagraphFormat.AddTabStop("16cm", MigraDocCore.DocumentObjectModel.TabAlignment.Right);
 
                 style = document.Styles["Footer"];
-                style.ParagraphFormat.AddTabStop("8cm", MigraDoc.DocumentObjectModel.TabAlignment.Center);
+                style.ParagraphFormat.AddTabStop("8cm", MigraDocCore.DocumentObjectModel.TabAlignment.Center);
 
                 style = document.Styles.AddStyle("TableRight", "Normal");
                 style.Font.Size = 7;
@@ -69,7 +69,7 @@ namespace BRANELOR.Kasse.Forms {
                 style = document.Styles.AddStyle("Reference", "Normal");
                 style.ParagraphFormat.SpaceBefore = "5mm";
                 style.ParagraphFormat.SpaceAfter = "5mm";
-                style.ParagraphFormat.TabStops.AddTabStop("16cm", MigraDoc.DocumentObjectModel.TabAlignment.Right);
+                style.ParagraphFormat.TabStops.AddTabStop("16cm", MigraDocCore.DocumentObjectModel.TabAlignment.Right);
 
                 // Invoice carts always get the first copy (flag false); other carts get it only
                 // when they hold non-concrete goods.
@@ -82,7 +82,7 @@ namespace BRANELOR.Kasse.Forms {
                     GenerateLieferscheinA4PDFSelbera(document, Lieferscheinnummer, true);
                 }
 
-                MigraDoc.Rendering.PdfDocumentRenderer renderer = new MigraDoc.Rendering.PdfDocumentRenderer(true) { Document = document };
+                MigraDocCore.Rendering.PdfDocumentRenderer renderer = new MigraDocCore.Rendering.PdfDocumentRenderer(true) { Document = document };
                 renderer.RenderDocument();
                 // The file name depends only on the delivery number, so a second run with the same
                 // number writes to the same path.

@@ -9,28 +9,23 @@ using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 
 using Valnezo;
-using Valnezo.Dialogs;
 using Valnezo.Forms;
 using Valnezo.LocalDatabase.Tables;
-using Valnezo.Configuration;
-using Valnezo.Print;
+using static Valnezo.Configuration;
 
-using BRANELOR.Kasse.Dialogs;
-using BRANELOR.Kasse.Configuration;
-using BRANELOR.Kasse.Devices;
 
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Fields;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Fields;
+using MigraDocCore.Rendering;
 using QRCoder;
 using System.Security.Policy;
 using System.Security.Cryptography;
 
-using Color = MigraDoc.DocumentObjectModel.Color;
-using TabAlignment = MigraDoc.DocumentObjectModel.TabAlignment;
-using Image = MigraDoc.DocumentObjectModel.Shapes.Image;
+using Color = MigraDocCore.DocumentObjectModel.Color;
+using TabAlignment = MigraDocCore.DocumentObjectModel.TabAlignment;
+using Image = MigraDocCore.DocumentObjectModel.Shapes.Image;
 
 namespace BRANELOR.Kasse.Forms
 {
@@ -135,7 +130,7 @@ namespace BRANELOR.Kasse.Forms
                 // path. The same path is overwritten on every call.
                 path = Path.Combine(Path.GetTempPath(), "Quasimix", "betontankstelle-logo.png");
                 elementsImage.Save(path, System.Drawing.Imaging.ImageFormat.Png);
-                Image image = section.Headers.Primary.AddImage(path);
+                Image image = section.Headers.Primary.AddImage(Valnezo.Bills.PdfImage.FromFile(path));
                 image.Width = "13.0cm";
                 image.LockAspectRatio = true;
                 // The banner is positioned relative to the header line and margin and uses
@@ -172,7 +167,7 @@ namespace BRANELOR.Kasse.Forms
                     // setting is Both, or when the setting is Company and there is no company
                     // name. Title, first and last name are joined with spaces and trimmed, so
                     // empty parts leave no leading or trailing blanks.
-                    if (String.IsNullOrWhiteSpace(RechnungsKunde.CompanyName) && Valnezo.Configuration.Print.printName == PrintName.Company || Valnezo.Configuration.Print.printName == PrintName.Both)
+                    if (String.IsNullOrWhiteSpace(RechnungsKunde.CompanyName) && Valnezo.Configuration.Print.printName == Valnezo.PrintSettings.Name.OnlyIfNoCompanyName || Valnezo.Configuration.Print.printName == Valnezo.PrintSettings.Name.Always)
                     {
                         paragraph.AddText((RechnungsKunde.Title + ' ' + RechnungsKunde.FirstName + ' ' + RechnungsKunde.LastName).Trim());
                         paragraph.AddLineBreak();
@@ -556,7 +551,7 @@ namespace BRANELOR.Kasse.Forms
                 // not into the "Quasimix" subfolder.
                 path = Path.Combine(Path.GetTempPath(), "betontankstelle-qrcode.png");
                 qrCodeImage.Save(path, System.Drawing.Imaging.ImageFormat.Png);
-                image = paragraph.AddImage(path);
+                image = paragraph.AddImage(Valnezo.Bills.PdfImage.FromFile(path));
                 image.Height = "6cm";
                 image.Width = "6cm";
                 image.LockAspectRatio = true;
@@ -779,7 +774,7 @@ namespace BRANELOR.Kasse.Forms
                 // leave only the last image in the PDF.
                 path = Path.Combine(Path.GetTempPath(), "Quasimix", "betontankstelle-zert1.png");
                 elementsImage.Save(path, System.Drawing.Imaging.ImageFormat.Png);
-                image = paragraph.AddImage(path);
+                image = paragraph.AddImage(Valnezo.Bills.PdfImage.FromFile(path));
                 image.Width = "5.5cm";
                 image.LockAspectRatio = true;
                 paragraph = row.Cells[3].AddParagraph("");
@@ -787,7 +782,7 @@ namespace BRANELOR.Kasse.Forms
                 elementsImage = Properties.Resources.Gefahrguthinweise;
                 path = Path.Combine(Path.GetTempPath(), "Quasimix", "betontankstelle-zert2.png");
                 elementsImage.Save(path, System.Drawing.Imaging.ImageFormat.Png);
-                image = paragraph.AddImage(path);
+                image = paragraph.AddImage(Valnezo.Bills.PdfImage.FromFile(path));
                 image.Width = "5.5cm";
                 image.LockAspectRatio = true;
 
@@ -837,10 +832,10 @@ namespace BRANELOR.Kasse.Forms
                 // row height without growing the row.
                 if (Unterschrift != null)
                 {
-                    row.Cells[1].AddImage(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4Product);
+                    row.Cells[1].AddImage(Valnezo.Bills.PdfImage.FromFile(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4Product));
                     path = Path.Combine(Path.GetTempPath(), "Quasimix", "betontankstelle-unterschrift.png");
                     Unterschrift.Save(path, System.Drawing.Imaging.ImageFormat.Png);
-                    image = row.Cells[1].AddImage(path);
+                    image = row.Cells[1].AddImage(Valnezo.Bills.PdfImage.FromFile(path));
                     image.Height = "5cm";
                     image.Width = "5cm";
                     image.LockAspectRatio = true;

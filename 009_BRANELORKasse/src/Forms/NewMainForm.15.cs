@@ -1,28 +1,18 @@
-using AxSignViewLib;
 using KasseAdministration;
-using BRANELOR.Kasse.Classes;
 using BRANELOR.Kasse.Forms;
-using BRANELOR.Kasse.Helper;
-using BRANELOR.ZugFerd;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
 using Microsoft.Web.WebView2.Core;
 using Valnezo;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.Forms;
-using PdfSharp.Drawing;
+using PdfSharpCore.Drawing;
 using Valnezo.LocalDatabase;
 using Valnezo.LocalDatabase.Tables;
-using Valnezo.Plugins;
-using Valnezo.ZVT;
-using Valnezo.ZVT.Enums;
-using PxMonitor;
-using PxPadLibrary;
 using QRCoder;
 using s2industries.ZUGFeRD;
-using STPadLibNet;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -181,10 +171,10 @@ namespace BRANELOR.Kasse.Forms
                 style = document.Styles["Header"];
                 // This right tab at 16 cm matches the usable width of A4 with MigraDoc's default
                 // side margins.
-                style.ParagraphFormat.AddTabStop("16cm", MigraDoc.DocumentObjectModel.TabAlignment.Right);
+                style.ParagraphFormat.AddTabStop("16cm", MigraDocCore.DocumentObjectModel.TabAlignment.Right);
 
                 style = document.Styles["Footer"];
-                style.ParagraphFormat.AddTabStop("8cm", MigraDoc.DocumentObjectModel.TabAlignment.Center);
+                style.ParagraphFormat.AddTabStop("8cm", MigraDocCore.DocumentObjectModel.TabAlignment.Center);
                 System.Diagnostics.Debug.Print("MkPDF.5");
 
                 // Table right
@@ -209,7 +199,7 @@ namespace BRANELOR.Kasse.Forms
                 style = document.Styles.AddStyle("Reference", "Normal");
                 style.ParagraphFormat.SpaceBefore = "5mm";
                 style.ParagraphFormat.SpaceAfter = "5mm";
-                style.ParagraphFormat.TabStops.AddTabStop("16cm", MigraDoc.DocumentObjectModel.TabAlignment.Right);
+                style.ParagraphFormat.TabStops.AddTabStop("16cm", MigraDocCore.DocumentObjectModel.TabAlignment.Right);
 
                 // Each MigraDoc document needs at least one section.
                 Section section = document.AddSection();
@@ -222,7 +212,7 @@ namespace BRANELOR.Kasse.Forms
                     byte[] bytes = Convert.FromBase64String(Configuration.Print.Common.Logo);
                     dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Quasimix", "betontankstelle-logo.png");
                     System.IO.File.WriteAllBytes(dir, bytes);
-                    var logoImage = section.Headers.Primary.AddImage(dir);
+                    var logoImage = section.Headers.Primary.AddImage(Valnezo.Bills.PdfImage.FromFile(dir));
                     System.Drawing.Image img = Global.FromBase64String(Configuration.Print.Common.Logo);
                     // This is integer division, so a 500×240 logo gives 2. Only logos at least
                     // three times as wide as they are tall get the fixed width of 7.5 cm; all
@@ -351,7 +341,7 @@ namespace BRANELOR.Kasse.Forms
                 headerTextFrame.RelativeVertical = RelativeVertical.Page;
 
                 var headertable = headerTextFrame.AddTable();
-                headertable.Borders.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                headertable.Borders.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
                 headertable.Borders.Width = 0;
                 headertable.Rows.LeftIndent = 0;
                 headertable.Style = "TableRight";
@@ -402,7 +392,7 @@ namespace BRANELOR.Kasse.Forms
                             Row row2 = headertable.AddRow();
                             row2.Format.Alignment = ParagraphAlignment.Left;
                             row2.Format.Font.Bold = bold;
-                            row2.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                            row2.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                             row2.Cells[0].AddParagraph(label + ":");
                             row2.Cells[0].VerticalAlignment = VerticalAlignment.Top;
@@ -415,7 +405,7 @@ namespace BRANELOR.Kasse.Forms
                             Row row2 = headertable.AddRow();
                             row2.Format.Alignment = ParagraphAlignment.Left;
                             row2.Format.Font.Bold = bold;
-                            row2.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                            row2.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                             row2.Cells[0].AddParagraph(line);
                             row2.Cells[0].VerticalAlignment = VerticalAlignment.Top;
@@ -428,7 +418,7 @@ namespace BRANELOR.Kasse.Forms
 
                     Row headerRow = headertable.AddRow();
                     headerRow.Format.Alignment = ParagraphAlignment.Left;
-                    headerRow.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    headerRow.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     headerRow.Cells[0].AddParagraph(_strings.Bills_Manager_OrderCollection_HTML_Page);
                     headerRow.Cells[0].VerticalAlignment = VerticalAlignment.Top;
@@ -445,7 +435,7 @@ namespace BRANELOR.Kasse.Forms
 
                     headerRow = headertable.AddRow();
                     headerRow.Format.Alignment = ParagraphAlignment.Left;
-                    headerRow.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    headerRow.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     // These two empty merged rows act as vertical spacing before the date block.
                     headerRow.Cells[0].AddParagraph("");
@@ -454,7 +444,7 @@ namespace BRANELOR.Kasse.Forms
 
                     headerRow = headertable.AddRow();
                     headerRow.Format.Alignment = ParagraphAlignment.Left;
-                    headerRow.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    headerRow.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     headerRow.Cells[0].AddParagraph("");
                     headerRow.Cells[0].VerticalAlignment = VerticalAlignment.Top;
@@ -463,7 +453,7 @@ namespace BRANELOR.Kasse.Forms
 
                 Row row1 = headertable.AddRow();
                 row1.Format.Alignment = ParagraphAlignment.Left;
-                row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                 row1.Cells[0].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4Datum);
                 row1.Cells[0].VerticalAlignment = VerticalAlignment.Top;
@@ -475,7 +465,7 @@ namespace BRANELOR.Kasse.Forms
 
                 row1 = headertable.AddRow();
                 row1.Format.Alignment = ParagraphAlignment.Left;
-                row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                 row1.Cells[0].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4DeliveryNo);
                 row1.Cells[0].VerticalAlignment = VerticalAlignment.Top;
@@ -489,7 +479,7 @@ namespace BRANELOR.Kasse.Forms
                 {
                     row1 = headertable.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[0].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4CustomerNumber);
                     row1.Cells[0].VerticalAlignment = VerticalAlignment.Top;
@@ -501,7 +491,7 @@ namespace BRANELOR.Kasse.Forms
 
                     row1 = headertable.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[0].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4PickupCustomer);
                     row1.Cells[0].VerticalAlignment = VerticalAlignment.Top;
@@ -512,7 +502,7 @@ namespace BRANELOR.Kasse.Forms
                     {
                         row1 = headertable.AddRow();
                         row1.Format.Alignment = ParagraphAlignment.Left;
-                        row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                        row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                         row1.Cells[0].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4TaxID);
                         row1.Cells[0].VerticalAlignment = VerticalAlignment.Top;
@@ -524,7 +514,7 @@ namespace BRANELOR.Kasse.Forms
                     {
                         row1 = headertable.AddRow();
                         row1.Format.Alignment = ParagraphAlignment.Left;
-                        row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                        row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                         row1.Cells[0].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4TaxNo);
                         row1.Cells[0].VerticalAlignment = VerticalAlignment.Top;
@@ -536,7 +526,7 @@ namespace BRANELOR.Kasse.Forms
 
                 row1 = headertable.AddRow();
                 row1.Format.Alignment = ParagraphAlignment.Left;
-                row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                 // This empty merged row separates the customer data from the order data.
                 row1.Cells[0].AddParagraph("");
@@ -549,7 +539,7 @@ namespace BRANELOR.Kasse.Forms
                 {
                     row1 = headertable.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[0].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4Reference);
                     row1.Cells[0].VerticalAlignment = VerticalAlignment.Top;
@@ -562,7 +552,7 @@ namespace BRANELOR.Kasse.Forms
                 {
                     row1 = headertable.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[0].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4Kennzeichen);
                     row1.Cells[0].VerticalAlignment = VerticalAlignment.Top;
@@ -607,7 +597,7 @@ namespace BRANELOR.Kasse.Forms
                 section.AddParagraph("Abholbeleg", "Headline1");
 
                 Table table = section.AddTable();
-                table.Borders.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                table.Borders.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
                 table.Borders.Width = 0;
                 table.Rows.LeftIndent = 0;
                 table.Style = "TableRight";
@@ -669,7 +659,7 @@ namespace BRANELOR.Kasse.Forms
 
                 Row row = row1 = table.AddRow();
                 row.Format.Alignment = ParagraphAlignment.Left;
-                row.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                row.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                 // In this branch fullPrint is always false, so the MergeDown calls inside it never
                 // run.
@@ -712,7 +702,7 @@ namespace BRANELOR.Kasse.Forms
 
                 qrBitmap.Save(ticketFile, ImageFormat.Png);
 
-                MigraDoc.DocumentObjectModel.Shapes.Image image = paragraph.AddImage(ticketFile);
+                MigraDocCore.DocumentObjectModel.Shapes.Image image = paragraph.AddImage(Valnezo.Bills.PdfImage.FromFile(ticketFile));
                 image.Height = "6cm";
                 image.Width = "6cm";
                 image.LockAspectRatio = true;
@@ -793,7 +783,7 @@ namespace BRANELOR.Kasse.Forms
                         rowcount++;
                         row1 = table.AddRow();
                         row1.Format.Alignment = ParagraphAlignment.Left;
-                        row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                        row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
                         paragraph = row1.Cells[spalte].AddParagraph(line.Key);
                         paragraph = row1.Cells[spalte + 1].AddParagraph(line.Value);
                     }
@@ -826,7 +816,7 @@ namespace BRANELOR.Kasse.Forms
                     section.AddParagraph().AddLineBreak();
 
                     table = section.AddTable();
-                    table.Borders.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    table.Borders.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
                     table.Borders.Width = 0;
                     table.Rows.LeftIndent = 0;
                     table.Style = "TableRight";
@@ -845,21 +835,21 @@ namespace BRANELOR.Kasse.Forms
 
                     row1 = table.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupProduct);
                     row1.Cells[2].AddParagraph(item.Artikel.Name);
 
                     row1 = table.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupTotalAmount);
                     row1.Cells[2].AddParagraph(String.Format("{0:N2} m³", item.Menge));
 
                     row1 = table.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupTotalWeight);
                     // The total weight is quantity times weight per unit. The ExtendedBeton weight
@@ -868,14 +858,14 @@ namespace BRANELOR.Kasse.Forms
 
                     row1 = table.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupPortions);
                     row1.Cells[2].AddParagraph(String.Format("{0}", item.BetonProperties.Portionen));
 
                     row1 = table.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupPortionsize);
                     // A portion count of zero throws a DivideByZeroException here and in the
@@ -884,14 +874,14 @@ namespace BRANELOR.Kasse.Forms
 
                     row1 = table.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupPortionweight);
                     row1.Cells[2].AddParagraph(String.Format("{0:N2} kg", item.Menge * (decimal)(beton == null ? exbeton.Weight / 10 : beton.Weight) / item.BetonProperties.Portionen));
 
                     row1 = table.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupPortionType);
                     row1.Cells[2].AddParagraph(item.BetonProperties.VariableMenge ? _strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupVariable : item.BetonProperties.AtOnce ? _strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupAtOnce : _strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupSingle);
@@ -902,7 +892,7 @@ namespace BRANELOR.Kasse.Forms
                     {
                         row1 = table.AddRow();
                         row1.Format.Alignment = ParagraphAlignment.Left;
-                        row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                        row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                         row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupBrutto);
                         row1.Cells[2].AddParagraph(String.Format("{0:C2}", gesamtpreis));
@@ -910,21 +900,21 @@ namespace BRANELOR.Kasse.Forms
 
                     row1 = table.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupDate);
                     row1.Cells[2].AddParagraph(Record.CreateDate.ToString());
 
                     row1 = table.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupId);
                     row1.Cells[2].AddParagraph("-");
 
                     row1 = table.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupCode);
                     row1.Cells[2].AddParagraph(item.BetonProperties.CodeNumber.ToString());
@@ -933,7 +923,7 @@ namespace BRANELOR.Kasse.Forms
                     {
                         row1 = table.AddRow();
                         row1.Format.Alignment = ParagraphAlignment.Left;
-                        row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                        row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                         row1.Cells[1].AddParagraph("Verzögerer:");
                         // This row is written only when beton is not null, so the "-" branch never
@@ -943,14 +933,14 @@ namespace BRANELOR.Kasse.Forms
 
                     row1 = table.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupTerminal);
                     row1.Cells[2].AddParagraph(Configuration.Terminal.standortnummer.ToString());
 
                     row1 = table.AddRow();
                     row1.Format.Alignment = ParagraphAlignment.Left;
-                    row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                     row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupCashier);
                     row1.Cells[2].AddParagraph(Global.CurrentUser.Name);
@@ -959,7 +949,7 @@ namespace BRANELOR.Kasse.Forms
                     {
                         row1 = table.AddRow();
                         row1.Format.Alignment = ParagraphAlignment.Left;
-                        row1.Shading.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                        row1.Shading.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
 
                         row1.Cells[1].AddParagraph(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PickupReference);
                         row1.Cells[2].AddParagraph(Referenz);
@@ -981,7 +971,7 @@ namespace BRANELOR.Kasse.Forms
                     // Custom Abgabezeilen
                     table = section.AddTable();
                     table.Style = "Table";
-                    table.Borders.Color = MigraDoc.DocumentObjectModel.Color.Empty;
+                    table.Borders.Color = MigraDocCore.DocumentObjectModel.Color.Empty;
                     table.Borders.Width = 0;
                     table.Rows.LeftIndent = 0;
 
@@ -1003,10 +993,10 @@ namespace BRANELOR.Kasse.Forms
                     }
                     else if (Configuration.Print.Abholbelege.CustomTextColumn1UseImage)
                     {
-                        MigraDoc.DocumentObjectModel.Shapes.Image imagex;
+                        MigraDocCore.DocumentObjectModel.Shapes.Image imagex;
                         // MigraDoc accepts the "base64:" prefix as an inline image source, so no
                         // temp file is needed here.
-                        imagex = row.Cells[0].AddImage("base64:" + Configuration.Print.Abholbelege.CustomTextColumn1Image);
+                        imagex = row.Cells[0].AddImage(Valnezo.Bills.PdfImage.FromFile("base64:" + Configuration.Print.Abholbelege.CustomTextColumn1Image));
                         imagex.Height = (Configuration.Print.Abholbelege.CustomTextColumn1ImageHeight/10) + "cm";
                         imagex.LockAspectRatio = true;
                     }
@@ -1018,8 +1008,8 @@ namespace BRANELOR.Kasse.Forms
                         }
                         else if (Configuration.Print.Abholbelege.CustomTextColumn2UseImage)
                         {
-                            MigraDoc.DocumentObjectModel.Shapes.Image imagex;
-                            imagex = row.Cells[1].AddImage("base64:" + Configuration.Print.Abholbelege.CustomTextColumn2Image);
+                            MigraDocCore.DocumentObjectModel.Shapes.Image imagex;
+                            imagex = row.Cells[1].AddImage(Valnezo.Bills.PdfImage.FromFile("base64:" + Configuration.Print.Abholbelege.CustomTextColumn2Image));
                             imagex.Height = (Configuration.Print.Abholbelege.CustomTextColumn2ImageHeight/10) + "cm";
                             imagex.LockAspectRatio = true;
                         }

@@ -15,6 +15,7 @@ using Application = System.Windows.Forms.Application;
 using Log = Valnezo.Log;
 using Controls = Valnezo.Controls;
 using Configuration = Valnezo.Configuration;
+using Manager = Valnezo.Log.Manager;
 
 namespace BRANELOR.Kasse.Forms
 {

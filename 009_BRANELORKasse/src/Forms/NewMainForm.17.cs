@@ -1,14 +1,8 @@
-using BRANELOR.Kasse.LocalDatabase.Tables;
-using BRANELOR.Kasse.Management;
-using BRANELOR.Kasse.Management.Components;
-using BRANELOR.Kasse.RemoteDatabase.Tables;
 using Microsoft.Web.WebView2.WinForms;
 using Valnezo;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.Controls;
 using Valnezo.Log;
-using Valnezo.PrintComponents;
-using ServiceStack;
 using System;
 using System.IO.Ports;
 using System.Net.Http;
@@ -19,6 +13,7 @@ using System.Web.UI;
 using System.Windows.Forms;
 using ZVT;
 using Timer = System.Windows.Forms.Timer;
+using Log = Valnezo.Log;
 
 namespace BRANELOR.Kasse.Forms
 {

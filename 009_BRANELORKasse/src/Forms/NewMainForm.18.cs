@@ -1,11 +1,7 @@
-using BRANELOR.Kasse.Forms.Dialoge;
-using BRANELOR.Kasse.Forms.SettingsDialog;
 using Microsoft.Web.WebView2.WinForms;
 using Valnezo;
 using Valnezo.Controls;
-using Valnezo.Controls.Keyboard;
-using Valnezo.Forms.Support;
-using Valnezo.Forms.SupportKasse;
+using static Valnezo.Controls.Keyboard;
 using Valnezo.Log;
 using System;
 using System.Collections.Generic;
@@ -15,6 +11,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Guid = System.Guid;
+using Log = Valnezo.Log;
 
 namespace BRANELOR.Kasse.Forms
 {

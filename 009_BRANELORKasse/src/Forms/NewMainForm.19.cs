@@ -3,29 +3,23 @@ using Microsoft.Web.WebView2.WinForms;
 using MySqlConnector;
 using Valnezo;
 using Valnezo.Forms;
-using Valnezo.Hotkeyer;
-using Valnezo.KioskErweiterung;
 using Valnezo.LocalDatabase.Tables;
 using Valnezo.RemoteDatabase;
-using STPadLib;
 using System.CodeDom.Compiler;
 using System.Windows.Forms;
 using Valnezo.Log;
 using System.Windows.Forms.Design;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using BRANELOR.Kasse.Properties;
 using System.CodeDom;
 using System.Media;
 using KasseAdministration;
 using System.Web;
 using s2 = s2industries.ZUGFeRD;
-using Trmnl = ZVT.Trm;
 using ZVT;
-using PdfSharp.Drawing;
-using PdfSharp.Pdf;
-using BRANELOR.Kasse.SignoPad;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
 using static BRANELOR.Kasse.Forms.NewMainForm.unterschrift;
-using MigraDoc.Rendering.Printing;
 
 namespace BRANELOR.Kasse.Forms
 {

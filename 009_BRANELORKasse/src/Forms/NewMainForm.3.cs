@@ -1,13 +1,14 @@
 using KasseAdministration;
 using Valnezo;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.Forms;
-using Valnezo.Logik;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Log = Valnezo.Log;
+using Api = Valnezo.Api;
 
 namespace BRANELOR.Kasse.Forms
 {    
@@ -180,12 +181,14 @@ namespace BRANELOR.Kasse.Forms
                             Log.Manager.Add("Environment.StartAdminInterface", "Start des Admin Interfaces", Log.Type.TRACE);
                             adminForm = new AdminForm(f.Benutzer);
                             adminForm.Show();
+                            adminFormOpen = true;
                             adminForm.WindowState = FormWindowState.Maximized;
                             adminForm.BringToFront();
                             // Closing the admin form brings the main window back to maximized.
                             adminForm.FormClosed += (o, e2)=>
                             {
                                 this.WindowState = FormWindowState.Maximized;
+                                adminFormOpen = false;
                             };
                         }
                     }
@@ -200,11 +203,13 @@ namespace BRANELOR.Kasse.Forms
                         Log.Manager.Add("Environment.StartAdminInterface", "Start des Admin Interfaces", Log.Type.TRACE);
                         adminForm = new AdminForm(f.Benutzer);
                         adminForm.Show();
+                        adminFormOpen = true;
                         adminForm.WindowState = FormWindowState.Maximized;
                         adminForm.BringToFront();
                         adminForm.FormClosed += (o, e2) =>
                         {
                             this.WindowState = FormWindowState.Maximized;
+                            adminFormOpen = false;
                         };
                     }
                 }

@@ -12,6 +12,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using static Valnezo.LocalDatabase.Tables.Komponente;
+using Log = Valnezo.Log;
 
 namespace BRANELOR.Kasse.Forms
 {
@@ -76,7 +77,7 @@ namespace BRANELOR.Kasse.Forms
 
 			internal async void Reset()
 			{
-				Parent.WarenkorbBrowser.DocumentText = Parent.Cart.CartList;
+				Parent.WarenkorbBrowser.DocumentText = Parent.Cart.HtmlBon;
 			}
 
 			internal void KeyPress(object sender, KeyPressEventArgs args)

@@ -2,38 +2,20 @@
 #pragma warning disable CA1416 // Plattformkompatibilität überprüfen
 #pragma warning disable CA2211 // Nicht konstante Felder sind nicht sichtbar
 
-using AxSIGNVIEWLib;
-using ClassManager;
-using BRANELOR.Kasse.Formats;
-using BRANELOR.Kasse.Hardware;
-using BRANELOR.Kasse.Pay;
-using BRANELOR.Kasse.Pay.Zvt;
-using BRANELOR.Kasse.Print;
-using BRANELOR.Kasse.Process;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
-using PdfSharp.Drawing;
-using PdfSharp.Pdf;
+using PdfSharpCore.Drawing;
+using PdfSharpCore.Pdf;
 using Valnezo;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.Controls;
 using Valnezo.Forms;
-using Valnezo.GoBD;
-using Valnezo.Interfaces;
 using Valnezo.Log;
-using Valnezo.LocalDatabase.Remote;
 using Valnezo.LocalDatabase.Tables;
-using Valnezo.Net;
-using Valnezo.Net.Webserver;
-using Valnezo.Providers;
-using Valnezo.Providers.Storage;
-using Valnezo.System;
 using QRCoder;
 using s2industries.ZUGFeRD;
-using ServerManager;
-using STPad;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -50,6 +32,8 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Timer = System.Windows.Forms.Timer;
+using Font = System.Drawing.Font;
+using Color = System.Drawing.Color;
 
 #pragma warning restore CA1416 // Plattformkompatibilität überprüfen
 #pragma warning restore CA1416

@@ -93,8 +93,8 @@ namespace BRANELOR.Kasse.Forms
 				bool isHoliday = true;
 				Dictionary<Guid, Gebühren> imported = new Dictionary<Guid, Gebühren>();
 
-				GuidRecordCollection<Gebühren> allFees = Gebühren.All();
-				GuidRecordCollection<Gebühren> specialFees = Gebühren.ByArtikel(artikel.Id.Value);
+				GuidRecordCollection<Gebühren> allFees = Valnezo.LocalDatabase.Tables.Gebühren.All();
+				GuidRecordCollection<Gebühren> specialFees = Valnezo.LocalDatabase.Tables.Gebühren.ByArtikel(artikel.Id.Value);
 
 				bool holidayAll   = false;
 				bool holidayTyp1  = false;

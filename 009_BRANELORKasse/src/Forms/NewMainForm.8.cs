@@ -14,7 +14,7 @@ namespace BRANELOR.Kasse.Forms
     {
         internal partial class cart
         {
-            internal string CartList
+            internal string HtmlBon
             {
                 get {
                     string h = "";
@@ -571,7 +571,7 @@ namespace BRANELOR.Kasse.Forms
     </body>
 </html>";
                     // The rendered total is stored as a side effect, so it is current only after
-                    // CartList has been read.
+                    // HtmlBon has been read.
                     Gesamtsumme = gesamtsumme;
                     return h;
                 }

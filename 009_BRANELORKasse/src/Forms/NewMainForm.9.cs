@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using LogType = Valnezo.Log.Type;
+using Manager = Valnezo.Log.Manager;
 
 namespace BRANELOR.Kasse.Forms
 {
@@ -77,7 +78,7 @@ namespace BRANELOR.Kasse.Forms
                 switch (Bezahlung)
                 {
                     case PaymentType.Bar:
-                        paymentText = BRANELOR.Kasse.Forms.NewMainForm._strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PaymentCash;
+                        paymentText = _strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PaymentCash;
                         break;
                     case PaymentType.Card:
                         paymentText = _strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_PaymentCard;
@@ -94,7 +95,7 @@ namespace BRANELOR.Kasse.Forms
                 Rechnung rechnung = null;
                 // The cart record is created first because its NumberFormatted is printed on every
                 // document generated below.
-                Warenkorb dbCart = Warenkorb.Create(Parent.CurrentCustomer?.Id, paymentText, Referenz, Gesamtsumme); // add cart data to database
+                Warenkorb dbCart = Valnezo.LocalDatabase.Tables.Warenkorb.Create(Parent.CurrentCustomer?.Id, paymentText, Referenz, Gesamtsumme); // add cart data to database
                 this.Record = dbCart;
                 // Only cash and card count as paid. Only these two get an invoice record, so
                 // rechnung stays null for PaymentType.Invoice.
@@ -315,9 +316,9 @@ namespace BRANELOR.Kasse.Forms
                         A4AbholbelegePdf.Add(item, Dokument.Create(Parent.CurrentCustomer?.Id, GenerateAbholscheinA4Pdf(item, dbCart.NumberFormatted + "-" + betonCounterForBatchnumber))); // generate abholschein for A4 printer PDF
                         dbItem.AbholbelegA4PdfGuid = (Guid)A4AbholbelegePdf[item].Id;
 
-                        // A new batch starts as in progress with no mixing time and the full
+                        // A new batch starts as not mixed, with no mixing time and the full
                         // amount still to dispense.
-                        dbItem.Mixed = WarenkorbPosten.MixedState.In_Bearbeitung;
+                        dbItem.Mixed = WarenkorbPosten.MixedState.No;
                         dbItem.MixedTimestamp = DateTime.MinValue;
                         dbItem.MixedRemaining = item.Menge;
                     }

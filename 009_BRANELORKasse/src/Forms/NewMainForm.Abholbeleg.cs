@@ -2,11 +2,13 @@ using Valnezo;
 using Valnezo.Controls;
 using Valnezo.LocalDatabase.Tables;
 using Valnezo.Log;
-using Valnezo.Machine;
+using static Valnezo.Machine;
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Windows.Forms;
+using Environment = System.Environment;
+using Type = Valnezo.Log.Type;
 
 
 namespace BRANELOR.Kasse.Forms

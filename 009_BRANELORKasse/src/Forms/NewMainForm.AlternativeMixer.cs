@@ -1,14 +1,11 @@
 using Valnezo;
 using Valnezo.Controls;
-using Valnezo.Gateways;
 using Valnezo.Log;
-using Valnezo.Printing;
-using Valnezo.Printing.BWas;
-using Valnezo.Utilities;
-using Valnezo.Worklog;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using Log = Valnezo.Log;
+using LocalDatabase = Valnezo.LocalDatabase;
 
 namespace BRANELOR.Kasse.Forms
 {

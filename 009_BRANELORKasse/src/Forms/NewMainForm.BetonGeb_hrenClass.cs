@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Valnezo;
-using Valnezo.Configuration.Forms;
 using Valnezo.Controls;
 using Valnezo.LocalDatabase.Tables;
 using Valnezo.Log;

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Valnezo;
 using System.Drawing;
 using BRANELOR.Kasse.Forms;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.LocalDatabase.Tables;
 using Valnezo.Forms;
 using Valnezo.Controls;
@@ -15,6 +15,7 @@ using System.Media;
 using ZVT;
 using static ZVT.Client;
 using System.Data.Common;
+using Log = Valnezo.Log;
 
 namespace BRANELOR.Kasse.Forms
 {

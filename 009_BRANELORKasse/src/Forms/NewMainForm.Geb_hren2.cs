@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Valnezo;
-using Valnezo.Configuration.Forms;
 using Valnezo.Controls;
 using Valnezo.LocalDatabase.Tables;
 using Valnezo.Log;

@@ -1,5 +1,5 @@
 using Valnezo;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.Log;
 using System;
 using System.Windows.Forms;

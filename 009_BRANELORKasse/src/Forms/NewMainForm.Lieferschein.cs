@@ -3,11 +3,15 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using Valnezo;
-using Valnezo.Machine;
+using static Valnezo.Machine;
 using Valnezo.Log;
 using Valnezo.LocalDatabase;
 using Valnezo.LocalDatabase.Tables;
-using Valnezo.Office.Templates;
+using Log = Valnezo.Log;
+using LocalDatabase = Valnezo.LocalDatabase;
+using Api = Valnezo.Api;
+using Environment = System.Environment;
+using Type = Valnezo.Log.Type;
 
 namespace BRANELOR.Kasse.Forms
 {

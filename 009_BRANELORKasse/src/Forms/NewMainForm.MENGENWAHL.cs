@@ -1,4 +1,3 @@
-using BRANELOR.Kasse.LocalDatabase.Tables;
 using Valnezo;
 using Valnezo.Controls;
 using Valnezo.Log;
@@ -6,6 +5,7 @@ using System;
 using System.Drawing;
 using System.Timers;
 using System.Windows.Forms;
+using Log = Valnezo.Log;
 
 namespace BRANELOR.Kasse.Forms
 {

@@ -1,4 +1,4 @@
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.Log;
 using Valnezo.LocalDatabase.Tables;
 using System;

@@ -1,5 +1,5 @@
 using Valnezo;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.Controls;
 using Valnezo.LocalDatabase.Tables;
 using System;
@@ -7,7 +7,8 @@ using System.Linq;
 using System.Windows.Forms;
 using Manager = Valnezo.Log.Manager;
 using Log = Valnezo.Log;
-using Valnezo.Controls.Keyboard;
+using static Valnezo.Controls.Keyboard;
+using ProductButton = Valnezo.Controls.ProductButton2;
 
 namespace BRANELOR.Kasse.Forms
 {

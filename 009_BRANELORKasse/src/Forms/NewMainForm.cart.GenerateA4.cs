@@ -1,12 +1,11 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
 using Valnezo;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.Forms;
 using Valnezo.LocalDatabase.Tables;
-using Valnezo.Webservices.Webshop;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,10 +53,10 @@ namespace BRANELOR.Kasse.Forms
 
                 var document = new Document();
                 Paragraph paragraph;
-                MigraDoc.DocumentObjectModel.Tables.Table table;
-                MigraDoc.DocumentObjectModel.Tables.Column column;
-                MigraDoc.DocumentObjectModel.Tables.Row row;
-                MigraDoc.DocumentObjectModel.Style style;
+                MigraDocCore.DocumentObjectModel.Tables.Table table;
+                MigraDocCore.DocumentObjectModel.Tables.Column column;
+                MigraDocCore.DocumentObjectModel.Tables.Row row;
+                MigraDocCore.DocumentObjectModel.Style style;
 
                 var lblString = _strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_BonInvoiceHeadlineDeliveryList;
                 // All files for this document go into one subfolder of the user temp path: the
@@ -121,7 +120,7 @@ namespace BRANELOR.Kasse.Forms
                     File.WriteAllBytes(tempPath, imageBytes);
 
                     // The logo goes into the primary header, so it repeats on every page.
-                    var shpLogo = section.Headers.Primary.AddImage(tempPath);
+                    var shpLogo = section.Headers.Primary.AddImage(Valnezo.Bills.PdfImage.FromFile(tempPath));
                     using (var stream = Global.FromBase64String(Configuration.Print.Common.Logo))
                     {
                         // Wide logos are limited by width and others by height. Example: a 900×300
@@ -189,7 +188,7 @@ namespace BRANELOR.Kasse.Forms
                     // The personal name line is printed in two cases: when the name setting is
                     // BeforeLabel, or when the setting is Hidden and there is no company name. In
                     // the second case the name is the only thing identifying the recipient.
-                    if ((string.IsNullOrWhiteSpace(customer.CompanyName) && Configuration.Print.printName == FieldConfig.Hidden) || Configuration.Print.printName == FieldConfig.BeforeLabel)
+                    if ((string.IsNullOrWhiteSpace(customer.CompanyName) && Configuration.Print.printName == Valnezo.PrintSettings.Name.OnlyIfNoCompanyName) || Configuration.Print.printName == Valnezo.PrintSettings.Name.Always)
                     {
                         paragraph.AddText($"{customer.Title} {customer.FirstName} {customer.LastName}".Trim());
                         paragraph.AddLineBreak();
@@ -1423,7 +1422,7 @@ namespace BRANELOR.Kasse.Forms
                     {
                         // The "base64:" prefix lets MigraDoc take the image data directly instead
                         // of reading a file.
-                        var img = row.Cells[0].AddImage($"base64:{Configuration.Print.Lieferscheine.CustomTextColumn1Image}");
+                        var img = row.Cells[0].AddImage(Valnezo.Bills.PdfImage.FromFile($"base64:{Configuration.Print.Lieferscheine.CustomTextColumn1Image}"));
                         img.Height = $"{Configuration.Print.Lieferscheine.CustomTextColumn1ImageHeight / 10m}cm";
                         img.LockAspectRatio = true;
                     }
@@ -1435,7 +1434,7 @@ namespace BRANELOR.Kasse.Forms
                         }
                         else if (Configuration.Print.Lieferscheine.CustomTextColumn2UseImage)
                         {
-                            var img = row.Cells[1].AddImage($"base64:{Configuration.Print.Lieferscheine.CustomTextColumn2Image}");
+                            var img = row.Cells[1].AddImage(Valnezo.Bills.PdfImage.FromFile($"base64:{Configuration.Print.Lieferscheine.CustomTextColumn2Image}"));
                             img.Height = $"{Configuration.Print.Lieferscheine.CustomTextColumn2ImageHeight / 10m}cm";
                             img.LockAspectRatio = true;
                         }
@@ -1576,10 +1575,10 @@ namespace BRANELOR.Kasse.Forms
                 // path. Each run overwrites that file.
                 if (Unterschrift != null)
                 {
-                    var image = row.Cells[1].AddImage($"");
+                    var image = row.Cells[1].AddImage(Valnezo.Bills.PdfImage.FromFile($""));
                     tempPath = Path.Combine(Path.GetTempPath(), "Quasimix", "betontankstelle-unterschrift.png");
                     Unterschrift.Save(tempPath, System.Drawing.Imaging.ImageFormat.Png);
-                    var shpUnterschrift = row.Cells[1].AddImage(tempPath);
+                    var shpUnterschrift = row.Cells[1].AddImage(Valnezo.Bills.PdfImage.FromFile(tempPath));
                     shpUnterschrift.Height = "5cm";
                     shpUnterschrift.Width = "5cm";
                     shpUnterschrift.LockAspectRatio = true;

@@ -10,8 +10,9 @@ namespace BRANELOR.Kasse.Forms {
     using QRCoder;
     using s2industries.ZUGFeRD;
     using System.Net.Mail;
-    using MigraDoc.DocumentObjectModel;
-    using MigraDoc.Rendering;
+    using MigraDocCore.DocumentObjectModel;
+    using MigraDocCore.Rendering;
+    using ProductButton = Valnezo.Controls.ProductButton2;
 
 #pragma warning disable IDE1006
 

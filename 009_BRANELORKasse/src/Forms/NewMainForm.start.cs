@@ -1,11 +1,9 @@
-using kasseRIPlus;
 using BRANELOR.Kasse.Properties;
 using MySqlConnector;
 using Valnezo;
 using Valnezo.LocalDatabase.Tables;
 using Valnezo.Log;
 using Valnezo.RemoteDatabase;
-using STPadLib;
 using System;
 using System.Drawing;
 using System.Media;

@@ -1,7 +1,7 @@
 using Valnezo;
-using STPadLib;
 using System;
 using System.Windows.Forms;
+using Log = Valnezo.Log;
 
 namespace BRANELOR.Kasse.Forms
 {

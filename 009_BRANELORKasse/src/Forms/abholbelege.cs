@@ -8,13 +8,14 @@ using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using Valnezo;
 using Valnezo.Api;
-using Valnezo.Api.Bills;
-using Valnezo.Configuration;
+using static Valnezo.Api.Bills;
+using static Valnezo.Configuration;
 using Valnezo.Controls;
 using Valnezo.Log;
 using Valnezo.LocalDatabase;
 using Valnezo.LocalDatabase.Tables;
-using Valnezo.Machine;
+using static Valnezo.Machine;
+using Environment = System.Environment;
 
 namespace BRANELOR.Kasse.Forms {
     public partial class NewMainForm : Form, Valnezo.Forms.ProgressHandlingFormInterface {
@@ -306,8 +307,8 @@ namespace BRANELOR.Kasse.Forms {
                             // A missing or empty export directory falls back to the desktop after
                             // telling the user, so the file is still written.
                             if( string.IsNullOrWhiteSpace( Valnezo.Configuration.Print.Abholbelege.ExportDirectory ) || !System.IO.Directory.Exists( Valnezo.Configuration.Print.Abholbelege.ExportDirectory ) ) {
-                                System.Windows.Forms.MessageBox.Show( owner: Parent, text: Valnezo.Localization._strings.BRANELOR_Kasse_Forms_NewMainForm_Kassenbon_ExportDirectoryNotFound,
-                                                                        caption: Valnezo.Localization._strings.BRANELOR_Kasse_Forms_NewMainForm_Kassenbon_ExportDirectoryNotFoundTitle,
+                                System.Windows.Forms.MessageBox.Show( owner: Parent, text: _strings.BRANELOR_Kasse_Forms_NewMainForm_Kassenbon_ExportDirectoryNotFound,
+                                                                        caption: _strings.BRANELOR_Kasse_Forms_NewMainForm_Kassenbon_ExportDirectoryNotFoundTitle,
                                                                         buttons: System.Windows.Forms.MessageBoxButtons.OK,
                                                                         icon: System.Windows.Forms.MessageBoxIcon.Information );
                                 Valnezo.Log.Manager.Add( "BRANELOR.Kasse.Forms.KassenBelegPanel::ctor", "Das für den Dokument-Export vorgesehene Verzeichnis ist nicht aufrufbar. Das Dokument wird deshalb auf dem Desktop hinterlegt.", Valnezo.Log.Type.Warning );
@@ -317,7 +318,7 @@ namespace BRANELOR.Kasse.Forms {
 
                             // The file name is built from the cart number and the zero-based slip
                             // index.
-                            string destination = System.IO.Path.Combine( dir, string.Format( Valnezo.Localization._strings.BRANELOR_Kasse_Forms_NewMainForm_Kassenbon_ExportFilename, Parent.Cart.Record.NumberFormatted, i.ToString() ) );
+                            string destination = System.IO.Path.Combine( dir, string.Format( _strings.BRANELOR_Kasse_Forms_NewMainForm_Kassenbon_ExportFilename, Parent.Cart.Record.NumberFormatted, i.ToString() ) );
 
                             Parent.Cart.GetAbholLieferscheine()[ i ].StoreLocally( destination );
                         }

@@ -7,11 +7,9 @@ using System.Windows.Forms;
 using Valnezo.LocalDatabase.Tables;
 using Valnezo.Log;
 using Valnezo;
-using Valnezo.Localization;
 using System.Diagnostics;
 using Valnezo.Api;
-using Valnezo.Tax;
-using Valnezo.Machine;
+using static Valnezo.Machine;
 using s2industries.ZUGFeRD;
 
 namespace BRANELOR.Kasse.Forms {

@@ -6,17 +6,12 @@ using System.IO;
 using System.Net.Mail;
 using System.Net.Mime;
 using System.Windows.Forms;
-using BRANELOR.Kasse.Database;
-using BRANELOR.Kasse.Print;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.LocalDatabase;
 using Valnezo.LocalDatabase.Tables;
-using Valnezo.Services.eRechnung;
-using Valnezo.Services.BRANELOR;
 using s2industries.ZUGFeRD;
-using Document = MigraDoc.DocumentObjectModel.Document;
-using MyTask = Valnezo.Services.BRANELOR.MyTask;
-using Paragraph = MigraDoc.DocumentObjectModel.Paragraph;
+using Document = MigraDocCore.DocumentObjectModel.Document;
+using Paragraph = MigraDocCore.DocumentObjectModel.Paragraph;
 
 #endregion
 

@@ -855,8 +855,7 @@ namespace Valnezo.LocalDatabase.Tables
         }
 
         /// <summary>
-        /// Articles linked to one discount through discounts_articles, sorted by name. The guid
-        /// parameter is bound as a Guid value, while other queries bind ToByteArray().
+        /// Articles linked to one discount through discounts_articles, sorted by name.
         /// </summary>
         public static GuidRecordCollection<Artikel> ByRabattsatz(Guid Rabattsatz, bool forceReload)
         {
@@ -867,7 +866,7 @@ namespace Valnezo.LocalDatabase.Tables
                 {
                     using (MySqlCommand cmd = new MySqlCommand("SELECT `"+TableName+"`.* FROM `" + TableName + "` INNER JOIN `discounts_articles` ON `discounts_articles`.articles_guid = `" + TableName + "`.guid WHERE `discounts_articles`.discounts_guid = @discounts_guid ORDER BY `"+TableName+"`.name ASC", con))
                     {
-                        cmd.Parameters.AddWithValue("@discounts_guid", Rabattsatz);
+                        cmd.Parameters.AddWithValue("@discounts_guid", Rabattsatz.ToByteArray());
                         Manager.DatabaseQuery(null, cmd);
                         try
                         {
@@ -918,7 +917,7 @@ namespace Valnezo.LocalDatabase.Tables
                 {
                     using (MySqlCommand cmd = new MySqlCommand("SELECT `"+TableName+"`.* FROM `"+TableName+"` INNER JOIN `fees_articles` ON `fees_articles`.articles_guid = `"+TableName+"`.guid WHERE `fees_articles`.fees_guid = @fees_guid ORDER BY `"+TableName+"`.name ASC", con))
                     {
-                        cmd.Parameters.AddWithValue("@fees_guid", Gebühr);
+                        cmd.Parameters.AddWithValue("@fees_guid", Gebühr.ToByteArray());
                         Manager.DatabaseQuery(null, cmd);
                         try
                         {

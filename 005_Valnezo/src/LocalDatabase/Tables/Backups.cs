@@ -78,7 +78,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (Deleted)
                 {
-                    throw new Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
 
                 id = value;
@@ -104,7 +104,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (Deleted)
                 {
-                    throw new Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
 
                 filename = value;
@@ -126,7 +126,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (Deleted)
                 {
-                    throw new Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
 
                 name = value;
@@ -148,7 +148,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (Deleted)
                 {
-                    throw new Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
 
                 type = value;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using MySqlConnector;
 using Valnezo.RemoteDatabase;
-using Valnezo.WorkScheduleBaden;
 using System.Windows.Forms;
 using System.Linq;
 
@@ -267,7 +266,7 @@ namespace Valnezo.LocalDatabase.Tables {
 							command.Parameters.AddWithValue("@name", Name);
 							command.Parameters.AddWithValue("@document_title", DocumentTitle);
 							command.Parameters.AddWithValue("@oid", Id.Value.ToByteArray());
-							_ = Manager.DatabaseQuery(this, command);
+							Manager.DatabaseQuery(this, command);
 							command.Prepare();
 							try {
 								command.ExecuteNonQuery();
@@ -652,13 +651,13 @@ namespace Valnezo.LocalDatabase.Tables {
                         using (MySqlCommand command = new MySqlCommand(CommandString, connection))
                         {
                             command.Parameters.AddWithValue("@crdate", DateTime.Now);
-                            WorkScheduleBaden.NumberGenerator.NumberScheme OrderNr = NumberGenerator.GenerateNewOrder();
+                            NumberGenerator.NumberScheme OrderNr = NumberGenerator.GenerateNewOrder();
                             command.Parameters.AddWithValue("@name", Name);
                             command.Parameters.AddWithValue("@document_title", DocumentTitle);
 
                             command.Parameters.AddWithValue("@id", newId.ToByteArray());
                             command.Prepare();
-                            _ = Manager.DatabaseQuery(null, command);
+                            Manager.DatabaseQuery(null, command);
                             _ = command.ExecuteNonQuery();
                             success = true;
                             // Returns the record freshly read through NachId, which puts it in the

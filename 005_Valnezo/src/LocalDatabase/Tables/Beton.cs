@@ -111,7 +111,7 @@ namespace Valnezo.LocalDatabase.Tables
                 // temporarily clears that mark so it can reset the fields.
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.id = value;
                 if (this.TrackChanges)
@@ -140,7 +140,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.name = value;
                 if (this.TrackChanges)
@@ -159,7 +159,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.weight = value;
                 if (this.TrackChanges)
@@ -178,7 +178,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component1 = value;
                 if (this.TrackChanges)
@@ -197,7 +197,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component2 = value;
                 if (this.TrackChanges)
@@ -216,7 +216,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component3 = value;
                 if (this.TrackChanges)
@@ -235,7 +235,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component4 = value;
                 if (this.TrackChanges)
@@ -254,7 +254,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component5 = value;
                 if (this.TrackChanges)
@@ -273,7 +273,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component6 = value;
                 if (this.TrackChanges)
@@ -292,7 +292,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component7 = value;
                 if (this.TrackChanges)
@@ -311,7 +311,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component8 = value;
                 if (this.TrackChanges)
@@ -330,7 +330,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component9 = value;
                 if (this.TrackChanges)
@@ -349,7 +349,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component10 = value;
                 if (this.TrackChanges)
@@ -368,7 +368,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.mixtime = value;
                 if (this.TrackChanges)
@@ -387,7 +387,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component1name = value;
                 if (this.TrackChanges)
@@ -406,7 +406,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component2name = value;
                 if (this.TrackChanges)
@@ -425,7 +425,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component3name = value;
                 if (this.TrackChanges)
@@ -444,7 +444,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component4name = value;
                 if (this.TrackChanges)
@@ -463,7 +463,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component5name = value;
                 if (this.TrackChanges)
@@ -482,7 +482,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component6name = value;
                 if (this.TrackChanges)
@@ -501,7 +501,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component7name = value;
                 if (this.TrackChanges)
@@ -520,7 +520,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component8name = value;
                 if (this.TrackChanges)
@@ -539,7 +539,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component9name = value;
                 if (this.TrackChanges)
@@ -558,7 +558,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component10name = value;
                 if (this.TrackChanges)
@@ -577,7 +577,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component1label = value;
                 if (this.TrackChanges)
@@ -596,7 +596,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component2label = value;
                 if (this.TrackChanges)
@@ -615,7 +615,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component3label = value;
                 if (this.TrackChanges)
@@ -634,7 +634,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component4label = value;
                 if (this.TrackChanges)
@@ -653,7 +653,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component5label = value;
                 if (this.TrackChanges)
@@ -672,7 +672,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component6label = value;
                 if (this.TrackChanges)
@@ -691,7 +691,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component7label = value;
                 if (this.TrackChanges)
@@ -710,7 +710,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component8label = value;
                 if (this.TrackChanges)
@@ -729,7 +729,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component9label = value;
                 if (this.TrackChanges)
@@ -748,7 +748,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component10label = value;
                 if (this.TrackChanges)
@@ -767,7 +767,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component1order = value;
                 if (this.TrackChanges)
@@ -786,7 +786,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component2order = value;
                 if (this.TrackChanges)
@@ -805,7 +805,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component3order = value;
                 if (this.TrackChanges)
@@ -824,7 +824,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component4order = value;
                 if (this.TrackChanges)
@@ -843,7 +843,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component5order = value;
                 if (this.TrackChanges)
@@ -862,7 +862,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component6order = value;
                 if (this.TrackChanges)
@@ -881,7 +881,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component7order = value;
                 if (this.TrackChanges)
@@ -900,7 +900,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component8order = value;
                 if (this.TrackChanges)
@@ -919,7 +919,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component9order = value;
                 if (this.TrackChanges)
@@ -938,7 +938,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.component10order = value;
                 if (this.TrackChanges)
@@ -957,7 +957,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.componentcount = value;
                 if (this.TrackChanges)
@@ -976,7 +976,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.compressiveStrengthClass = value;
                 if (this.TrackChanges)
@@ -995,7 +995,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.exposureClass = value;
                 if (this.TrackChanges)
@@ -1014,7 +1014,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.consistencyClass = value;
                 if (this.TrackChanges)
@@ -1033,7 +1033,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.typeOfUse = value;
                 if (this.TrackChanges)
@@ -1052,7 +1052,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.chlorideClass = value;
                 if (this.TrackChanges)
@@ -1071,7 +1071,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.strengthDevelopment = value;
                 if (this.TrackChanges)
@@ -1090,7 +1090,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.humidityClass = value;
                 if (this.TrackChanges)
@@ -1109,7 +1109,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.cementType = value;
                 if (this.TrackChanges)
@@ -1128,7 +1128,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.largestGrain = value;
                 if (this.TrackChanges)
@@ -1147,7 +1147,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (this.Deleted)
                 {
-                    throw new Valnezo.LocalDatabase.Tables.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+                    throw new Valnezo.LocalDatabase.RecordDeletedException("The record, which should be changed is already marked as deleted.");
                 }
                 this.waterCementValue = value;
                 if (this.TrackChanges)

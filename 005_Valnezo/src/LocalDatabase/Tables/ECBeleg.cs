@@ -289,9 +289,6 @@ namespace Valnezo.LocalDatabase.Tables
                         using (MySqlCommand comm = new MySqlCommand($@"
                             UPDATE `{TableName}` SET 
                                 tstamp = NOW(), 
-                                customer_guid = @customer, 
-                                description = @name, 
-                                format = @format, 
                                 document = @daten 
                             WHERE 
                                 id = @oid", conn))

@@ -1,5 +1,5 @@
 using MySqlConnector;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using System;
 using System.Collections.Generic;
 using System.Data.Common;

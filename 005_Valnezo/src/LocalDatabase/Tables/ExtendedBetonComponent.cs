@@ -228,7 +228,7 @@ namespace Valnezo.LocalDatabase.Tables
 									}
 								}
 							} catch (Exception ex) {
-								Tools.Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
+								Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
 							}
 						}
 					}
@@ -267,7 +267,7 @@ namespace Valnezo.LocalDatabase.Tables
 								}
 							}
 						} catch (Exception ex) {
-							Tools.Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
+							Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
 						}
 					}
 				}
@@ -310,7 +310,7 @@ namespace Valnezo.LocalDatabase.Tables
 								}
 							}
 						} catch (Exception ex) {
-							Tools.Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
+							Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
 						}
 					}
 				}
@@ -331,7 +331,7 @@ namespace Valnezo.LocalDatabase.Tables
 						try {
 							query.ExecuteNonQuery();
 						} catch (Exception ex) {
-							Tools.Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
+							Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
 						}
 					}
 				}
@@ -392,7 +392,7 @@ namespace Valnezo.LocalDatabase.Tables
 					record.TrackChanges = true;
 					return record;
 				} catch (Exception ex) {
-					Tools.Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
+					Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
 					return null;
 				}
 			}
@@ -436,7 +436,7 @@ namespace Valnezo.LocalDatabase.Tables
 								// retried.
 								ChangesMade = false;
 							} catch (Exception ex) {
-								Tools.Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
+								Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
 							}
 						}
 					}
@@ -465,7 +465,7 @@ namespace Valnezo.LocalDatabase.Tables
 						try {
 							query.ExecuteNonQuery();
 						} catch (Exception ex) {
-							Tools.Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der entfernten Datenbank trat ein Fehler auf", ex.Message);
+							Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der entfernten Datenbank trat ein Fehler auf", ex.Message);
 						}
 					}
 				}
@@ -490,7 +490,7 @@ namespace Valnezo.LocalDatabase.Tables
 							Deleted = true;
 							Dispose();
 						} catch (Exception ex) {
-							Tools.Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
+							Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der lokalen Datenbank trat ein Fehler auf", ex.Message);
 						}
 					}
 				}
@@ -518,7 +518,7 @@ namespace Valnezo.LocalDatabase.Tables
             Manager.Syncing = Syncing = true;
 
 
-            Tools.Global.ProgressForm.ProgressCallback("ExtendedBetonComponent sync", 0, 0, false);
+            Global.ProgressForm.ProgressCallback("ExtendedBetonComponent sync", 0, 0, false);
 
             try {
                 using (MySqlConnection localConnection = Manager.NewConnection)
@@ -655,7 +655,7 @@ namespace Valnezo.LocalDatabase.Tables
 
 					progressMax = (uint)(remoteModified.Count+localUploads.Count);
 					progress = 0;
-					Tools.Global.ProgressForm.ProgressCallback("ExtendedBetonComponent sync", progressMax, progress, false);
+					Global.ProgressForm.ProgressCallback("ExtendedBetonComponent sync", progressMax, progress, false);
 
 					// Download from remote and apply locally
 					if (remoteModified.Count > 0) {
@@ -689,7 +689,7 @@ namespace Valnezo.LocalDatabase.Tables
 												"INSERT INTO `"+TableName+"` SET seperate = @seperate,sorting = @sorting,amount = @amount,parent = @parent,component = @component, tstamp = @tstamp, `crdate`=@crdate, id = @id" :
 												"UPDATE `"+TableName+"` SET seperate = @seperate,sorting = @sorting,amount = @amount,parent = @parent,component = @component, `crdate`=@crdate,tstamp = @tstamp WHERE id = @id", localConnection)) {
 										progress++;
-										Tools.Global.ProgressForm.ProgressCallback("ExtendedBetonComponent sync", progressMax, progress, false);
+										Global.ProgressForm.ProgressCallback("ExtendedBetonComponent sync", progressMax, progress, false);
 										localQuery.Parameters.AddWithValue("@id",tmpId);
 										// Non primary table content
 										localQuery.Parameters.AddWithValue("@crdate",remoteResult.GetDateTime("crdate"));
@@ -755,7 +755,7 @@ namespace Valnezo.LocalDatabase.Tables
 												"UPDATE `"+TableName+"` SET seperate = @seperate,sorting = @sorting,amount = @amount,parent = @parent,component = @component, `crdate`=@crdate,tstamp = @tstamp WHERE "+
 												"    id = @id", remoteConnection)) {
 										progress++;
-										Tools.Global.ProgressForm.ProgressCallback("ExtendedBetonComponent sync", progressMax, progress, false);
+										Global.ProgressForm.ProgressCallback("ExtendedBetonComponent sync", progressMax, progress, false);
 										remoteQuery.Parameters.AddWithValue("@id",tmpId);
 										// Non primary table content
 										remoteQuery.Parameters.AddWithValue("@crdate",localResult.GetDateTime("crdate"));
@@ -789,11 +789,11 @@ namespace Valnezo.LocalDatabase.Tables
 				}
                 // Any exception aborts the rest of the sync. Work already executed before the
                 // failure is not rolled back, and the message is stored for display.
-                Tools.Global.SyncResult.ExtendedBetonComponent = true;
-                Tools.Global.SyncResult.ExtendedBetonComponentMessage = "";
+                Global.SyncResult.ExtendedBetonComponent = true;
+                Global.SyncResult.ExtendedBetonComponentMessage = "";
             } catch (Exception ex) {
-                Tools.Global.SyncResult.ExtendedBetonComponent = false;
-                Tools.Global.SyncResult.ExtendedBetonComponentMessage = ex.Message;
+                Global.SyncResult.ExtendedBetonComponent = false;
+                Global.SyncResult.ExtendedBetonComponentMessage = ex.Message;
 				Log.Manager.Add("Valnezo.LocalDatabase.Tables.ExtendedBetonComponent:Sync","Fehler bei der Datenbankabfrage",ex,Log.Type.Warning);
             }
 
@@ -858,9 +858,9 @@ namespace Valnezo.LocalDatabase.Tables
 				} catch {
 					// Uses the current form as dialog owner when there is one, so the message box
 					// stays in front of it.
-					abort = (Tools.Global.CurrentForm == null ?
+					abort = (Global.CurrentForm == null ?
 						MessageBox.Show("Fehler beim anlegen der Rezeptzutat.\n\nErneut versuchen?", "Fehler", MessageBoxButtons.RetryCancel, MessageBoxIcon.Exclamation)
-						:MessageBox.Show(Tools.Global.CurrentForm, "Fehler beim anlegen der Rezeptzutat.\n\nErneut versuchen?", "Fehler", MessageBoxButtons.RetryCancel, MessageBoxIcon.Exclamation)
+						:MessageBox.Show(Global.CurrentForm, "Fehler beim anlegen der Rezeptzutat.\n\nErneut versuchen?", "Fehler", MessageBoxButtons.RetryCancel, MessageBoxIcon.Exclamation)
 					) == DialogResult.Cancel;
 				}
 			} while (!success && !abort);

@@ -20,6 +20,8 @@ namespace Valnezo.LocalDatabase.Tables
       None = 0,
       kg = 1,
       m3 = 2,
+      // The same prices under the names the sale and office screens use; both bill these per kg.
+      je_Kg = kg, Volume = kg,
     }  
 
     public enum KomponenteArt : uint
@@ -29,6 +31,8 @@ namespace Valnezo.LocalDatabase.Tables
       Bindemittel = 2,
       Zuschlagstoff = 3,
       Additiv = 4,
+      // The same kinds under the names the plant and recipe screens use.
+      Silo = Bindemittel, Zement = Bindemittel, Bunker = Zuschlagstoff, ADDITIV = Additiv, Zusatzmittel = Additiv,
     }
 
     protected static Dictionary<Guid, Komponente> Cache = new Dictionary<Guid, Komponente>();
@@ -348,14 +352,14 @@ namespace Valnezo.LocalDatabase.Tables
       }
       else
       {
-        using (MySqlConnection connection = Komponente.Manager.NewConnection)
+        using (MySqlConnection connection = Manager.NewConnection)
         {
           if (connection != null)
           {
             using (MySqlCommand command = new MySqlCommand("SELECT * FROM `" + Komponente.TableName + "` WHERE id = @id", connection))
             {
               command.Parameters.AddWithValue("@id", id.ToByteArray());
-              Komponente.Manager.DatabaseQuery(null, command);
+              Manager.DatabaseQuery(null, command);
               command.Prepare();
 
               try
@@ -375,7 +379,7 @@ namespace Valnezo.LocalDatabase.Tables
             }
           }
 
-          Komponente.Manager.Release(connection);
+          Manager.Release(connection);
         }
 
         return null;
@@ -395,13 +399,13 @@ namespace Valnezo.LocalDatabase.Tables
     {
       GuidRecordCollection<Komponente> collection = new GuidRecordCollection<Komponente>();
 
-      using (MySqlConnection connection = Komponente.Manager.NewConnection)
+      using (MySqlConnection connection = Manager.NewConnection)
       {
         if (connection != null)
         {
           using (MySqlCommand command = new MySqlCommand("SELECT * FROM `" + Komponente.TableName + "` ORDER BY name ASC", connection))
           {
-            Komponente.Manager.DatabaseQuery(null, command);
+            Manager.DatabaseQuery(null, command);
 
             try
             {
@@ -431,7 +435,7 @@ namespace Valnezo.LocalDatabase.Tables
           }
         }
 
-        Komponente.Manager.Release(connection);
+        Manager.Release(connection);
       }
 
       return collection;
@@ -439,13 +443,13 @@ namespace Valnezo.LocalDatabase.Tables
 
     public static void Purge()
     {
-      using (MySqlConnection connection = Komponente.Manager.NewConnection)
+      using (MySqlConnection connection = Manager.NewConnection)
       {
         if (connection != null)
         {
           using (MySqlCommand command = new MySqlCommand("TRUNCATE `" + Komponente.TableName + "`", connection))
           {
-            Komponente.Manager.DatabaseQuery(null, command);
+            Manager.DatabaseQuery(null, command);
             command.Prepare();
 
             try
@@ -459,7 +463,7 @@ namespace Valnezo.LocalDatabase.Tables
           }
         }
 
-        Komponente.Manager.Release(connection);
+        Manager.Release(connection);
       }
     }
 
@@ -539,7 +543,7 @@ namespace Valnezo.LocalDatabase.Tables
 
       if (this.ChangesMade)
       {
-        using (MySqlConnection connection = Komponente.Manager.NewConnection)
+        using (MySqlConnection connection = Manager.NewConnection)
         {
           if (connection != null)
           {
@@ -554,7 +558,7 @@ namespace Valnezo.LocalDatabase.Tables
               command.Parameters.AddWithValue("@preis_art", (UInt32)this.preisArt);
               command.Parameters.AddWithValue("@art", (UInt32)this.art);
 
-              Komponente.Manager.DatabaseQuery(this, command);
+              Manager.DatabaseQuery(this, command);
 
               command.Prepare();
 
@@ -571,7 +575,7 @@ namespace Valnezo.LocalDatabase.Tables
             }
           }
 
-          Komponente.Manager.Release(connection);
+          Manager.Release(connection);
         }
       }
     }
@@ -593,7 +597,7 @@ namespace Valnezo.LocalDatabase.Tables
             command.Parameters.AddWithValue("@oid", this.Id.Value.ToByteArray());
 
 
-            Komponente.Manager.DatabaseQuery(this, command);
+            Manager.DatabaseQuery(this, command);
 
             command.Prepare();
 
@@ -608,12 +612,12 @@ namespace Valnezo.LocalDatabase.Tables
           }
         }
 
-        Komponente.Manager.Release(connection);
+        Manager.Release(connection);
       }
 
       // The local row is removed for good, using the id the record was loaded with, and the object
       // is dropped from the cache and disposed only when this DELETE succeeds.
-      using (MySqlConnection connection = Komponente.Manager.NewConnection)
+      using (MySqlConnection connection = Manager.NewConnection)
       {
         if (connection != null)
         {
@@ -621,7 +625,7 @@ namespace Valnezo.LocalDatabase.Tables
           {
             command.Parameters.AddWithValue("@oid", this.OriginalId.Value.ToByteArray());
 
-            Komponente.Manager.DatabaseQuery(this, command);
+            Manager.DatabaseQuery(this, command);
 
             command.Prepare();
 
@@ -646,7 +650,7 @@ namespace Valnezo.LocalDatabase.Tables
           }
         }
 
-        Komponente.Manager.Release(connection);
+        Manager.Release(connection);
       }
     }
 
@@ -666,18 +670,18 @@ namespace Valnezo.LocalDatabase.Tables
     {
       // Only one sync runs at a time, and none while the manager holds syncing paused; a call made
       // meanwhile returns without work.
-      if (Komponente.Syncing || Komponente.Manager.PauseSync)
+      if (Komponente.Syncing || Manager.PauseSync)
       {
         return;
       }
 
-      Komponente.Manager.Syncing = Komponente.Syncing = true;
+      Manager.Syncing = Komponente.Syncing = true;
 
       Global.ProgressForm.ProgressCallback("Komponente sync", 0, 0, false);
 
       try
       {
-        using (MySqlConnection localConnection = Komponente.Manager.NewConnection)
+        using (MySqlConnection localConnection = Manager.NewConnection)
         {
           using (MySqlConnection remoteConnection = RemoteDatabase.Manager.NewConnection)
           {
@@ -726,7 +730,7 @@ namespace Valnezo.LocalDatabase.Tables
                   command.Parameters.AddWithValue(item.Key, item.Value);
                 }
 
-                Komponente.Manager.DatabaseQuery(null, command);
+                Manager.DatabaseQuery(null, command);
 
                 command.Prepare();
                 command.ExecuteNonQuery();
@@ -864,7 +868,7 @@ namespace Valnezo.LocalDatabase.Tables
                   command.Parameters.AddWithValue(item.Key, item.Value);
                 }
 
-                Komponente.Manager.DatabaseQuery(null, command);
+                Manager.DatabaseQuery(null, command);
 
                 using (MySqlDataReader result = command.ExecuteReader())
                 {
@@ -906,7 +910,7 @@ namespace Valnezo.LocalDatabase.Tables
                       update.Parameters.AddWithValue("@preis_art", result.GetUInt16("preis_art"));
                       update.Parameters.AddWithValue("@art", result.GetUInt16("art"));
 
-                      Komponente.Manager.DatabaseQuery(null, update);
+                      Manager.DatabaseQuery(null, update);
 
                       update.Prepare();
                       update.ExecuteNonQuery();
@@ -934,7 +938,7 @@ namespace Valnezo.LocalDatabase.Tables
                   command.Parameters.AddWithValue(item.Key, item.Value);
                 }
 
-                Komponente.Manager.DatabaseQuery(null, command);
+                Manager.DatabaseQuery(null, command);
                 command.Prepare();
 
                 using (MySqlDataReader result = command.ExecuteReader())
@@ -974,7 +978,7 @@ namespace Valnezo.LocalDatabase.Tables
                       update.Parameters.AddWithValue("@preis_art", result.GetUInt16("preis_art"));
                       update.Parameters.AddWithValue("@art", result.GetUInt16("art"));
 
-                      Komponente.Manager.DatabaseQuery(null, update);
+                      Manager.DatabaseQuery(null, update);
 
                       update.Prepare();
                       update.ExecuteNonQuery();
@@ -1002,7 +1006,7 @@ namespace Valnezo.LocalDatabase.Tables
       }
 
       // The flags are cleared after the try block, so a failed sync does not block later runs.
-      Komponente.Manager.Syncing = Komponente.Syncing = false;
+      Manager.Syncing = Komponente.Syncing = false;
     }
 
     #endregion
@@ -1014,7 +1018,7 @@ namespace Valnezo.LocalDatabase.Tables
     {
       get
       {
-        using (MySqlConnection connection = Komponente.Manager.NewConnection)
+        using (MySqlConnection connection = Manager.NewConnection)
         {
           while (true)
           {
@@ -1024,7 +1028,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
               command.Parameters.AddWithValue("@guid", random.ToByteArray());
               command.Prepare();
-              Komponente.Manager.DatabaseQuery(null, command);
+              Manager.DatabaseQuery(null, command);
 
               if ((System.Int64)command.ExecuteScalar() == 0)
               {
@@ -1049,7 +1053,7 @@ namespace Valnezo.LocalDatabase.Tables
       {
         try
         {
-          using (MySqlConnection connection = Komponente.Manager.NewConnection)
+          using (MySqlConnection connection = Manager.NewConnection)
           {
             if (connection != null)
             {
@@ -1065,14 +1069,14 @@ namespace Valnezo.LocalDatabase.Tables
                 command.Parameters.AddWithValue("@art", (UInt32)Art);
                 command.Prepare();
 
-                Komponente.Manager.DatabaseQuery(null, command);
+                Manager.DatabaseQuery(null, command);
 
                 command.ExecuteNonQuery();
                 success = true;
               }
             }
 
-            Komponente.Manager.Release(connection);
+            Manager.Release(connection);
           }
         }
         catch

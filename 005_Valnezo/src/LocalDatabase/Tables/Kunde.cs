@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Valnezo.Client;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.LocalDatabase.Tables;
 using Valnezo.RemoteDatabase;
-using Valnezo.RemoteDatabase.Collections;
 using Valnezo.RemoteDatabase.Tables;
 
 // ReSharper disable once CheckNamespace
@@ -899,7 +897,7 @@ namespace Valnezo.LocalDatabase.Tables
                     using (MySqlConnector.MySqlCommand query = new MySqlConnector.MySqlCommand("SELECT `customer`.* FROM `customer` INNER JOIN `discounts_customer` ON `discounts_customer`.customer_guid = `customer`.guid WHERE `customer`.disabled = 0 AND `discounts_customer`.discounts_guid = @discounts_guid ORDER BY `customer`.name ASC", connection))
                     {
                         //Parameter setzen
-                        query.Parameters.AddWithValue("@discounts_guid", Rabattsatz);
+                        query.Parameters.AddWithValue("@discounts_guid", Rabattsatz.ToByteArray());
                         Manager.DatabaseQuery(null, query);
                         try
                         {
@@ -2113,9 +2111,9 @@ namespace Valnezo.LocalDatabase.Tables
                 {
                     // With no current form the dialog shows the error text. With an owner form it
                     // asks only whether to retry.
-                    abort = Client.Global.CurrentForm == null ?
+                    abort = Global.CurrentForm == null ?
                         (MessageBox.Show("Fehler beim anlegen des Nutzers.\n\n" + err.Message + "\n\nErneut versuchen?", "Fehler", MessageBoxButtons.RetryCancel, MessageBoxIcon.Exclamation) == DialogResult.Cancel) :
-                        (MessageBox.Show(Client.Global.CurrentForm, "Fehler beim anlegen des Nutzers.\n\nErneut versuchen?", "Fehler", MessageBoxButtons.RetryCancel, MessageBoxIcon.Exclamation) == DialogResult.Cancel);
+                        (MessageBox.Show(Global.CurrentForm, "Fehler beim anlegen des Nutzers.\n\nErneut versuchen?", "Fehler", MessageBoxButtons.RetryCancel, MessageBoxIcon.Exclamation) == DialogResult.Cancel);
                 }
             } while (!success & !abort);
             return insertedCustomer;

@@ -302,7 +302,7 @@ namespace Valnezo.LocalDatabase.Tables
         /// matches. An article found by both queries is added twice under the same key; what that
         /// does depends on GuidRecordCollection.Add.
         /// </summary>
-        public Tables.GuidRecordCollection<Tables.Artikel> GetAllArticlesForCategory(System.Guid ProductKategorieId, bool forceReload = false)
+        public GuidRecordCollection<Tables.Artikel> GetAllArticlesForCategory(System.Guid ProductKategorieId, bool forceReload = false)
         {
             GuidRecordCollection<Tables.Artikel> guidRecordCollection = new GuidRecordCollection<Tables.Artikel>();
             using (MySqlConnector.MySqlConnection conn = Manager.NewConnection)

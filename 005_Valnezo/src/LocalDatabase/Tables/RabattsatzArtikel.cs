@@ -5,7 +5,7 @@ using System.Linq;
 using MySqlConnector;
 using Valnezo;
 using Valnezo.Log;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 
 namespace Valnezo.LocalDatabase.Tables
 {
@@ -26,7 +26,7 @@ namespace Valnezo.LocalDatabase.Tables
 			set
 			{
 				if (Deleted)
-					throw new Exceptions.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+					throw new RecordDeletedException("The record, which should be changed is already marked as deleted.");
 
 				id = value;
 				if (TrackChanges) ChangesMade = true;
@@ -42,7 +42,7 @@ namespace Valnezo.LocalDatabase.Tables
 			set
 			{
 				if (Deleted)
-					throw new Exceptions.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+					throw new RecordDeletedException("The record, which should be changed is already marked as deleted.");
 
 				artikel = value;
 				if (TrackChanges) ChangesMade = true;
@@ -56,7 +56,7 @@ namespace Valnezo.LocalDatabase.Tables
 			set
 			{
 				if (Deleted)
-					throw new Exceptions.RecordDeletedException("The record, which should be changed is already marked as deleted.");
+					throw new RecordDeletedException("The record, which should be changed is already marked as deleted.");
 
 				rabatt = value;
 				if (TrackChanges) ChangesMade = true;

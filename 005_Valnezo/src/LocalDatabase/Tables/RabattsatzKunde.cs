@@ -809,7 +809,7 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 Global.SyncResult.RabattsatzKunde = false;
                 Global.SyncResult.RabattsatzKundeMessage = ex.Message;
-                Valnezo.Log.Manager.Add("Valnezo.LocalDatabase.Tables.RabattsatzKunde:Sync", "Fehler bei der Datenbankabfrage", ex);
+                Valnezo.Log.Manager.Add("Valnezo.LocalDatabase.Tables.RabattsatzKunde:Sync", "Fehler bei der Datenbankabfrage", ex, Log.Type.Error);
             }
             Valnezo.LocalDatabase.Manager.Syncing = Syncing = false;
         }

@@ -1,4 +1,4 @@
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -867,7 +867,7 @@ namespace Valnezo.LocalDatabase.Tables
                                     cur++;
                                     Global.ProgressForm.ProgressCallback("Rechnungen sync", max, cur, false);
 
-                                    remotecommand.Parameters.AddWithValue("@machine", Environment.MachineName);
+                                    remotecommand.Parameters.AddWithValue("@machine", System.Environment.MachineName);
                                     remotecommand.Parameters.AddWithValue("@tstamp", Result.GetDateTime("tstamp"));
                                     remotecommand.Parameters.AddWithValue("@guid", guid);
                                     remotecommand.Parameters.AddWithValue("@crdate", Result.GetDateTime("crdate"));

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using MySqlConnector;
 using RemoteTables = Valnezo.RemoteDatabase.Tables;
 using Valnezo;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 
 namespace Valnezo.LocalDatabase.Tables {
     /// <summary>
@@ -1477,7 +1477,7 @@ namespace Valnezo.LocalDatabase.Tables {
                                             currentProgress++;
                                             Global.ProgressForm.ProgressCallback("Warenkorb sync", updateProgressTotal, currentProgress, false);
 
-                                            RemoteQuery.Parameters.AddWithValue("@machine", Environment.MachineName);
+                                            RemoteQuery.Parameters.AddWithValue("@machine", System.Environment.MachineName);
                                             // The local timestamp is copied unchanged to the
                                             // server, so after the push both sides compare equal
                                             // and the next Sync skips this cart.

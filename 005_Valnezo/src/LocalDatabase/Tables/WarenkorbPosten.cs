@@ -1,8 +1,5 @@
 using MySqlConnector;
-using Valnezo.Configuration;
-using Valnezo.Script;
-using Valnezo.Tools;
-using Valnezo.Tools.AdvancedForms;
+using static Valnezo.Configuration;
 using s2industries.ZUGFeRD;
 using System;
 using System.Collections.Generic;
@@ -1404,7 +1401,7 @@ namespace Valnezo.LocalDatabase.Tables
                                         updateRemoteCommand.Parameters.AddWithValue("@guid", guidData);
                                         // The machine name is recorded as the creator or last
                                         // changer of the remote row.
-                                        updateRemoteCommand.Parameters.AddWithValue("@machine", Environment.MachineName);
+                                        updateRemoteCommand.Parameters.AddWithValue("@machine", System.Environment.MachineName);
                                         updateRemoteCommand.Parameters.AddWithValue("@crdate", localResult.GetDateTime("crdate"));
                                         updateRemoteCommand.Parameters.AddWithValue("@tstamp", localResult.GetDateTime("tstamp"));
                                         if (localResult.IsDBNull(localResult.GetOrdinal("cart_guid")))

@@ -1,6 +1,7 @@
+using Valnezo.LocalDatabase;
+
 namespace Valnezo.RemoteDatabase.Tables
 {
-	using Valnezo.LocalDatabase;
 	using MySqlConnector;
 	using System;
 	using System.CodeDom;

@@ -1,0 +1,31 @@
+#!/bin/bash
+# Starts the cash register (BRANELOR.Kasse.exe) on this machine, to its login screen:
+# the two databases (scripts/db.sh) with what a first start needs (005_Valnezo/Database/seed.sql:
+# terminal 1 of company 1, user 1001 with PIN 1234), the vendor API stand-in (scripts/api-server.sh,
+# which points Core.apiDomain at it), and the settings that keep the start on this machine:
+# this terminal, German, no Acrobat installer, no update check, no watchdog of the Windows print
+# spooler (there is none here). Then the Kasse on $DISPLAY (Xvfb).
+source "$(dirname "$0")/env.sh"
+cd "$ROOT"
+bash scripts/db.sh || exit 1
+mysql --default-character-set=utf8mb4 < 005_Valnezo/Database/seed.sql || exit 1
+bash scripts/api-server.sh >/dev/null || exit 1
+
+bin=009_BRANELORKasse/bin/Debug
+if [ ! -f "$bin/BRANELOR.Kasse.exe" ] || [ -n "$(find 009_BRANELORKasse 006_KasseAdministration 005_Valnezo 010_Valnezo 001_ZVT stubs \( -name '*.cs' -o -name '*.resx' -o -name '*.csproj' \) -newer "$bin/BRANELOR.Kasse.exe" -not -path '*/obj/*')" ]; then
+  dotnet build 009_BRANELORKasse/BRANELOR.Kasse.csproj -nologo -v q -clp:ErrorsOnly || exit 1
+fi
+
+# Settings through the program's own settings class (registry under ~/.mono/registry).
+csharp -r:"$ROOT/$bin/Valnezo.Configuration.dll" -e '
+Valnezo.Configuration.Terminal.companyId = 1;
+Valnezo.Configuration.Terminal.terminalId = 1;
+Valnezo.Configuration.Core.culture = "de-DE";
+Valnezo.Configuration.Core.acrobatInstalled = true;
+Valnezo.Configuration.Core.updateCheck = false;
+Valnezo.Configuration.Core.periodicalUpdateCheck = false;
+Valnezo.Configuration.Print.EnableWatchdog = false;' >/dev/null || exit 1
+
+cd "$bin"
+export LANG="${LANG:-de_DE.UTF-8}"
+exec mono BRANELOR.Kasse.exe "$@"
