@@ -11,7 +11,7 @@ using System.IO;
 
 using Valnezo;
 using Valnezo.Api;
-using Valnezo.Configuration;
+using static Valnezo.Configuration;
 using Valnezo.RemoteDatabase;
 
 namespace Wechselmanager {
@@ -384,6 +384,23 @@ WHERE
                 Terminal.companyPassword = this.textBox1.Text;
                 // The company id is widened from ushort to int, so it never changes value.
                 Terminal.companyId = (int)this.SelectedCompany.Id;
+                // The chosen terminal replaces the old company's terminal, model, number ranges, texts and key file.
+                TerminalListItem terminal = (TerminalListItem)this.comboBox2.SelectedItem;
+                Terminal.terminalId = terminal.Id;
+                Terminal.terminalName = terminal.Name;
+                Terminal.terminalModel = terminal.Model;
+                Terminal.modelId = (int)terminal.ModelId;
+                Terminal.standortnummer = terminal.TerminalNumber;
+                Terminal.orderNumberOffset = terminal.NumberOffset;
+                Terminal.orderNumberFormat = terminal.NumberFormat;
+                Terminal.deliveryNumberOffset = terminal.DeliveryOffset;
+                Terminal.deliveryNumberFormat = terminal.DeliveryFormat;
+                Terminal.customerNumberOffset = terminal.CustomerOffset;
+                Terminal.customerNumberFormat = terminal.CustomerFormat;
+                Terminal.keyFile = terminal.KeyFile;
+                Print.kopftext = terminal.HeaderText;
+                Print.fusstext = terminal.FooterText;
+                Print.logo = terminal.Logo == null ? "" : Global.ToBase64(terminal.Logo);
                 // The users and groups tables were emptied above. Both sync flags are set together
                 // here.
                 Sync.syncBenutzer = Sync.syncBenutzergruppen = true;

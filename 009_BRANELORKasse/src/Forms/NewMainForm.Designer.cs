@@ -10,7 +10,7 @@ namespace BRANELOR.Kasse.Forms
         /// </summary>
         private void InitializeComponent()
         {
-            this.TabControl = new System.Windows.Forms.TabControl();
+            this.TabControl = new BRANELOR.Kasse.Forms.ScreenTabControl();
             this.StatusStrip = new System.Windows.Forms.StatusStrip();
             this.AdministrationÖffnen = new System.Windows.Forms.ToolStripSplitButton();
             this.AnmeldungStatusLabel = new System.Windows.Forms.ToolStripStatusLabel();
