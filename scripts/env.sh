@@ -9,6 +9,7 @@ command -v mariadbd >/dev/null || command -v mysqld >/dev/null || need+=(mariadb
 [ -e /usr/lib/libgdiplus.so ] || [ -e /usr/lib/x86_64-linux-gnu/libgdiplus.so.0 ] || need+=(libgdiplus)
 command -v gcc >/dev/null || need+=(gcc)
 command -v openssl >/dev/null || need+=(openssl)
+command -v cupsd >/dev/null || need+=(cups-daemon cups-client)
 if [ ${#need[@]} -gt 0 ]; then
   apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null || exit 1
 fi
@@ -21,10 +22,17 @@ fi
 
 # A display for the windows
 export DISPLAY="${DISPLAY:-:99}"
-if ! xdpyinfo >/dev/null 2>&1 && [ ! -e "/tmp/.X11-unix/X${DISPLAY#:}" ]; then
+if ! pgrep -f "Xvfb $DISPLAY( |$)" >/dev/null; then
+  rm -f "/tmp/.X${DISPLAY#:}-lock" "/tmp/.X11-unix/X${DISPLAY#:}"
   (Xvfb "$DISPLAY" -screen 0 1280x1024x24 >/dev/null 2>&1 &)
   sleep 1
 fi
+
+# The printers: named CUPS queues the print stand-ins record jobs for (stubs/Printers/setup.sh)
+bash "$ROOT/stubs/Printers/setup.sh"
+
+# Mono's file dialogs open on the desktop folder and stop with a warning when it is missing
+mkdir -p "$HOME/Desktop"
 
 export MONO_IOMAP=all
 export RUN_DIR="$ROOT/run"

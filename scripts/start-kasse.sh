@@ -3,8 +3,9 @@
 # the two databases (scripts/db.sh) with what a first start needs (005_Valnezo/Database/seed.sql:
 # terminal 1 of company 1, user 1001 with PIN 1234), the vendor API stand-in (scripts/api-server.sh,
 # which points Core.apiDomain at it), and the settings that keep the start on this machine:
-# this terminal, German, no Acrobat installer, no update check, no watchdog of the Windows print
-# spooler (there is none here). Then the Kasse on $DISPLAY (Xvfb).
+# this terminal, German, no Acrobat installer, no update check, and the card terminal (the
+# stand-in libcardterm32.so beside the programs) with its print, log and message files under run/.
+# Then the Kasse on $DISPLAY (Xvfb).
 source "$(dirname "$0")/env.sh"
 cd "$ROOT"
 bash scripts/db.sh || exit 1
@@ -16,6 +17,7 @@ if [ ! -f "$bin/BRANELOR.Kasse.exe" ] || [ -n "$(find 009_BRANELORKasse 006_Kass
   dotnet build 009_BRANELORKasse/BRANELOR.Kasse.csproj -nologo -v q -clp:ErrorsOnly || exit 1
 fi
 
+mkdir -p run
 # Settings through the program's own settings class (registry under ~/.mono/registry).
 csharp -r:"$ROOT/$bin/Valnezo.Configuration.dll" -e '
 Valnezo.Configuration.Terminal.companyId = 1;
@@ -24,7 +26,13 @@ Valnezo.Configuration.Core.culture = "de-DE";
 Valnezo.Configuration.Core.acrobatInstalled = true;
 Valnezo.Configuration.Core.updateCheck = false;
 Valnezo.Configuration.Core.periodicalUpdateCheck = false;
-Valnezo.Configuration.Print.EnableWatchdog = false;' >/dev/null || exit 1
+Valnezo.Configuration.Zvt.Aktiv = true;
+Valnezo.Configuration.Zvt.EndOfDay = true;
+Valnezo.Configuration.Zvt.PlanEndOfDay = true;
+Valnezo.Configuration.Zvt.StartDelay = 2;
+Valnezo.Configuration.Zvt.PrintFile = "'"$ROOT/run/cardterm.prn"'";
+Valnezo.Configuration.Zvt.LogFile = "'"$ROOT/run/cardterm.log"'";
+Valnezo.Configuration.Zvt.MessageFile = "'"$ROOT/run/cardterm-messages.log"'";' >/dev/null || exit 1
 
 cd "$bin"
 export LANG="${LANG:-de_DE.UTF-8}"

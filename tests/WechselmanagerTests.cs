@@ -62,6 +62,8 @@ namespace Valnezo.Tests
                 Assert.True(Feld<Label>(form, "label4").Visible);
                 Assert.True(Feld<Button>(form, "button1").Enabled);
                 Assert.False(Feld<ComboBox>(form, "comboBox2").Enabled);
+                // "Jetzt wechseln" would empty the local tables with no company chosen
+                Assert.False(Feld<Button>(form, "button2").Enabled);
             }
             Assert.Equal(vorher, Configuration.Core.remoteDatabaseString);
             Assert.Equal(firma, Configuration.Terminal.companyId);

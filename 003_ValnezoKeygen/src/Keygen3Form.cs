@@ -766,7 +766,7 @@ namespace Valnezo.Keygen
 				decimal dichte = 1000;
 				decimal.TryParse(row.Cells[3].Value.ToString(), out dichte);
 
-				components.Add(name, new Komponente(name, row.Cells[1].Value.ToString(), row.Cells[2].Value as SensorFormula, dichte));
+				components[name] = new Komponente(name, row.Cells[1].Value.ToString(), row.Cells[2].Value as SensorFormula, dichte);
 
 				var pipeList = new List<int>();
 				//Silos
@@ -795,7 +795,7 @@ namespace Valnezo.Keygen
 				//Wasser
 				if (row.Cells[1].Value.ToString() == "Wasser") pipeList.Add(20);
 
-				pipes.Add(row.Cells[0].Value.ToString(), pipeList);
+				pipes[row.Cells[0].Value.ToString()] = pipeList;
 			}
 
 			decimal dWasser = 0;
@@ -1086,7 +1086,7 @@ namespace Valnezo.Keygen
 				decimal dichte = 1000;
 				decimal.TryParse(row.Cells[3].Value.ToString(), out dichte);
 
-				components.Add(name, new Komponente(name, row.Cells[1].Value.ToString(), row.Cells[2].Value as SensorFormula, dichte));
+				components[name] = new Komponente(name, row.Cells[1].Value.ToString(), row.Cells[2].Value as SensorFormula, dichte);
 			}
 
 			Dictionary<int, decimal> bindemittel = new Dictionary<int, decimal>();

@@ -87,6 +87,7 @@ namespace Wechselmanager {
             // 
             // button2
             // 
+            this.button2.Enabled = false;
             this.button2.Location = new System.Drawing.Point(393, 92);
             this.button2.Name = "button2";
             this.button2.Size = new System.Drawing.Size(104, 23);

@@ -45,6 +45,8 @@ namespace Valnezo {
             try {
                 // Connect to the Print Spooler service
                 service = new ServiceController("Spooler");
+                // Without a spooler service to ask (or a host that can't), this throws and no timer starts.
+                _ = service.Status;
           
                 // Create a Timer object.
                 timer = new System.Windows.Forms.Timer();

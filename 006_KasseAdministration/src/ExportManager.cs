@@ -367,7 +367,7 @@ namespace KasseAdministration
         {
             // A fixed English culture makes all numbers use a dot as the decimal separator,
             // whatever the machine's settings. The numbers are stored in the cells as text.
-            var culture = new CultureInfo("en-EN");
+            var culture = new CultureInfo("en-US");
             var multiplier = 100; //for some reason option discount ist stored in DB in that way
 
             ClosedXML.Excel.XLWorkbook wb = new ClosedXML.Excel.XLWorkbook();

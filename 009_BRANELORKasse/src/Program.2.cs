@@ -136,7 +136,7 @@ namespace BRANELOR.Kasse
 								string terminalModel = "";
 								try
 								{
-									terminalModel = reader.GetString("model");
+									terminalModel = reader.GetString("model_name");
 								} catch (Exception ex)
 								{
 									Log.Manager.Add(nameof(Program) + ".Main", "Failed to fetch terminal model name", ex, Log.Type.error);

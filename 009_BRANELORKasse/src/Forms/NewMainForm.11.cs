@@ -56,7 +56,7 @@ namespace BRANELOR.Kasse.Forms
 
                 // Images are written to files in this temp folder because MigraDoc AddImage takes
                 // a path. The folder must exist before the first Save below, or Save throws.
-                var betonTankstellePath = Path.Combine(Path.GetTempPath(), "Selnevo");
+                var betonTankstellePath = Path.Combine(Path.GetTempPath(), "Quasimix");
                 if (!Directory.Exists(betonTankstellePath))
                     Directory.CreateDirectory(betonTankstellePath);
 
@@ -66,7 +66,7 @@ namespace BRANELOR.Kasse.Forms
                 var convertNetPrice = Core.documentNetPrices || Core.eRechnungActive;
 
                 var image = Resources.selbera_banner;
-                tmpImgPath = Path.Combine(Path.GetTempPath(), "Selnevo", "betontankstelle-logo.png");
+                tmpImgPath = Path.Combine(Path.GetTempPath(), "Quasimix", "betontankstelle-logo.png");
                 // The same file name is overwritten on every call, so two documents rendered at
                 // once would share one banner file.
                 image.Save(tmpImgPath, System.Drawing.Imaging.ImageFormat.Png);
@@ -1212,7 +1212,7 @@ namespace BRANELOR.Kasse.Forms
                         row.Cells[1].AddImage(Valnezo.Bills.PdfImage.FromFile(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_A4Product));
                         // Same fixed temp file for every call, so two documents rendered at once
                         // would overwrite each other's signature image.
-                        tmpImgPath = Path.Combine(Path.GetTempPath(), "Selnevo", "betontankstelle-unterschrift.png");
+                        tmpImgPath = Path.Combine(Path.GetTempPath(), "Quasimix", "betontankstelle-unterschrift.png");
 
                         Unterschrift.Save(tmpImgPath, System.Drawing.Imaging.ImageFormat.Png);
                         graphics = row.Cells[1].AddImage(Valnezo.Bills.PdfImage.FromFile(tmpImgPath));

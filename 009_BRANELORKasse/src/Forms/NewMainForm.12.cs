@@ -86,7 +86,7 @@ namespace BRANELOR.Kasse.Forms {
                 renderer.RenderDocument();
                 // The file name depends only on the delivery number, so a second run with the same
                 // number writes to the same path.
-                string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Selnevo", "Lieferschein " + Lieferscheinnummer + ".pdf");
+                string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Quasimix", "Lieferschein " + Lieferscheinnummer + ".pdf");
                 renderer.PdfDocument.Save(path);
                 return path;
             }

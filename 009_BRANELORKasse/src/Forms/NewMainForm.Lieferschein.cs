@@ -75,13 +75,13 @@ namespace BRANELOR.Kasse.Forms
 
                 // Watchdog for the legacy preview. It fires once per Reset, and if Navigated has
                 // not fired within 5000 ms it calls Reset again, which restarts the timer and
-                // retries.
+                // retries, as long as the delivery note is still on screen.
                 browserSTuckTimer = new System.Windows.Forms.Timer();
                 browserSTuckTimer.Interval = 5000;
                 browserSTuckTimer.Tick += (o, e) =>
                 {
                     browserSTuckTimer.Stop();
-                    if (browsersToLoad > 0)
+                    if (browsersToLoad > 0 && Parent.TabControl.TabPages.Contains(Parent.LieferscheinTab))
                     {
                         Reset();
                     }
@@ -540,7 +540,7 @@ namespace BRANELOR.Kasse.Forms
                         }
                         
                     }
-                    catch (Api.Bills.MissingSmtpException)
+                    catch (Api.Orders.MissingSmtpException)
                     {
                         Valnezo.Log.Manager.Add("Lieferschein", "Es wurden keine SMTP - Zugangsdaten hinterlegt.", Valnezo.Log.Type.Info);
                         MessageBox.Show(Parent, "Es wurden keine SMTP-Zugangsdaten hinterlegt.", "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -27,7 +27,7 @@ namespace BRANELOR.Kasse.Forms
 
 			/// <summary>
 			/// Builds the delivery-note receipt as one HTML string and writes it to "Lieferschein
-			/// Bon &lt;number&gt;.htm" in the Selnevo temp folder. It returns the full path of
+			/// Bon &lt;number&gt;.htm" in the Quasimix temp folder. It returns the full path of
 			/// that file. Line items, fees, add-ons, sub-items, discounts and customer discount are
 			/// summed into gross (grnet) and net (gnet) running totals and into per-rate buckets
 			/// through ApplyTax. The price columns appear only when ShowPrices is set or the
@@ -35,7 +35,7 @@ namespace BRANELOR.Kasse.Forms
 			/// </summary>
 			internal string GenerateLieferscheinBonHtml(string Lieferscheinnummer)
 			{
-				string TempPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Selnevo");
+				string TempPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Quasimix");
 				if (!System.IO.Directory.Exists(TempPath)) System.IO.Directory.CreateDirectory(TempPath);
 
 				// With e-invoicing active, net prices are shown even if documentNetPrices is off,
@@ -765,7 +765,7 @@ namespace BRANELOR.Kasse.Forms
 				if (Print.Lieferscheine.PrintFusslogo)
 				{
 					Html += @"
-        <p align=""center"" style=""padding - top: 25 %;"" style=""margin-bottom: 0;"">
+        <p align=""center"" style=""padding-top: 25%;"" style=""margin-bottom: 0;"">
             <img src=""" + Global.ImageToB64Uri(Resources.quasi_mix) + @""" />
         </p>";
 				}
@@ -787,7 +787,7 @@ namespace BRANELOR.Kasse.Forms
 
 				// The file name comes from the given number. Calling again with the same number
 				// overwrites the earlier file.
-				TempPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Selnevo", "Lieferschein Bon " + Lieferscheinnummer + ".htm");
+				TempPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Quasimix", "Lieferschein Bon " + Lieferscheinnummer + ".htm");
 				System.IO.File.WriteAllText(TempPath, Html);
 
 				return TempPath;

@@ -7,7 +7,7 @@ namespace BRANELOR.Kasse.Forms
 {
     /// <summary>
     /// The card terminal's end of day (Tagesabschluss), opened by GlobalTimer when it is due:
-    /// starts it, shows the terminal's status texts and closes when the terminal is done. Closing
+    /// starts it, shows the terminal's status texts and then the result, and closes. Closing
     /// frees the foreground that GlobalTimer claimed for it.
     /// </summary>
     public class ZVT_Buchung : Form
@@ -38,6 +38,10 @@ namespace BRANELOR.Kasse.Forms
                     Client.Tagesabschluss();
                     DateTime start = DateTime.Now;
                     while (Client.Busy && (DateTime.Now - start).TotalSeconds < 300)
+                        Application.DoEvents();
+                    // The result stays on screen for a few seconds before the window closes.
+                    status.Text = Client.Success ? "Tagesabschluss erfolgreich" : "Tagesabschluss fehlgeschlagen";
+                    for (DateTime shown = DateTime.Now; (DateTime.Now - shown).TotalSeconds < 3; System.Threading.Thread.Sleep(20))
                         Application.DoEvents();
                 }
                 catch (Exception ex)

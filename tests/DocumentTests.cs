@@ -1,0 +1,202 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using BRANELOR.Kasse.Forms;
+using MySqlConnector;
+using s2industries.ZUGFeRD;
+using Valnezo.LocalDatabase.Tables;
+using Xunit;
+
+namespace Valnezo.Tests
+{
+	/// <summary>
+	/// The Kasse's documents after a booked sale: the cart's own SaveToDatabase with its generators
+	/// (pick-up slips, delivery note, e-invoice), on a concrete article, cashier and customer of the
+	/// test's own. The cart hangs on a main window that is not built (its start needs the Kasse as
+	/// entry assembly, see KasseStartTests); the generators read only its current customer.
+	/// </summary>
+	[Collection("Kasse")]
+	public class DocumentTests : IDisposable
+	{
+		private class NoProgress : Valnezo.Forms.ProgressHandlingFormInterface
+		{
+			public void ProgressCallback(string name, uint total, uint progress, bool finished = false) { }
+		}
+
+		private static readonly string MailFolder = Path.Combine(
+			System.Environment.GetEnvironmentVariable("RUN_DIR") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "run"), "mail");
+
+		// Settings the tests change; put back afterwards.
+		private readonly int layout = Configuration.Print.Layout;
+		private readonly bool eRechnung = Configuration.Core.eRechnungActive;
+		private readonly string marke = Guid.NewGuid().ToString("N").Substring(0, 8);
+		private readonly Guid beton = Guid.NewGuid();
+		private Artikel artikel;
+
+		public void Dispose()
+		{
+			Configuration.Print.Layout = layout;
+			Configuration.Core.eRechnungActive = eRechnung;
+			if (artikel != null) Execute("DELETE FROM articles WHERE guid = @g", artikel.Id.Value);
+			Execute("DELETE FROM beton WHERE guid = @g", beton);
+		}
+
+		[Fact]
+		public void PickUpSlipCarriesTheTicketOfItsLine()
+		{
+			Configuration.Print.Layout = 0;
+			var (cart, customer) = Sale();
+			WarenkorbPosten line = WarenkorbPosten.NachWarenkorb(cart.Record.Id.Value).Values.Single(p => p.AbholbelegBonHtmlGuid != Guid.Empty);
+			string html = Encoding.UTF8.GetString(Dokument.NachId(line.AbholbelegBonHtmlGuid).Daten);
+
+			string prefix = "https://" + Configuration.Core.shopDomain.Replace("http://", "").Replace("https://", "") + "/ticket/";
+			string url = Regex.Matches(html, "data:image/png;base64,([^\"]+)").Cast<Match>()
+				.Select(m => new ZXing.BarcodeReader().Decode(new Bitmap(new MemoryStream(Convert.FromBase64String(m.Groups[1].Value))))?.Text)
+				.Single(text => text != null);
+			Assert.StartsWith(prefix, url);
+			byte[] code = Convert.FromBase64String(url.Substring(prefix.Length));
+			Assert.Equal(line.Code, code);
+
+			// As the machine reads it: XOR with the terminal key, then rotated back by the first byte's low bits.
+			byte[] key = Configuration.Terminal.keyFile ?? new byte[0];
+			for (int i = 0; i < code.Length && key.Length > 0; i++) code[i] ^= key[i % key.Length];
+			byte rot = (byte)(code[0] & 0x07);
+			for (int i = 1; i < code.Length; i++) code[i] = code[i].ROR(rot);
+			Assert.Equal((ushort)line.CodeNumber, BitConverter.ToUInt16(code, 7)); // ticket number
+			Assert.Equal(1, code[9]);                                               // one portion
+			Assert.Equal(800, BitConverter.ToUInt16(code, 10));                    // 400 kg cement per m³, 2 m³
+			Assert.Equal(3000, BitConverter.ToUInt16(code, 12));                   // 1500 kg gravel per m³
+			Assert.Equal(90, BitConverter.ToUInt16(code, 20));                     // mixing time
+			Assert.Contains(cart.Record.NumberFormatted, html);
+
+			Assert.StartsWith("%PDF-", Encoding.ASCII.GetString(Dokument.NachId(line.AbholbelegA4PdfGuid).Daten, 0, 5));
+		}
+
+		[Fact]
+		public void SelberaLayoutMakesA4Pdfs()
+		{
+			Configuration.Print.Layout = 1;
+			var (cart, _) = Sale();
+			WarenkorbPosten line = WarenkorbPosten.NachWarenkorb(cart.Record.Id.Value).Values.Single(p => p.AbholbelegBonHtmlGuid != Guid.Empty);
+
+			Dokument slip = Dokument.NachId(line.AbholbelegA4PdfGuid);
+			Dokument note = Dokument.NachId(cart.Record.LieferscheinA4PdfGuid);
+			Assert.StartsWith("%PDF-", Encoding.ASCII.GetString(slip.Daten, 0, 5));
+			Assert.StartsWith("%PDF-", Encoding.ASCII.GetString(note.Daten, 0, 5));
+		}
+
+		[Fact]
+		public void DeliveryNoteIsMadeAndMailed()
+		{
+			Configuration.Print.Layout = 0;
+			var (cart, customer) = Sale();
+			string bon = Encoding.UTF8.GetString(Dokument.NachId(cart.Record.LieferscheinBonHtmlGuid).Daten);
+			Assert.Contains("Beton C25/30", bon);
+			Assert.Contains(cart.Record.NumberFormatted, bon);
+			Assert.Contains("Erika Muster", bon);
+			Assert.Matches("MwSt\\.&nbsp;19[.,]0+&nbsp;%", bon);
+			Dokument pdf = Dokument.NachId(cart.Record.LieferscheinA4PdfGuid);
+			Assert.StartsWith("%PDF-", Encoding.ASCII.GetString(pdf.Daten, 0, 5));
+
+			// As the delivery note's Email handler does: let syncing run, wait for one under way, then sync.
+			Valnezo.LocalDatabase.Manager.PauseSync = false;
+			while (Valnezo.LocalDatabase.Manager.Syncing) System.Threading.Thread.Sleep(100);
+			Kunde.Sync();
+			Dokument.Sync();
+			Warenkorb.Sync();
+			int company = Configuration.Terminal.companyId;
+			Configuration.Terminal.companyId = 1;
+			try { Assert.True(Api.Orders.SendMail(cart.Record, true)); }
+			finally { Configuration.Terminal.companyId = company; }
+			string mail = Directory.GetFiles(MailFolder, "*.eml").Select(File.ReadAllText).Single(m => m.Contains("To: " + customer.EMail));
+			Assert.Contains("Subject: Ihr Lieferschein " + cart.Record.NumberFormatted, mail);
+			Assert.Contains("filename=\"" + pdf.Name + "\"", mail);
+			Assert.Contains(Convert.ToBase64String(pdf.Daten), Regex.Replace(mail, "\\s", ""));
+		}
+
+		[Fact]
+		public void ERechnungOfTheSale()
+		{
+			Configuration.Core.eRechnungActive = true;
+			var (cart, customer) = Sale();
+			string xml = Encoding.UTF8.GetString(Dokument.NachId(cart.Record.LieferscheinXmlGuid).Daten);
+			Assert.Contains("CrossIndustryInvoice", xml);
+			Assert.Contains("Beton C25/30", xml);
+			Assert.Contains("Muster", xml);
+		}
+
+		[Fact]
+		public void StoredDeliveryNotePrintsToTheNamedPrinter()
+		{
+			var (cart, _) = Sale();
+			Dokument pdf = Dokument.NachId(cart.Record.LieferscheinA4PdfGuid);
+			string file = Path.Combine(Path.GetTempPath(), "doc-" + marke + ".pdf");
+			File.WriteAllBytes(file, pdf.Daten);
+			string spool = Path.Combine(Path.GetTempPath(), "doc-spool-" + marke);
+			System.Environment.SetEnvironmentVariable("VALNEZO_SPOOL", spool);
+			try
+			{
+				// A4-Drucker: one of the printers of stubs/Printers/setup.sh (scripts/env.sh)
+				Assert.True(Printer.PrintPDF("A4-Drucker", "A4", file, 2));
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("VALNEZO_SPOOL", null);
+			}
+			try
+			{
+				string job = File.ReadAllText(Directory.GetFiles(spool, "*.job").Single());
+				Assert.Contains("printer=A4-Drucker\ncopies=2\npaper=A4\nfile=" + file + "\n", job);
+				Assert.Equal(pdf.Daten, File.ReadAllBytes(Directory.GetFiles(spool, "*.pdf").Single()));
+			}
+			finally
+			{
+				File.Delete(file);
+				Directory.Delete(spool, true);
+			}
+		}
+
+		/// <summary>A cashier, a customer, and a booked cash sale of 2 m³ of the test's own concrete.</summary>
+		private (NewMainForm.cart, Kunde) Sale()
+		{
+			Global.ProgressForm = Global.ProgressForm ?? new NoProgress();
+			Execute("INSERT INTO beton SET guid = @g, name = 'C25/30', weight = 2400, component_count = 3, component1 = 400, component1_name = 'Zement', component1_order = 1, " +
+				"component2 = 1500, component2_name = 'Kies', component2_order = 2, component3 = 180, component3_name = 'Wasser', component3_order = 3, mixtime = 90", beton);
+			Assert.True(Artikel.Create("Beton C25/30", "DOC" + marke, "", "m³", 2, 19m, 119m, 0m, beton, Guid.Empty, Guid.Empty, null, true, QuantityCodes.Unknown));
+			artikel = Artikel.ByPLU("DOC" + marke);
+			Benutzer.Create("doc-" + marke, "", "Dokument-Test", Guid.Empty, true); // no PIN and disabled: nobody can log in as it
+			Global.CurrentUser = Benutzer.NachNummer("doc-" + marke);
+			Kunde customer = Kunde.Create("", "Erika", "Muster", "", "Am Werk 1", "", "DE", "12345", "Musterstadt", "",
+				"doc." + marke + "@example.org", false, false, Guid.Empty, 0m, 0, 0, "", false, false, "", "", "", false, false);
+
+			NewMainForm form = (NewMainForm)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(NewMainForm));
+			typeof(BRANELOR.Kasse.Program).GetProperty("MainForm").SetValue(null, form);
+			form.CurrentCustomer = customer;
+			form.Cart = new NewMainForm.cart(form);
+			form.Cart.AddProduct(artikel, 2m, 1, false, false);
+			form.Cart.Bezahlung = NewMainForm.PaymentType.Bar;
+			// The table classes ask Retry/Cancel in a message box when a write fails: fail instead of waiting.
+			Task<bool> booked = Task.Run(() => form.Cart.SaveToDatabase());
+			Assert.True(booked.Wait(TimeSpan.FromSeconds(60)), "Die Buchung wartet auf eine Antwort im Fehlerdialog.");
+			Assert.True(booked.Result);
+			return (form.Cart, customer);
+		}
+
+		private static void Execute(string sql, Guid guid)
+		{
+			using (var c = new MySqlConnection(Configuration.Core.localDatabaseString))
+			{
+				c.Open();
+				using (var cmd = new MySqlCommand(sql, c))
+				{
+					cmd.Parameters.AddWithValue("@g", guid.ToByteArray());
+					cmd.ExecuteNonQuery();
+				}
+			}
+		}
+	}
+}

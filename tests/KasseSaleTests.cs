@@ -1,0 +1,336 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using MySqlConnector;
+using Xunit;
+
+namespace Valnezo.Tests
+{
+	/// <summary>
+	/// BRANELOR.Kasse: the steps of a sale through the frames of NewMainForm, as Program.Main starts it
+	/// (in an application domain of its own, as in KasseStartTests) against the databases of scripts/db.sh
+	/// with 005_Valnezo/Database/seed.sql loaded, under Xvfb.
+	/// </summary>
+	[Collection("Kasse")]
+	public class KasseSaleTests : IDisposable
+	{
+		private readonly bool acrobatInstalled = Configuration.Core.acrobatInstalled;
+		private readonly bool updateCheck = Configuration.Core.updateCheck;
+		private readonly bool periodicalUpdateCheck = Configuration.Core.periodicalUpdateCheck;
+		private readonly bool enableWatchdog = Configuration.Print.EnableWatchdog;
+		private readonly string culture = Configuration.Core.culture;
+		private readonly int failedLoginWaitTime = Configuration.Core.FailedLoginWaitTime;
+
+		private AppDomain kasse;
+		private Thread main;
+
+		public KasseSaleTests()
+		{
+			Configuration.Core.acrobatInstalled = true;
+			Configuration.Core.updateCheck = false;
+			Configuration.Core.periodicalUpdateCheck = false;
+			Configuration.Print.EnableWatchdog = false;
+			Configuration.Core.culture = "de-DE";
+			Configuration.Core.FailedLoginWaitTime = 1;
+
+			// The rows a sale needs (user 1001, customers 4711/4712, products 101/201 ...), as scripts/start-kasse.sh loads them.
+			string seed = Path.Combine(Path.GetDirectoryName(typeof(KasseSaleTests).Assembly.Location), "..", "..", "..", "005_Valnezo", "Database", "seed.sql");
+			foreach (string statement in File.ReadAllText(seed).Split(new[] { ";\n" }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string sql = string.Join("\n", statement.Split('\n').Where(line => !line.StartsWith("--"))).Trim();
+				if (sql.Length == 0) continue;
+				using (var connection = new MySqlConnection(sql.Contains("`betontankstelle_remote`.") ? Configuration.Core.remoteDatabaseString : Configuration.Core.localDatabaseString))
+				{
+					connection.Open();
+					using (var command = new MySqlCommand(sql, connection)) command.ExecuteNonQuery();
+				}
+			}
+		}
+
+		public void Dispose()
+		{
+			Holiday(false);
+			if (kasse != null)
+			{
+				kasse.DoCallBack(CloseMainWindow);
+				main.Join(TimeSpan.FromSeconds(30));
+			}
+			Configuration.Core.acrobatInstalled = acrobatInstalled;
+			Configuration.Core.updateCheck = updateCheck;
+			Configuration.Core.periodicalUpdateCheck = periodicalUpdateCheck;
+			Configuration.Print.EnableWatchdog = enableWatchdog;
+			Configuration.Core.culture = culture;
+			Configuration.Core.FailedLoginWaitTime = failedLoginWaitTime;
+		}
+
+		[Fact]
+		public void LoginRefusesAWrongPinAndReachesTheStartScreenWithTheRightOne()
+		{
+			StartKasse();
+
+			Press("AnmeldungButton{0}", "10019999");
+			Assert.True((bool)Read(ErrorLabelVisible));
+			Assert.Equal(new[] { "AnmeldungTab" }, (string[])Read(Pages));
+
+			// The keypad comes back once the lockout (FailedLoginWaitTime) has passed.
+			Until(() => !(bool)Read(ErrorLabelVisible));
+			Press("AnmeldungButton{0}", "10011234");
+			Assert.Equal(new[] { "StartTab" }, (string[])Read(Pages));
+
+			// The language buttons of the start screen switch the culture the frames are translated with
+			// (the window's culture: a call from the test's thread brings its own thread culture along).
+			Click("EnglishLanguageButton");
+			Assert.Equal("en-US", (string)Read(UiCulture));
+			Click("CeskeLanguageButton");
+			Assert.Equal("cs-CZ", (string)Read(UiCulture));
+			Click("GermanLanguageButton");
+			Assert.Equal("de-DE", (string)Read(UiCulture));
+		}
+
+		[Fact]
+		public void ACustomerChosenByNumberBuysOnAccount()
+		{
+			// Today a holiday: the gravel's holiday fee (10 %) is charged; on a Saturday its Saturday fee as well.
+			Holiday(true);
+			StartKasse();
+			Press("AnmeldungButton{0}", "10011234");
+			Click("StartKundenkontoButton");
+			Press("Kundenwahl{0}Button", "0000004711");
+			Assert.Equal("Müller, Max, Musterstadt", Text("KundenwahlKundennameLabel"));
+			Click("KundenwahlBestätigenButton");
+			Assert.Equal(new[] { "ProduktauswahlTab" }, (string[])Read(Pages));
+
+			// PLU 201, gravel: one tonne at its list price, no tier yet.
+			Press("ProduktauswahlNumpad{0}", "2");
+			Click("ProduktauswahlKasse");
+			Until(() => ((string[])Read(Pages))?.SequenceEqual(new[] { "BezahlungTab" }) == true);
+			// 4711 may buy on credit: the payment choice offers the bill.
+			Assert.True(Visible("BezahlungRechnung"));
+			Click("BezahlungRechnung");
+			Until(() => ((string[])Read(Pages))?.SequenceEqual(new[] { "LieferscheinTab" }) == true, 30);
+
+			object cartId = Read(CartId);
+			decimal saturday = DateTime.Today.DayOfWeek == DayOfWeek.Saturday ? 25m : 0m;
+			Assert.Equal(new object[] { "Rechnung", 28.5m + 2.85m + saturday }, Row("SELECT payment, sum FROM carts WHERE guid = @cart", cartId));
+			Assert.Equal(new object[] { "Kies 2/16 lose", 1m, 0L }, Row("SELECT product_name, amount, CAST(LENGTH(code) AS SIGNED) FROM cart_items WHERE cart_guid = @cart AND product_name LIKE 'Kies%'", cartId));
+			Assert.Equal(new object[] { 2.85m }, Row("SELECT price FROM cart_items WHERE cart_guid = @cart AND product_name LIKE 'Sonn- und Feiertagszuschlag%'", cartId));
+
+			Click("LieferscheinSkip");
+			Assert.Equal(new[] { "StartTab" }, (string[])Read(Pages));
+
+			// The next sale goes on undisturbed by the delivery note's preview left behind (its retry after 5 s).
+			Click("StartGastkaufButton");
+			Thread.Sleep(6000);
+			Assert.Equal(new[] { "ProduktauswahlTab" }, (string[])Read(Pages));
+		}
+
+		[Fact]
+		public void AGuestBuysConcreteInPortionsForCashWithAMachineCode()
+		{
+			StartKasse();
+			Press("AnmeldungButton{0}", "10011234");
+			Click("StartGastkaufButton");
+			Press("ProduktauswahlNumpad{0}", "1");
+			Assert.Equal(new[] { "BetonmengenwahlTab" }, (string[])Read(Pages));
+
+			// 1.50 m³ on a model that mixes 0.25 to 1 m³ at a time: at least two portions.
+			Press("BetonmengenwahlNumPad{0}", "150");
+			Click("BetonmengenwahlPortionswahl");
+			Assert.Equal("2", Text("BetonmengenwahlPortionen"));
+			Click("BetonmengenwahlPortionenBestätigen");
+			Click("BetonmengenwahlVerzögererNein");
+			Assert.Equal(new[] { "ProduktauswahlTab" }, (string[])Read(Pages));
+
+			Click("ProduktauswahlKasse");
+			Until(() => ((string[])Read(Pages))?.SequenceEqual(new[] { "LadungswarnungHinweis" }) == true);
+			Click("LadungswarnungWeiter");
+			Until(() => ((string[])Read(Pages))?.SequenceEqual(new[] { "BezahlungTab" }) == true);
+			// A guest pays at once: no bill.
+			Assert.False(Visible("BezahlungRechnung"));
+			Click("BezahlungBar");
+			Until(() => ((string[])Read(Pages))?.SequenceEqual(new[] { "LieferscheinTab" }) == true, 30);
+
+			// 1.5 m³ × 145.00 = 217.50, less 5 % above 100.00, plus the concrete's fee of 3.50; the
+			// concrete line alone carries the machine code, in two portions.
+			object cartId = Read(CartId);
+			Assert.Equal(new object[] { "Barzahlung", 210.125m }, Row("SELECT payment, sum FROM carts WHERE guid = @cart", cartId));
+			Assert.Equal(new object[] { "Beton C25/30 F3", 1.5m, 2L }, Row("SELECT product_name, amount, CAST(portionen AS SIGNED) FROM cart_items WHERE cart_guid = @cart AND LENGTH(code) > 0", cartId));
+			Assert.Equal(new object[] { 3L, 1L }, Row("SELECT COUNT(*), COUNT(NULLIF(LENGTH(code), 0)) FROM cart_items WHERE cart_guid = @cart", cartId));
+
+			Click("LieferscheinSkip");
+			Assert.Equal(new[] { "KassenbonTab" }, (string[])Read(Pages));
+			Click("KassenbonSkipPrint");
+			Assert.Equal(new[] { "StartTab" }, (string[])Read(Pages));
+		}
+
+		[Fact]
+		public void AConcreteVolumeBelowTheModelsSmallestPortionIsRaisedToIt()
+		{
+			StartKasse();
+			Press("AnmeldungButton{0}", "10011234");
+			Click("StartGastkaufButton");
+			Press("ProduktauswahlNumpad{0}", "1");
+
+			// 0.10 m³: below the model's 0.25 m³, so the volume is raised, the warning shown and the
+			// portions not yet offered; the next press takes the raised volume, in one portion.
+			Press("BetonmengenwahlNumPad{0}", "10");
+			Click("BetonmengenwahlPortionswahl");
+			Assert.True(Visible("BetonmengenwahlMengeWarning"));
+			Assert.False(Visible("BetonmengenwahlPortionenBestätigen"));
+			Click("BetonmengenwahlPortionswahl");
+			Assert.True(Visible("BetonmengenwahlPortionenBestätigen"));
+			Assert.Equal("1", Text("BetonmengenwahlPortionen"));
+		}
+
+		/// <summary>Makes today a holiday of this test's own (or takes it back), in both databases.</summary>
+		private static void Holiday(bool today)
+		{
+			foreach (string database in new[] { Configuration.Core.localDatabaseString, Configuration.Core.remoteDatabaseString })
+				using (var connection = new MySqlConnection(database))
+				{
+					connection.Open();
+					using (var command = new MySqlCommand(today
+						? "INSERT IGNORE INTO feiertage (guid, date, name) VALUES (@guid, @date, 'KasseSaleTests')"
+						: "DELETE FROM feiertage WHERE guid = @guid", connection))
+					{
+						command.Parameters.AddWithValue("@guid", System.Text.Encoding.ASCII.GetBytes("kasse-test-heute"));
+						command.Parameters.AddWithValue("@date", DateTime.Today);
+						command.ExecuteNonQuery();
+					}
+				}
+		}
+
+		private static object[] Row(string sql, object cart)
+		{
+			using (var connection = new MySqlConnection(Configuration.Core.localDatabaseString))
+			{
+				connection.Open();
+				using (var command = new MySqlCommand(sql, connection))
+				{
+					command.Parameters.AddWithValue("@cart", cart);
+					using (var reader = command.ExecuteReader())
+					{
+						Assert.True(reader.Read());
+						object[] values = new object[reader.FieldCount];
+						for (int i = 0; i < values.Length; i++)
+							values[i] = reader.GetValue(i);
+						return values;
+					}
+				}
+			}
+		}
+
+		private string Text(string control)
+		{
+			kasse.SetData("control", control);
+			return (string)Read(ControlText);
+		}
+
+		private bool Visible(string control)
+		{
+			kasse.SetData("control", control);
+			return (bool)Read(ControlVisible);
+		}
+
+		private void StartKasse()
+		{
+			string bin = Path.GetDirectoryName(typeof(KasseSaleTests).Assembly.Location);
+			kasse = AppDomain.CreateDomain("KasseSale", null, new AppDomainSetup { ApplicationBase = bin });
+			AppDomain domain = kasse;
+			main = new Thread(() => domain.ExecuteAssembly(Path.Combine(bin, "BRANELOR.Kasse.exe"))) { IsBackground = true };
+			main.Start();
+			Until(() => main.IsAlive && Read(Pages) != null, 60);
+		}
+
+		private void Until(Func<bool> done, int seconds = 15)
+		{
+			for (DateTime end = DateTime.Now.AddSeconds(seconds); !done(); Thread.Sleep(200))
+				Assert.True(DateTime.Now < end, "timed out");
+		}
+
+		/// <summary>Clicks the buttons of a keypad (names like "Kundenwahl{0}Button"), one digit after the other.</summary>
+		private void Press(string names, string digits)
+		{
+			foreach (char digit in digits)
+				Click(string.Format(names, digit));
+		}
+
+		private void Click(string control)
+		{
+			kasse.SetData("control", control);
+			kasse.DoCallBack(ClickControl);
+		}
+
+		private object Read(CrossAppDomainDelegate reader)
+		{
+			kasse.SetData("result", null);
+			kasse.DoCallBack(reader);
+			return kasse.GetData("result");
+		}
+
+		// The callbacks below run in the Kasse's domain, on the main window's thread.
+
+		private static void OnMainWindow(Func<Form, object> action)
+		{
+			Form form = BRANELOR.Kasse.Program.MainForm;
+			if (form == null || !form.Visible) return;
+			// A window whose thread has ended answers no more: the step fails instead of waiting for ever.
+			IAsyncResult call = form.BeginInvoke((Func<object>)(() => action(form)));
+			if (!call.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30))) throw new TimeoutException("The Kasse's window does not answer.");
+			AppDomain.CurrentDomain.SetData("result", form.EndInvoke(call));
+		}
+
+		private static void ClickControl()
+		{
+			string name = (string)AppDomain.CurrentDomain.GetData("control");
+			OnMainWindow(form =>
+			{
+				Control control = form.Controls.Find(name, true).Single();
+				typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
+				return null;
+			});
+		}
+
+		private static void ControlText()
+		{
+			string name = (string)AppDomain.CurrentDomain.GetData("control");
+			OnMainWindow(form => form.Controls.Find(name, true).Single().Text);
+		}
+
+		private static void ControlVisible()
+		{
+			string name = (string)AppDomain.CurrentDomain.GetData("control");
+			OnMainWindow(form => form.Controls.Find(name, true).Single().Visible);
+		}
+
+		/// <summary>The id of the cart booked last, as stored (binary guid).</summary>
+		private static void CartId()
+		{
+			OnMainWindow(form => ((BRANELOR.Kasse.Forms.NewMainForm)form).Cart.Record.Id.Value.ToByteArray());
+		}
+
+		private static void Pages()
+		{
+			OnMainWindow(form => ((TabControl)form.Controls.Find("TabControl", true).Single()).TabPages.Cast<TabPage>().Select(page => page.Name).ToArray());
+		}
+
+		private static void ErrorLabelVisible()
+		{
+			OnMainWindow(form => form.Controls.Find("AnmeldungFehlerLabel", true).Single().Visible);
+		}
+
+		private static void UiCulture()
+		{
+			OnMainWindow(form => ((BRANELOR.Kasse.Forms.NewMainForm)form).currentCulture);
+		}
+
+		private static void CloseMainWindow()
+		{
+			Form form = BRANELOR.Kasse.Program.MainForm;
+			if (form != null && form.IsHandleCreated) form.BeginInvoke((Action)form.Close).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30));
+		}
+	}
+}
