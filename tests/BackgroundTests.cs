@@ -379,13 +379,10 @@ namespace Valnezo.Tests
 		[Fact]
 		public void OfficeModeStartsAfterTheSimpleLoginOnTheOfficePage()
 		{
-			var core = Configuration.Core;
-			(bool officeMode, bool acrobat, bool update, bool periodical) = (core.officeMode, core.acrobatInstalled, core.updateCheck, core.periodicalUpdateCheck);
-			(core.officeMode, core.acrobatInstalled, core.updateCheck, core.periodicalUpdateCheck) = (true, true, false, false);
-			try
+			using (new KasseSettings())
 			{
-				// Mono writes registry changes to disk a while after the change; the Kasse's domain reads the disk.
-				using (var schlüssel = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Valnezo\Quasimix", true)) schlüssel.Flush();
+				Configuration.Core.officeMode = true;
+				KasseSettings.Flush();
 				string bin = Path.GetDirectoryName(typeof(BackgroundTests).Assembly.Location);
 				AppDomain kasse = AppDomain.CreateDomain("Kasse", null, new AppDomainSetup { ApplicationBase = bin });
 				Thread main = new Thread(() => kasse.ExecuteAssembly(Path.Combine(bin, "BRANELOR.Kasse.exe"))) { IsBackground = true };
@@ -404,11 +401,6 @@ namespace Valnezo.Tests
 
 				Assert.Equal(new[] { "OfficeTab" }, pages);
 				Assert.Equal("1001", benutzer);
-			}
-			finally
-			{
-				(core.officeMode, core.acrobatInstalled, core.updateCheck, core.periodicalUpdateCheck) = (officeMode, acrobat, update, periodical);
-				using (var schlüssel = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Valnezo\Quasimix", true)) schlüssel.Flush();
 			}
 		}
 

@@ -17,24 +17,15 @@ namespace Valnezo.Tests
 	[Collection("Kasse")]
 	public class KasseSaleTests : IDisposable
 	{
-		private readonly bool acrobatInstalled = Configuration.Core.acrobatInstalled;
-		private readonly bool updateCheck = Configuration.Core.updateCheck;
-		private readonly bool periodicalUpdateCheck = Configuration.Core.periodicalUpdateCheck;
-		private readonly bool enableWatchdog = Configuration.Print.EnableWatchdog;
-		private readonly string culture = Configuration.Core.culture;
-		private readonly int failedLoginWaitTime = Configuration.Core.FailedLoginWaitTime;
+		private readonly KasseSettings settings = new KasseSettings();
 
 		private AppDomain kasse;
 		private Thread main;
 
 		public KasseSaleTests()
 		{
-			Configuration.Core.acrobatInstalled = true;
-			Configuration.Core.updateCheck = false;
-			Configuration.Core.periodicalUpdateCheck = false;
-			Configuration.Print.EnableWatchdog = false;
-			Configuration.Core.culture = "de-DE";
 			Configuration.Core.FailedLoginWaitTime = 1;
+			KasseSettings.Flush();
 
 			// The rows a sale needs (user 1001, customers 4711/4712, products 101/201 ...), as scripts/start-kasse.sh loads them.
 			string seed = Path.Combine(Path.GetDirectoryName(typeof(KasseSaleTests).Assembly.Location), "..", "..", "..", "005_Valnezo", "Database", "seed.sql");
@@ -58,12 +49,7 @@ namespace Valnezo.Tests
 				kasse.DoCallBack(CloseMainWindow);
 				main.Join(TimeSpan.FromSeconds(30));
 			}
-			Configuration.Core.acrobatInstalled = acrobatInstalled;
-			Configuration.Core.updateCheck = updateCheck;
-			Configuration.Core.periodicalUpdateCheck = periodicalUpdateCheck;
-			Configuration.Print.EnableWatchdog = enableWatchdog;
-			Configuration.Core.culture = culture;
-			Configuration.Core.FailedLoginWaitTime = failedLoginWaitTime;
+			settings.Dispose();
 		}
 
 		[Fact]

@@ -20,30 +20,9 @@ namespace Valnezo.Tests
 	[Collection("Kasse")]
 	public class KasseStartTests : IDisposable
 	{
-		// The settings scripts/start-kasse.sh writes for this machine; put back after the test.
-		private readonly bool acrobatInstalled = Configuration.Core.acrobatInstalled;
-		private readonly bool updateCheck = Configuration.Core.updateCheck;
-		private readonly bool periodicalUpdateCheck = Configuration.Core.periodicalUpdateCheck;
-		private readonly bool enableWatchdog = Configuration.Print.EnableWatchdog;
-		private readonly string culture = Configuration.Core.culture;
+		private readonly KasseSettings settings = new KasseSettings();
 
-		public KasseStartTests()
-		{
-			Configuration.Core.acrobatInstalled = true;
-			Configuration.Core.updateCheck = false;
-			Configuration.Core.periodicalUpdateCheck = false;
-			Configuration.Print.EnableWatchdog = false;
-			if (culture.Length < 2) Configuration.Core.culture = "de-DE";
-		}
-
-		public void Dispose()
-		{
-			Configuration.Core.acrobatInstalled = acrobatInstalled;
-			Configuration.Core.updateCheck = updateCheck;
-			Configuration.Core.periodicalUpdateCheck = periodicalUpdateCheck;
-			Configuration.Print.EnableWatchdog = enableWatchdog;
-			Configuration.Core.culture = culture;
-		}
+		public void Dispose() => settings.Dispose();
 
 		[Fact]
 		public void MainWindowOpensOnTheLoginScreen()

@@ -20,29 +20,18 @@ namespace Valnezo.Tests
 	public class KasseZvtTests : IDisposable
 	{
 		private readonly string dir = Path.Combine(Path.GetTempPath(), "kasse-zvt-tests-" + Guid.NewGuid().ToString("N"));
-		private readonly Dictionary<string, object> saved = new Dictionary<string, object>();
-		private readonly string[] names = { "aktiv", "StartDelay", "EndOfDay", "PrintFile" };
-		private readonly bool acrobatInstalled = Configuration.Core.acrobatInstalled;
-		private readonly bool updateCheck = Configuration.Core.updateCheck;
-		private readonly bool periodicalUpdateCheck = Configuration.Core.periodicalUpdateCheck;
-		private readonly bool enableWatchdog = Configuration.Print.EnableWatchdog;
-		private readonly DateTime lastZvtSync = Configuration.Core.LastZvtSync;
+		private readonly KasseSettings settings = new KasseSettings();
 		private AppDomain kasse;
 		private Thread main;
 
 		public KasseZvtTests()
 		{
 			Directory.CreateDirectory(dir);
-			using (var key = ZvtKey()) foreach (var name in names) saved[name] = key.GetValue(name);
-			Configuration.Core.acrobatInstalled = true;
-			Configuration.Core.updateCheck = false;
-			Configuration.Core.periodicalUpdateCheck = false;
-			Configuration.Print.EnableWatchdog = false;
 			Configuration.Zvt.Aktiv = true;
 			Configuration.Zvt.StartDelay = 2;
 			Configuration.Zvt.EndOfDay = false;
 			Configuration.Zvt.PrintFile = Path.Combine(dir, "cardterm.prn");
-			Flush();
+			KasseSettings.Flush();
 		}
 
 		public void Dispose()
@@ -56,25 +45,8 @@ namespace Valnezo.Tests
 				unload.Start();
 				unload.Join(TimeSpan.FromSeconds(20));
 			}
-			using (var key = ZvtKey())
-				foreach (var name in names)
-					if (saved[name] == null) key.DeleteValue(name, false); else key.SetValue(name, saved[name]);
-			Configuration.Core.acrobatInstalled = acrobatInstalled;
-			Configuration.Core.updateCheck = updateCheck;
-			Configuration.Core.periodicalUpdateCheck = periodicalUpdateCheck;
-			Configuration.Print.EnableWatchdog = enableWatchdog;
-			Configuration.Core.LastZvtSync = lastZvtSync;
-			Flush();
+			settings.Dispose();
 			Directory.Delete(dir, true);
-		}
-
-		private static RegistryKey ZvtKey() => Registry.CurrentUser.CreateSubKey(@"Software\Valnezo\Quasimix\Zvt");
-
-		/// <summary>Written to the registry files at once: the Kasse's domain and the terminal read them there.</summary>
-		private static void Flush()
-		{
-			using (var key = ZvtKey()) key.Flush();
-			using (var key = Registry.CurrentUser.CreateSubKey(@"Software\Valnezo\Quasimix")) key.Flush();
 		}
 
 		/// <summary>Starts Program.Main and waits for its main window; true when the start waited in ZvtWaitingDialog.</summary>

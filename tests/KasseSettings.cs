@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Win32;
+
+namespace Valnezo.Tests
+{
+	/// <summary>
+	/// The settings scripts/start-kasse.sh writes for this machine (terminal 1 of company 1 from seed.sql,
+	/// German, no Acrobat installer, no update check, no print watchdog), set for a test's start of the
+	/// Kasse and put back after it. Mono keeps registry writes in memory for a few seconds; they are
+	/// flushed to the files here, because the Kasse's own application domain reads them there.
+	/// </summary>
+	internal sealed class KasseSettings : IDisposable
+	{
+		private static readonly string[] keys = { "", @"\Standort", @"\Druck", @"\Zvt" };
+		private readonly Dictionary<string, Dictionary<string, Tuple<object, RegistryValueKind>>> saved =
+			new Dictionary<string, Dictionary<string, Tuple<object, RegistryValueKind>>>();
+
+		public KasseSettings()
+		{
+			foreach (string path in keys)
+				using (RegistryKey key = Key(path))
+					saved[path] = key.GetValueNames().ToDictionary(name => name, name => Tuple.Create(key.GetValue(name), key.GetValueKind(name)));
+			Configuration.Terminal.companyId = 1;
+			Configuration.Terminal.terminalId = 1;
+			Configuration.Core.culture = "de-DE";
+			Configuration.Core.acrobatInstalled = true;
+			Configuration.Core.updateCheck = false;
+			Configuration.Core.periodicalUpdateCheck = false;
+			Configuration.Print.EnableWatchdog = false;
+			Flush();
+		}
+
+		public void Dispose()
+		{
+			foreach (string path in keys)
+				using (RegistryKey key = Key(path))
+				{
+					foreach (string name in key.GetValueNames().Where(name => !saved[path].ContainsKey(name)))
+						key.DeleteValue(name, false);
+					foreach (var value in saved[path])
+						key.SetValue(value.Key, value.Value.Item1, value.Value.Item2);
+				}
+			Flush();
+		}
+
+		public static void Flush()
+		{
+			foreach (string path in keys)
+				using (RegistryKey key = Key(path)) key.Flush();
+		}
+
+		private static RegistryKey Key(string path) => Registry.CurrentUser.CreateSubKey(@"Software\Valnezo\Quasimix" + path);
+	}
+}
