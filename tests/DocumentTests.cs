@@ -30,17 +30,17 @@ namespace Valnezo.Tests
 		private static readonly string MailFolder = Path.Combine(
 			System.Environment.GetEnvironmentVariable("RUN_DIR") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "run"), "mail");
 
-		// Settings the tests change; put back afterwards.
-		private readonly int layout = Configuration.Print.Layout;
-		private readonly bool eRechnung = Configuration.Core.eRechnungActive;
+		// Settings the tests change (and the terminal's, as the Kasse's start copies them); put back afterwards.
+		private readonly KasseSettings settings = new KasseSettings();
 		private readonly string marke = Guid.NewGuid().ToString("N").Substring(0, 8);
 		private readonly Guid beton = Guid.NewGuid();
 		private Artikel artikel;
 
+		public DocumentTests() => BRANELOR.Kasse.Program.SyncTerminalSettings(true);
+
 		public void Dispose()
 		{
-			Configuration.Print.Layout = layout;
-			Configuration.Core.eRechnungActive = eRechnung;
+			settings.Dispose();
 			if (artikel != null) Execute("DELETE FROM articles WHERE guid = @g", artikel.Id.Value);
 			Execute("DELETE FROM beton WHERE guid = @g", beton);
 		}

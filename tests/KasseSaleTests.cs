@@ -26,19 +26,6 @@ namespace Valnezo.Tests
 		{
 			Configuration.Core.FailedLoginWaitTime = 1;
 			KasseSettings.Flush();
-
-			// The rows a sale needs (user 1001, customers 4711/4712, products 101/201 ...), as scripts/start-kasse.sh loads them.
-			string seed = Path.Combine(Path.GetDirectoryName(typeof(KasseSaleTests).Assembly.Location), "..", "..", "..", "005_Valnezo", "Database", "seed.sql");
-			foreach (string statement in File.ReadAllText(seed).Split(new[] { ";\n" }, StringSplitOptions.RemoveEmptyEntries))
-			{
-				string sql = string.Join("\n", statement.Split('\n').Where(line => !line.StartsWith("--"))).Trim();
-				if (sql.Length == 0) continue;
-				using (var connection = new MySqlConnection(sql.Contains("`betontankstelle_remote`.") ? Configuration.Core.remoteDatabaseString : Configuration.Core.localDatabaseString))
-				{
-					connection.Open();
-					using (var command = new MySqlCommand(sql, connection)) command.ExecuteNonQuery();
-				}
-			}
 		}
 
 		public void Dispose()

@@ -1,14 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Microsoft.Win32;
+using MySqlConnector;
 
 namespace Valnezo.Tests
 {
 	/// <summary>
-	/// The settings scripts/start-kasse.sh writes for this machine (terminal 1 of company 1 from seed.sql,
-	/// German, no Acrobat installer, no update check, no print watchdog), set for a test's start of the
-	/// Kasse and put back after it. Mono keeps registry writes in memory for a few seconds; they are
+	/// What scripts/start-kasse.sh prepares for a start of the Kasse: the rows of seed.sql (terminal 1
+	/// of company 1, user 1001, customers 4711/4712, products 101/201 ...) and the settings it writes
+	/// for this machine (that terminal, German, no Acrobat installer, no update check, no print
+	/// watchdog), set for a test and put back after it. Mono keeps registry writes in memory for a few seconds; they are
 	/// flushed to the files here, because the Kasse's own application domain reads them there.
 	/// </summary>
 	internal sealed class KasseSettings : IDisposable
@@ -19,6 +22,17 @@ namespace Valnezo.Tests
 
 		public KasseSettings()
 		{
+			string seed = Path.Combine(Path.GetDirectoryName(typeof(KasseSettings).Assembly.Location), "..", "..", "..", "005_Valnezo", "Database", "seed.sql");
+			foreach (string statement in File.ReadAllText(seed).Split(new[] { ";\n" }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string sql = string.Join("\n", statement.Split('\n').Where(line => !line.StartsWith("--"))).Trim();
+				if (sql.Length == 0) continue;
+				using (var connection = new MySqlConnection(sql.Contains("`betontankstelle_remote`.") ? Configuration.Core.remoteDatabaseString : Configuration.Core.localDatabaseString))
+				{
+					connection.Open();
+					using (var command = new MySqlCommand(sql, connection)) command.ExecuteNonQuery();
+				}
+			}
 			foreach (string path in keys)
 				using (RegistryKey key = Key(path))
 					saved[path] = key.GetValueNames().ToDictionary(name => name, name => Tuple.Create(key.GetValue(name), key.GetValueKind(name)));

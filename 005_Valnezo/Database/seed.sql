@@ -1,6 +1,6 @@
 -- What a first start of the register needs (loaded by scripts/start-kasse.sh after scripts/db.sh):
 -- in the company's remote database a machine model and this register's terminal row (company 1,
--- terminal number 1), and in both databases a user group for the register staff and one user
+-- terminal number 1), and in both databases a user group for the register staff, with the rights of the admin area, and one user
 -- (number 1001, PIN 1234) with the same guid, so the sync matches them. No licence setting.
 -- Existing rows are kept; each statement can run again.
 
@@ -18,11 +18,19 @@ UPDATE `betontankstelle_remote`.`terminal` SET `keyfile` = UNHEX('4265746F6E7374
   WHERE `id` = 1 AND `keyfile` IS NULL;
 
 INSERT IGNORE INTO `betontankstelle_remote`.`groups` (`guid`, `name`, `canEinstellungen`, `canKunden`, `canKasse`, `canProdukte`,
-    `FrontendAdministration`, `FrontendKasse`, `KundenLesen`, `KundenSchreiben`)
-  VALUES (UNHEX('6B617373652D67727570706531303031'), 'Kasse', 1, 1, 1, 1, 1, 1, 1, 1);
+    `FrontendAdministration`, `FrontendKasse`, `KundenLesen`, `KundenSchreiben`,
+    `BenutzerLesen`, `BenutzerSchreiben`, `BenutzerLöschen`, `BenutzergruppenLesen`, `BenutzergruppenSchreiben`, `BenutzergruppenLöschen`, `FeiertageLesen`, `FeiertageSchreiben`, `FeiertageLöschen`,
+    `GebührenLesen`, `GebührenSchreiben`, `GebührenLöschen`, `BetonsortenLesen`, `BetonsortenSchreiben`, `BetonsortenLöschen`, `AnlagenkonfigurationLesen`, `AnlagenkonfigurationSchreiben`, `DruckeinstellungenLesen`,
+    `DruckeinstellungenSchreiben`, `ExportLesen`, `ExportSchreiben`, `BackupsLesen`, `BackupsSchreiben`, `BackupsLöschen`, `BackupsWiederherstellen`)
+  VALUES (UNHEX('6B617373652D67727570706531303031'), 'Kasse', 1, 1, 1, 1, 1, 1, 1, 1,
+    1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1);
 INSERT IGNORE INTO `betontankstelle`.`groups` (`guid`, `name`, `canEinstellungen`, `canKunden`, `canKasse`, `canProdukte`,
-    `FrontendAdministration`, `FrontendKasse`, `KundenLesen`, `KundenSchreiben`)
-  VALUES (UNHEX('6B617373652D67727570706531303031'), 'Kasse', 1, 1, 1, 1, 1, 1, 1, 1);
+    `FrontendAdministration`, `FrontendKasse`, `KundenLesen`, `KundenSchreiben`,
+    `BenutzerLesen`, `BenutzerSchreiben`, `BenutzerLöschen`, `BenutzergruppenLesen`, `BenutzergruppenSchreiben`, `BenutzergruppenLöschen`, `FeiertageLesen`, `FeiertageSchreiben`, `FeiertageLöschen`,
+    `GebührenLesen`, `GebührenSchreiben`, `GebührenLöschen`, `BetonsortenLesen`, `BetonsortenSchreiben`, `BetonsortenLöschen`, `AnlagenkonfigurationLesen`, `AnlagenkonfigurationSchreiben`, `DruckeinstellungenLesen`,
+    `DruckeinstellungenSchreiben`, `ExportLesen`, `ExportSchreiben`, `BackupsLesen`, `BackupsSchreiben`, `BackupsLöschen`, `BackupsWiederherstellen`)
+  VALUES (UNHEX('6B617373652D67727570706531303031'), 'Kasse', 1, 1, 1, 1, 1, 1, 1, 1,
+    1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1);
 
 INSERT IGNORE INTO `betontankstelle_remote`.`users` (`guid`, `nummer`, `name`, `pin`, `group_guid`, `disabled`)
   VALUES (UNHEX('6B617373652D62656E75747A65723031'), '1001', 'Kassierer', '1234', UNHEX('6B617373652D67727570706531303031'), 0);
