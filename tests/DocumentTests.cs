@@ -49,6 +49,7 @@ namespace Valnezo.Tests
 		public void PickUpSlipCarriesTheTicketOfItsLine()
 		{
 			Configuration.Print.Layout = 0;
+			Configuration.Print.Abholbelege.PrintData = true;
 			var (cart, customer) = Sale();
 			WarenkorbPosten line = WarenkorbPosten.NachWarenkorb(cart.Record.Id.Value).Values.Single(p => p.AbholbelegBonHtmlGuid != Guid.Empty);
 			string html = Encoding.UTF8.GetString(Dokument.NachId(line.AbholbelegBonHtmlGuid).Daten);

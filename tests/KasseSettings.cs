@@ -16,7 +16,7 @@ namespace Valnezo.Tests
 	/// </summary>
 	internal sealed class KasseSettings : IDisposable
 	{
-		private static readonly string[] keys = { "", @"\Standort", @"\Druck", @"\Zvt" };
+		private static readonly string[] keys = { "", @"\Standort", @"\Druck", @"\Druck\Abholbelege", @"\Zvt" };
 		private readonly Dictionary<string, Dictionary<string, Tuple<object, RegistryValueKind>>> saved =
 			new Dictionary<string, Dictionary<string, Tuple<object, RegistryValueKind>>>();
 
