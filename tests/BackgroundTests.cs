@@ -398,6 +398,7 @@ namespace Valnezo.Tests
 				string benutzer = (string)kasse.GetData("benutzer");
 				kasse.DoCallBack(SchließeHauptfenster);
 				main.Join(TimeSpan.FromSeconds(30));
+				KasseSettings.Unload(kasse);
 
 				Assert.Equal(new[] { "OfficeTab" }, pages);
 				Assert.Equal("1001", benutzer);

@@ -30,12 +30,14 @@ namespace Valnezo.Tests
 
 		public void Dispose()
 		{
-			Holiday(false);
 			if (kasse != null)
 			{
 				kasse.DoCallBack(CloseMainWindow);
 				main.Join(TimeSpan.FromSeconds(30));
+				KasseSettings.Unload(kasse);
 			}
+			// After the Kasse has stopped, whose sync would bring the day back.
+			Holiday(false);
 			settings.Dispose();
 		}
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Microsoft.Win32;
 using MySqlConnector;
 
@@ -57,6 +58,17 @@ namespace Valnezo.Tests
 						key.SetValue(value.Key, value.Value.Item1, value.Value.Item2);
 				}
 			Flush();
+		}
+
+		/// <summary>
+		/// Unloads the Kasse's application domain once its window is closed: that writes the registry keys it
+		/// holds now, so they cannot later overwrite the settings put back by <see cref="Dispose"/>.
+		/// </summary>
+		public static void Unload(AppDomain kasse)
+		{
+			Thread unload = new Thread(() => { try { AppDomain.Unload(kasse); } catch (CannotUnloadAppDomainException) { } });
+			unload.Start();
+			unload.Join(TimeSpan.FromSeconds(20));
 		}
 
 		public static void Flush()

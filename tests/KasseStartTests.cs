@@ -41,6 +41,7 @@ namespace Valnezo.Tests
 			string[] fields = (string[])kasse.GetData("fields");
 			kasse.DoCallBack(CloseMainWindow);
 			main.Join(TimeSpan.FromSeconds(30));
+			KasseSettings.Unload(kasse);
 
 			Assert.Equal(new[] { "AnmeldungTab" }, pages);
 			Assert.Equal(new[] { "Benutzernummer", "PIN" }, fields);

@@ -40,10 +40,7 @@ namespace Valnezo.Tests
 			{
 				kasse.DoCallBack(CloseMainWindow);
 				main.Join(TimeSpan.FromSeconds(30));
-				// Unloading writes the domain's registry keys now, so the settings put back below stay.
-				Thread unload = new Thread(() => { try { AppDomain.Unload(kasse); } catch (CannotUnloadAppDomainException) { } });
-				unload.Start();
-				unload.Join(TimeSpan.FromSeconds(20));
+				KasseSettings.Unload(kasse);
 			}
 			settings.Dispose();
 			Directory.Delete(dir, true);
