@@ -305,6 +305,30 @@ namespace Valnezo.Tests
 			}
 		}
 
+		[Fact]
+		public void UpdateCheckFindsTheNewestReleaseOnTheUpdateServer()
+		{
+			// The running version where Program.Main writes it, and a newer release on the update server's stand-in.
+			string ordner = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), "Valnezo GmbH", "Quasimix");
+			Directory.CreateDirectory(ordner);
+			File.WriteAllText(Path.Combine(ordner, "Kasse.version"), Global.Version);
+			Version lokal = Version.Parse(Global.Version);
+			string neu = new Version(lokal.Major, lokal.Minor, lokal.Build + 1).ToString();
+			string release = Path.Combine(System.Environment.GetEnvironmentVariable("RUN_DIR") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "run"), "updates", "v4", "data", neu);
+			Directory.CreateDirectory(release);
+			try
+			{
+				Valnezo.Updates.Check();
+				Assert.True(Valnezo.Updates.UpdateAvailable);
+				Assert.Equal(neu, Valnezo.Updates.NewestVersion.Trim());
+				Assert.False(Valnezo.Updates.BetaAvailable);
+			}
+			finally
+			{
+				Directory.Delete(release);
+			}
+		}
+
 		[Fact(Skip = "Passes alone; in the full suite the kiosk window does not appear within 30 s (state left by another test) - open in issue 8")]
 		public void OpenBillsCheckShowsTheNewKioskDeliveryNotes()
 		{

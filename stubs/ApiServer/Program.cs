@@ -5,7 +5,10 @@
 //   invoices,sendmail, carts,sendmail, cartItem,sendmail
 //                       reads the record, its customer and its document from the company's
 //                       database and writes the mail it would send (.eml) into the mail folder.
-// Usage: Valnezo.Stubs.ApiServer.exe <port> <certificate.pfx> <pfx password> <companies.ini> <mail folder>
+// Given an updates folder, it is also the update server that Valnezo.Updates asks:
+//   <channel>/version.php the newest release of the channel, a folder <channel>/data/<version>/
+//                       of the updates folder; empty when the channel has none.
+// Usage: Valnezo.Stubs.ApiServer.exe <port> <certificate.pfx> <pfx password> <companies.ini> <mail folder> [<updates folder>]
 namespace Valnezo.Stubs.ApiServer {
 	using System;
 	using System.Collections.Generic;
@@ -25,16 +28,17 @@ namespace Valnezo.Stubs.ApiServer {
 
 	public static class Program {
 		static X509Certificate2 Certificate;
-		static string DataFile, MailFolder;
+		static string DataFile, MailFolder, UpdatesFolder;
 
 		public static void Main(string[] args) {
-			if (args.Length != 5) {
-				Console.Error.WriteLine("Usage: Valnezo.Stubs.ApiServer.exe <port> <certificate.pfx> <pfx password> <companies.ini> <mail folder>");
+			if (args.Length != 5 && args.Length != 6) {
+				Console.Error.WriteLine("Usage: Valnezo.Stubs.ApiServer.exe <port> <certificate.pfx> <pfx password> <companies.ini> <mail folder> [<updates folder>]");
 				System.Environment.Exit(2);
 			}
 			Certificate = new X509Certificate2(args[1], args[2]);
 			DataFile = args[3];
 			MailFolder = args[4];
+			UpdatesFolder = args.Length > 5 ? args[5] : null;
 			Directory.CreateDirectory(MailFolder);
 			TcpListener listener = new TcpListener(IPAddress.Loopback, int.Parse(args[0]));
 			listener.Start();
@@ -116,6 +120,11 @@ namespace Valnezo.Stubs.ApiServer {
 					return SendMail(form, form["cartItemId"], "smtp_abholbeleg",
 						"SELECT carts.customer_guid, carts.number_formatted, cart_items.abholbeleg_{0} FROM cart_items JOIN carts ON carts.guid = cart_items.cart_guid WHERE cart_items.guid = @id");
 				default:
+					if (UpdatesFolder != null && query.EndsWith("version.php")) {
+						string releases = Path.Combine(UpdatesFolder, query.Substring(0, query.Length - "version.php".Length), "data");
+						return !Directory.Exists(releases) ? "" : Directory.GetDirectories(releases).Select(Path.GetFileName)
+							.Where(name => Version.TryParse(name, out _)).OrderBy(Version.Parse).LastOrDefault() ?? "";
+					}
 					return null;
 			}
 		}
