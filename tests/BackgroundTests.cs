@@ -110,6 +110,31 @@ namespace Valnezo.Tests
 		}
 
 		[Fact]
+		public void MigratePrintSettingsTakesTheOldPrinterGroupIntoTheDocumentsAndTheTerminalRow()
+		{
+			Ausführen("REPLACE INTO terminal (id, company_id, model_id, name, terminal_number) VALUES (9802, 1, 1, 'Druck 9802', 98)");
+			using (new KasseSettings())
+				try
+				{
+					Configuration.Terminal.terminalId = 9802;
+					Configuration.Print.printLieferschein = false;
+					Configuration.Print.bonPrinter = "Bondrucker";
+					Configuration.Print.bonCopies = 2;
+					BRANELOR.Kasse.Program.MigratePrintSettings();
+
+					Assert.Equal(1, Configuration.Print.Lieferscheine.Format);
+					Assert.Equal("Bondrucker", Configuration.Print.Abholbelege.Printer);
+					Assert.Equal(2, Configuration.Print.Lieferscheine.Copies);
+					Assert.True(Configuration.Print.Migrated);
+					Assert.Equal("1 1 2", (string)Wert(Entfernt, "SELECT CONCAT_WS(' ', print_migrated, print_lieferschein_format, print_lieferschein_copy_count) FROM terminal WHERE id = 9802"));
+				}
+				finally
+				{
+					Ausführen("DELETE FROM terminal WHERE id = 9802");
+				}
+		}
+
+		[Fact]
 		public void AnOlderVersionThanTheDatabasesAsksForTheShutDown()
 		{
 			bool syncAdditivPreis = Configuration.Sync.syncAdditivPreis;
@@ -329,7 +354,7 @@ namespace Valnezo.Tests
 			}
 		}
 
-		[Fact(Skip = "Passes alone; in the full suite the kiosk window does not appear within 30 s (state left by another test) - open in issue 8")]
+		[Fact]
 		public void OpenBillsCheckShowsTheNewKioskDeliveryNotes()
 		{
 			Guid nutzer = Guid.NewGuid(), korb = Guid.NewGuid(), pdf = Guid.NewGuid();

@@ -17,7 +17,7 @@ namespace Valnezo.Tests
 	/// </summary>
 	internal sealed class KasseSettings : IDisposable
 	{
-		private static readonly string[] keys = { "", @"\Standort", @"\Druck", @"\Druck\Abholbelege", @"\Zvt" };
+		private static readonly string[] keys = { "", @"\Standort", @"\Druck", @"\Druck\Lieferscheine", @"\Druck\Abholbelege", @"\Druck\Sammelrechnung", @"\Druck\Common", @"\Zvt" };
 		private readonly Dictionary<string, Dictionary<string, Tuple<object, RegistryValueKind>>> saved =
 			new Dictionary<string, Dictionary<string, Tuple<object, RegistryValueKind>>>();
 
