@@ -35,5 +35,7 @@ Valnezo.Configuration.Zvt.LogFile = "'"$ROOT/run/cardterm.log"'";
 Valnezo.Configuration.Zvt.MessageFile = "'"$ROOT/run/cardterm-messages.log"'";' >/dev/null || exit 1
 
 cd "$bin"
-export LANG="${LANG:-de_DE.UTF-8}"
+# A German register: numbers, dates and the currency as on the station's German system.
+export LANG=de_DE.UTF-8
+unset LC_ALL
 exec mono BRANELOR.Kasse.exe "$@"
