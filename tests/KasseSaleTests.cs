@@ -70,6 +70,18 @@ namespace Valnezo.Tests
 		{
 			// Today a holiday: the gravel's holiday fee (10 %) is charged; on a Saturday its Saturday fee as well.
 			Holiday(true);
+			// Delivery notes as A4 PDF on the A4 printer (the start migrates these older settings), two copies
+			// and the export asked for, both behind licence features that stay off.
+			string spool = Path.Combine(Path.GetTempPath(), "sale-spool-" + Guid.NewGuid().ToString("N"));
+			string export = Directory.CreateDirectory(spool + "-export").FullName;
+			System.Environment.SetEnvironmentVariable("VALNEZO_SPOOL", spool);
+			Configuration.Print.Migrated = false;
+			Configuration.Print.printLieferschein = true;
+			Configuration.Print.lieferscheinPrinter = "A4-Drucker";
+			Configuration.Print.lieferscheinCopies = 2;
+			Configuration.Print.exportDocuments = true;
+			Configuration.Print.exportDirectory = export;
+			KasseSettings.Flush();
 			StartKasse();
 			Press("AnmeldungButton{0}", "10011234");
 			Click("StartKundenkontoButton");
@@ -93,8 +105,14 @@ namespace Valnezo.Tests
 			Assert.Equal(new object[] { "Kies 2/16 lose", 1m, 0L }, Row("SELECT product_name, amount, CAST(LENGTH(code) AS SIGNED) FROM cart_items WHERE cart_guid = @cart AND product_name LIKE 'Kies%'", cartId));
 			Assert.Equal(new object[] { 2.85m }, Row("SELECT price FROM cart_items WHERE cart_guid = @cart AND product_name LIKE 'Sonn- und Feiertagszuschlag%'", cartId));
 
-			Click("LieferscheinSkip");
+			// Printed once on the A4 printer: no copies and no export without their licence features.
+			Click("LieferscheinPrint");
 			Assert.Equal(new[] { "StartTab" }, (string[])Read(Pages));
+			string job = File.ReadAllText(Directory.GetFiles(spool, "*.job").Single());
+			Assert.Contains("printer=A4-Drucker", job);
+			Assert.Contains("copies=1", job);
+			Assert.Empty(Directory.GetFiles(export));
+			System.Environment.SetEnvironmentVariable("VALNEZO_SPOOL", null);
 
 			// The next sale goes on undisturbed by the delivery note's preview left behind (its retry after 5 s).
 			Click("StartGastkaufButton");

@@ -21,8 +21,17 @@ namespace Valnezo {
         public static bool IsPrinterOnline( string PrinterName ) {
             // Setup a search
             ManagementObjectSearcher objSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_Printer");
+            ManagementObjectCollection printers;
+            try {
+                printers = objSearcher.Get();
+            } catch ( NotImplementedException ) {
+                // A host without WMI (Mono) has no offline state to ask: an installed printer counts as online.
+                foreach ( string installed in System.Drawing.Printing.PrinterSettings.InstalledPrinters )
+                    if ( installed.ToLower() == PrinterName.ToLower() ) return true;
+                return false;
+            }
 	
-            foreach ( ManagementObject printer in objSearcher.Get() ) {
+            foreach ( ManagementObject printer in printers ) {
                 // The name is lowercased here and the argument is lowercased below, so the
                 // comparison ignores case.
                 string PrinterDeviceName = printer["Name"].ToString().ToLower();
