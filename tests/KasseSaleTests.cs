@@ -57,12 +57,14 @@ namespace Valnezo.Tests
 
 			// The language buttons of the start screen switch the culture the frames are translated with
 			// (the window's culture: a call from the test's thread brings its own thread culture along).
-			Click("EnglishLanguageButton");
-			Assert.Equal("en-US", (string)Read(UiCulture));
 			Click("CeskeLanguageButton");
 			Assert.Equal("cs-CZ", (string)Read(UiCulture));
 			Click("GermanLanguageButton");
 			Assert.Equal("de-DE", (string)Read(UiCulture));
+			Click("EnglishLanguageButton");
+			Assert.Equal("en-US", (string)Read(UiCulture));
+			Click("StartGastkaufButton");
+			Assert.Equal("Search", Text("ProduktauswahlSearch"));
 		}
 
 		[Fact]
@@ -282,6 +284,8 @@ namespace Valnezo.Tests
 			OnMainWindow(form =>
 			{
 				Control control = form.Controls.Find(name, true).Single();
+				// In the window's language, as a touch on its own thread would be.
+				Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(((BRANELOR.Kasse.Forms.NewMainForm)form).currentCulture);
 				typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
 				return null;
 			});
