@@ -71,6 +71,19 @@ namespace Valnezo.Tests
 			return schritte;
 		}
 
+		/// <summary>
+		/// The Kasse thread's Windows Forms context, as its one UI thread has it. Mono's own context sends to the
+		/// thread that first made its one shared window: here, with several UI threads, maybe another test's.
+		/// </summary>
+		private sealed class KassenKontext : SynchronizationContext
+		{
+			private readonly Control träger = new Control();
+
+			public KassenKontext() => träger.Handle.ToString();
+
+			public override void Send(SendOrPostCallback d, object state) => träger.Invoke(d, state);
+		}
+
 		private static Exception ImKassenThread(Action schritt, Action<Form> antwort = null)
 		{
 			Exception fehler = null;
@@ -354,7 +367,7 @@ namespace Valnezo.Tests
 			}
 		}
 
-		[Fact(Skip = "Passes alone and in most full runs; now and then the kiosk window does not appear within 30 s in the full suite - open in issue 8")]
+		[Fact]
 		public void OpenBillsCheckShowsTheNewKioskDeliveryNotes()
 		{
 			Guid nutzer = Guid.NewGuid(), korb = Guid.NewGuid(), pdf = Guid.NewGuid();
@@ -372,7 +385,7 @@ namespace Valnezo.Tests
 				Assert.Null(ImKassenThread(() =>
 				{
 					// The Kasse's thread, once its main window stands, has the Windows Forms context.
-					SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+					SynchronizationContext.SetSynchronizationContext(new KassenKontext());
 					Valnezo.KioskManager.CheckForOpenBills(false);
 					for (DateTime ende = DateTime.Now.AddSeconds(30); (gezeigt == null || Valnezo.Config.BillManagerLock) && DateTime.Now < ende; Thread.Sleep(50))
 						Application.DoEvents();
