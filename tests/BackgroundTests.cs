@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using MySqlConnector;
 using Xunit;
 
 namespace Valnezo.Tests
@@ -21,33 +20,7 @@ namespace Valnezo.Tests
 		private static string Lokal => Configuration.Core.localDatabaseString;
 		private static string Entfernt => Configuration.Core.remoteDatabaseString;
 
-		private static int Ausführen(string sql, params (string, object)[] werte) => Ausführen(Entfernt, sql, werte);
-
-		private static int Ausführen(string connectionString, string sql, params (string, object)[] werte)
-		{
-			using (var c = new MySqlConnection(connectionString + ";AllowZeroDateTime=true"))
-			{
-				c.Open();
-				using (var cmd = new MySqlCommand(sql, c))
-				{
-					foreach (var (name, wert) in werte) cmd.Parameters.AddWithValue(name, wert);
-					return cmd.ExecuteNonQuery();
-				}
-			}
-		}
-
-		private static object Wert(string connectionString, string sql, params (string, object)[] werte)
-		{
-			using (var c = new MySqlConnection(connectionString + ";AllowZeroDateTime=true"))
-			{
-				c.Open();
-				using (var cmd = new MySqlCommand(sql, c))
-				{
-					foreach (var (name, wert) in werte) cmd.Parameters.AddWithValue(name, wert);
-					return cmd.ExecuteScalar();
-				}
-			}
-		}
+		private static int Ausführen(string sql, params (string, object)[] werte) => DatabaseTests.Ausführen(Entfernt, sql, werte);
 
 		/// <summary>Stands where the main window takes the sync's progress; tells when the sync has finished.</summary>
 		private class Fortschritt : Valnezo.Forms.ProgressHandlingFormInterface
@@ -139,7 +112,7 @@ namespace Valnezo.Tests
 					Assert.Equal("Bondrucker", Configuration.Print.Abholbelege.Printer);
 					Assert.Equal(2, Configuration.Print.Lieferscheine.Copies);
 					Assert.True(Configuration.Print.Migrated);
-					Assert.Equal("1 1 2", (string)Wert(Entfernt, "SELECT CONCAT_WS(' ', print_migrated, print_lieferschein_format, print_lieferschein_copy_count) FROM terminal WHERE id = 9802"));
+					Assert.Equal("1 1 2", (string)DatabaseTests.Wert(Entfernt, "SELECT CONCAT_WS(' ', print_migrated, print_lieferschein_format, print_lieferschein_copy_count) FROM terminal WHERE id = 9802"));
 				}
 				finally
 				{
@@ -181,8 +154,8 @@ namespace Valnezo.Tests
 		{
 			Guid entfernt = Guid.NewGuid(), lokal = Guid.NewGuid();
 			const string zeile = "INSERT INTO feiertage SET guid = @g, name = @n, date = '2031-05-01', tstamp = NOW(), crdate = NOW()";
-			Ausführen(Entfernt, zeile, ("@g", entfernt.ToByteArray()), ("@n", "Hintergrund entfernt"));
-			Ausführen(Lokal, zeile, ("@g", lokal.ToByteArray()), ("@n", "Hintergrund lokal"));
+			DatabaseTests.Ausführen(Entfernt, zeile, ("@g", entfernt.ToByteArray()), ("@n", "Hintergrund entfernt"));
+			DatabaseTests.Ausführen(Lokal, zeile, ("@g", lokal.ToByteArray()), ("@n", "Hintergrund lokal"));
 			Fortschritt fortschritt = new Fortschritt();
 			var progressForm = Global.ProgressForm;
 			Global.ProgressForm = fortschritt;
@@ -191,8 +164,8 @@ namespace Valnezo.Tests
 				BRANELOR.Kasse.Forms.NewMainForm.Sync();
 				Assert.True(fortschritt.Fertig.Wait(TimeSpan.FromSeconds(120)), "Die Synchronisation endet nicht.");
 
-				Assert.Equal("Hintergrund entfernt", Wert(Lokal, "SELECT name FROM feiertage WHERE guid = @g", ("@g", entfernt.ToByteArray())));
-				Assert.Equal("Hintergrund lokal", Wert(Entfernt, "SELECT name FROM feiertage WHERE guid = @g", ("@g", lokal.ToByteArray())));
+				Assert.Equal("Hintergrund entfernt", DatabaseTests.Wert(Lokal, "SELECT name FROM feiertage WHERE guid = @g", ("@g", entfernt.ToByteArray())));
+				Assert.Equal("Hintergrund lokal", DatabaseTests.Wert(Entfernt, "SELECT name FROM feiertage WHERE guid = @g", ("@g", lokal.ToByteArray())));
 				using (var form = new BRANELOR.Kasse.Forms.SyncStateForm())
 				{
 					ListViewItem feiertag = form.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Single(i => i.Text == "Feiertag");
@@ -204,8 +177,8 @@ namespace Valnezo.Tests
 				Global.ProgressForm = progressForm;
 				foreach (Guid g in new[] { entfernt, lokal })
 				{
-					Ausführen(Lokal, "DELETE FROM feiertage WHERE guid = @g", ("@g", g.ToByteArray()));
-					Ausführen(Entfernt, "DELETE FROM feiertage WHERE guid = @g", ("@g", g.ToByteArray()));
+					DatabaseTests.Ausführen(Lokal, "DELETE FROM feiertage WHERE guid = @g", ("@g", g.ToByteArray()));
+					DatabaseTests.Ausführen(Entfernt, "DELETE FROM feiertage WHERE guid = @g", ("@g", g.ToByteArray()));
 				}
 			}
 		}
@@ -269,13 +242,13 @@ namespace Valnezo.Tests
 				string name = "Automatic Backup " + DateTime.Now.ToString("dd.MM.yyyy");
 				Assert.Contains("betontankstelle", File.ReadAllText(Path.Combine(ziel, name + ".sql")));
 				Assert.Contains("\"TargetPath\"=\"" + ziel + "\"", File.ReadAllText(Path.Combine(ziel, name + ".reg")));
-				Assert.Equal(2L, Convert.ToInt64(Wert(Lokal, "SELECT COUNT(*) FROM backups WHERE name = @n AND type IN ('reg', 'sql') AND filename LIKE @z", ("@n", name), ("@z", ziel + "%"))));
+				Assert.Equal(2L, Convert.ToInt64(DatabaseTests.Wert(Lokal, "SELECT COUNT(*) FROM backups WHERE name = @n AND type IN ('reg', 'sql') AND filename LIKE @z", ("@n", name), ("@z", ziel + "%"))));
 			}
 			finally
 			{
 				System.Globalization.CultureInfo.DefaultThreadCurrentCulture = culture;
 				(b.Active, b.Interval, b.TargetPath, b.LastBackup, b.Compress) = (active, interval, targetPath, lastBackup, compress);
-				Ausführen(Lokal, "DELETE FROM backups WHERE filename LIKE @z", ("@z", ziel + "%"));
+				DatabaseTests.Ausführen(Lokal, "DELETE FROM backups WHERE filename LIKE @z", ("@z", ziel + "%"));
 				Directory.Delete(ziel, true);
 			}
 		}
@@ -373,8 +346,8 @@ namespace Valnezo.Tests
 			Guid nutzer = Guid.NewGuid(), korb = Guid.NewGuid(), pdf = Guid.NewGuid();
 			DateTime lastExport = Configuration.Kiosk.LastExport;
 			bool blocked = Global.ForeGroundBlocked;
-			Ausführen(Lokal, "INSERT INTO users SET guid = @g, nummer = '0000', name = 'Kiosk Hintergrund', pin = '', disabled = 0", ("@g", nutzer.ToByteArray()));
-			Ausführen(Lokal, "INSERT INTO carts SET guid = @g, number_offset = 9801, crdate = NOW(), user_guid = @u, lieferschein_a4_pdf = @p",
+			DatabaseTests.Ausführen(Lokal, "INSERT INTO users SET guid = @g, nummer = '0000', name = 'Kiosk Hintergrund', pin = '', disabled = 0", ("@g", nutzer.ToByteArray()));
+			DatabaseTests.Ausführen(Lokal, "INSERT INTO carts SET guid = @g, number_offset = 9801, crdate = NOW(), user_guid = @u, lieferschein_a4_pdf = @p",
 				("@g", korb.ToByteArray()), ("@u", nutzer.ToByteArray()), ("@p", pdf.ToByteArray()));
 			try
 			{
@@ -402,8 +375,8 @@ namespace Valnezo.Tests
 			{
 				Configuration.Kiosk.LastExport = lastExport;
 				Global.ForeGroundBlocked = blocked;
-				Ausführen(Lokal, "DELETE FROM carts WHERE guid = @g", ("@g", korb.ToByteArray()));
-				Ausführen(Lokal, "DELETE FROM users WHERE guid = @g", ("@g", nutzer.ToByteArray()));
+				DatabaseTests.Ausführen(Lokal, "DELETE FROM carts WHERE guid = @g", ("@g", korb.ToByteArray()));
+				DatabaseTests.Ausführen(Lokal, "DELETE FROM users WHERE guid = @g", ("@g", nutzer.ToByteArray()));
 			}
 		}
 
@@ -416,7 +389,7 @@ namespace Valnezo.Tests
 			string ziel = Path.Combine(Path.GetTempPath(), "BackgroundTests-" + Guid.NewGuid().ToString("N").Substring(0, 8));
 			Directory.CreateDirectory(ziel);
 			Guid kunde = Guid.NewGuid();
-			Ausführen(Lokal, "INSERT INTO customer SET guid = @g, number_offset = 9801, crdate = NOW()", ("@g", kunde.ToByteArray()));
+			DatabaseTests.Ausführen(Lokal, "INSERT INTO customer SET guid = @g, number_offset = 9801, crdate = NOW()", ("@g", kunde.ToByteArray()));
 			try
 			{
 				var export = new KasseAdministration.ExportManager();
@@ -433,7 +406,7 @@ namespace Valnezo.Tests
 			}
 			finally
 			{
-				Ausführen(Lokal, "DELETE FROM customer WHERE guid = @g", ("@g", kunde.ToByteArray()));
+				DatabaseTests.Ausführen(Lokal, "DELETE FROM customer WHERE guid = @g", ("@g", kunde.ToByteArray()));
 				Directory.Delete(ziel, true);
 			}
 		}

@@ -38,7 +38,7 @@ namespace Valnezo.Tests
             return t.Result;
         }
 
-        private static int Ausführen(string connectionString, string sql, params (string, object)[] werte)
+        internal static int Ausführen(string connectionString, string sql, params (string, object)[] werte)
         {
             using (var c = new MySqlConnection(connectionString + ";AllowZeroDateTime=true"))
             {
@@ -51,7 +51,7 @@ namespace Valnezo.Tests
             }
         }
 
-        private static object Wert(string connectionString, string sql, params (string, object)[] werte)
+        internal static object Wert(string connectionString, string sql, params (string, object)[] werte)
         {
             using (var c = new MySqlConnection(connectionString + ";AllowZeroDateTime=true"))
             {
