@@ -33,12 +33,12 @@ if [ ! -e "$EXE" ] || [ -n "$(find "$ROOT/stubs/ApiServer" -maxdepth 1 \( -name 
   dotnet build "$ROOT/stubs/ApiServer/Valnezo.Stubs.ApiServer.csproj" -nologo -v q >/dev/null || exit 1
 fi
 
+running() { [ -e "$2" ] && kill -0 "$(cat "$2")" 2>/dev/null && (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 # A server older than its program is stopped and started again
 serve() { # port, pid file, extra arguments
   if [ -e "$2" ] && [ "$EXE" -nt "$2" ] && kill "$(cat "$2")" 2>/dev/null; then
     while kill -0 "$(cat "$2")" 2>/dev/null; do sleep 0.2; done
   fi
-  running() { [ -e "$2" ] && kill -0 "$(cat "$2")" 2>/dev/null && (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
   if ! running "$1" "$2"; then
     nohup mono "$EXE" "$1" "$DIR/api.pfx" api-server "$ROOT/stubs/ApiServer/companies.ini" "$RUN_DIR/mail" "${@:3}" \
       >>"$DIR/server.log" 2>&1 &
