@@ -271,7 +271,8 @@ namespace Valnezo.Tests
 		private static void OnMainWindow(Func<Form, object> action)
 		{
 			Form form = BRANELOR.Kasse.Program.MainForm;
-			if (form == null || !form.Visible) return;
+			// Not yet there while the start still builds it: the caller asks again.
+			if (form == null || !form.Visible || !form.IsHandleCreated) return;
 			// A window whose thread has ended answers no more: the step fails instead of waiting for ever.
 			IAsyncResult call = form.BeginInvoke((Func<object>)(() => action(form)));
 			if (!call.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30))) throw new TimeoutException("The Kasse's window does not answer.");
