@@ -12,12 +12,16 @@ namespace Valnezo.Tests
 	/// What scripts/start-kasse.sh prepares for a start of the Kasse: the rows of seed.sql (terminal 1
 	/// of company 1, user 1001, customers 4711/4712, products 101/201 ...) and the settings it writes
 	/// for this machine (that terminal, German, no Acrobat installer, no update check, no print
-	/// watchdog), set for a test and put back after it. Mono keeps registry writes in memory for a few seconds; they are
-	/// flushed to the files here, because the Kasse's own application domain reads them there.
+	/// watchdog), set for a test and put back after it. Every other setting starts from its default,
+	/// as on a new machine, whatever earlier starts on this machine left (office mode, card terminal
+	/// ...); only the databases and the API that the scripts point at this machine stay. Mono keeps
+	/// registry writes in memory for a few seconds; they are flushed to the files here, because the
+	/// Kasse's own application domain reads them there.
 	/// </summary>
 	internal sealed class KasseSettings : IDisposable
 	{
-		private static readonly string[] keys = { "", @"\Standort", @"\Druck", @"\Druck\Lieferscheine", @"\Druck\Abholbelege", @"\Druck\Sammelrechnung", @"\Druck\Common", @"\Zvt" };
+		private const string Root = @"Software\Valnezo\Quasimix";
+		private static readonly string[] machine = { "localDatabaseString", "remoteDatabaseString", "apiDomain" };
 		private readonly Dictionary<string, Dictionary<string, Tuple<object, RegistryValueKind>>> saved =
 			new Dictionary<string, Dictionary<string, Tuple<object, RegistryValueKind>>>();
 
@@ -34,9 +38,13 @@ namespace Valnezo.Tests
 					using (var command = new MySqlCommand(sql, connection)) command.ExecuteNonQuery();
 				}
 			}
-			foreach (string path in keys)
+			foreach (string path in Keys())
 				using (RegistryKey key = Key(path))
+				{
 					saved[path] = key.GetValueNames().ToDictionary(name => name, name => Tuple.Create(key.GetValue(name), key.GetValueKind(name)));
+					foreach (string name in saved[path].Keys.Where(name => path.Length > 0 || !machine.Contains(name)))
+						key.DeleteValue(name, false);
+				}
 			Configuration.Terminal.companyId = 1;
 			Configuration.Terminal.terminalId = 1;
 			Configuration.Core.culture = "de-DE";
@@ -49,9 +57,10 @@ namespace Valnezo.Tests
 
 		public void Dispose()
 		{
-			foreach (string path in keys)
+			foreach (string path in Keys())
 				using (RegistryKey key = Key(path))
 				{
+					if (!saved.ContainsKey(path)) saved[path] = new Dictionary<string, Tuple<object, RegistryValueKind>>();
 					foreach (string name in key.GetValueNames().Where(name => !saved[path].ContainsKey(name)))
 						key.DeleteValue(name, false);
 					foreach (var value in saved[path])
@@ -73,10 +82,18 @@ namespace Valnezo.Tests
 
 		public static void Flush()
 		{
-			foreach (string path in keys)
+			foreach (string path in Keys())
 				using (RegistryKey key = Key(path)) key.Flush();
 		}
 
-		private static RegistryKey Key(string path) => Registry.CurrentUser.CreateSubKey(@"Software\Valnezo\Quasimix" + path);
+		/// <summary>The settings key and all its sections, as paths below it ("", @"\Druck", @"\Druck\Common" ...).</summary>
+		private static IEnumerable<string> Keys(string path = "")
+		{
+			string[] sections;
+			using (RegistryKey key = Key(path)) sections = key.GetSubKeyNames();
+			return new[] { path }.Concat(sections.SelectMany(section => Keys(path + @"\" + section)));
+		}
+
+		private static RegistryKey Key(string path) => Registry.CurrentUser.CreateSubKey(Root + path);
 	}
 }
