@@ -545,6 +545,67 @@ namespace Valnezo.Tests
         }
 
         [Fact]
+        public void KundenverwaltungLegtAnÄndertUndLöschtMitRückfragen()
+        {
+            var angemeldet = Global.CurrentUser;
+            Global.CurrentUser = admin;
+            aufräumen.Add(() => Global.CurrentUser = angemeldet);
+            var form = new KundenForm(adminForm);
+            aufräumen.Add(form.Dispose);
+            form.Show();
+            Pump();
+            Button Knopf(string name, Form f = null) => (Button)(f ?? form).Controls.Find(name, true).Single();
+            var liste = form.Controls.OfType<ListView>().Single();
+
+            Dialog<KundenDetailForm>(() => Knopf("btnCreate").PerformClick(), neu =>
+            {
+                Assert.Equal(Text("KundenDetailForm.NewTitle"), neu.Text);
+                Feld<TextBox>(neu, "txtFirma").Text = "Firma " + marke;
+                Feld<TextBox>(neu, "txtNachname").Text = "Huber";
+                Feld<TextBox>(neu, "txtOrt").Text = "Kiesdorf";
+                Feld<TextBox>(neu, "txtServicePin").Text = "9876";
+                Feld<CheckBox>(neu, "chkRechnungskauf").Checked = true;
+                Knopf("btnSave", neu).PerformClick();
+            });
+            Pump();
+            var eintrag = liste.Items.Cast<ListViewItem>().Single(i => ((Kunde)i.Tag).CompanyName == "Firma " + marke);
+            var kunde = (Kunde)eintrag.Tag;
+            Guid id = kunde.Id.Value;
+            aufräumen.Add(() => Wert(Lokal, "DELETE FROM customer WHERE guid = @g", ("@g", id.ToByteArray())));
+            Assert.Equal(Kunde.NächsteKundenNummer - 1, kunde.Number);
+            Assert.True(kunde.MayBuyOnCredit);
+            Assert.False(kunde.PrüfeServicePin("1234"));
+            Assert.True(kunde.PrüfeServicePin("9876"));
+
+            eintrag.Selected = true;
+            Dialog<KundenDetailForm>(() => Knopf("btnEdit").PerformClick(), bearbeiten =>
+            {
+                Assert.Equal(string.Format(Text("KundenDetailForm.ExistingTitle"), kunde), bearbeiten.Text);
+                Feld<TextBox>(bearbeiten, "txtOrt").Text = "Kieshausen";
+                Feld<TextBox>(bearbeiten, "txtServicePin").Text = "";
+                Knopf("btnSave", bearbeiten).PerformClick();
+            });
+            kunde = Kunde.NachId(id, true);
+            Assert.Equal("Kieshausen", kunde.City);
+            Assert.True(kunde.PrüfeServicePin(null));
+
+            // An unpaid purchase: the delete asks about purchases and open bills as well.
+            Wert(Lokal, "INSERT INTO carts SET guid = @g, customer_guid = @k, paid = 0, storno = 0", ("@g", Guid.NewGuid().ToByteArray()), ("@k", id.ToByteArray()));
+            aufräumen.Add(() => Wert(Lokal, "DELETE FROM carts WHERE customer_guid = @k", ("@k", id.ToByteArray())));
+            liste.Items.Cast<ListViewItem>().Single(i => ((Kunde)i.Tag).Id == id).Selected = true;
+            var fragen = Antworten(() => Knopf("btnDelete").PerformClick(), "Yes", "Yes", "No");
+            Assert.Equal(new[] { string.Format(Text("KundenForm.DeleteConfirm1"), kunde), Text("KundenForm.DeleteConfirm2"), Text("KundenForm.DeleteConfirm3") },
+                fragen.Select(f => f.Substring(f.IndexOf(": ") + 2)));
+            Assert.NotNull(Kunde.NachId(id, true));
+
+            liste.Items.Cast<ListViewItem>().Single(i => ((Kunde)i.Tag).Id == id).Selected = true;
+            Assert.Equal(3, Antworten(() => Knopf("btnDelete").PerformClick(), "Yes", "Yes", "Yes").Count);
+            Assert.Equal(1L, Convert.ToInt64(Wert(Lokal, "SELECT deleted FROM customer WHERE guid = @g", ("@g", id.ToByteArray()))));
+            Assert.DoesNotContain(liste.Items.Cast<ListViewItem>(), i => ((Kunde)i.Tag).Id == id);
+            Assert.Empty(unerwartet);
+        }
+
+        [Fact]
         public void GebührenProzentualUndFestMitTagenUndProdukten()
         {
             var liste = Menü<GebührenForm>("mnuGebühren");
