@@ -180,6 +180,29 @@ namespace Valnezo.Tests
 			Assert.Equal("1", Text("BetonmengenwahlPortionen"));
 		}
 
+		[Fact]
+		public void TheKioskLogsItselfInAndTakesGravelFromTheCatalogueByQuantity()
+		{
+			Configuration.Terminal.kioskMode = true;
+			KasseSettings.Flush();
+			StartKasse();
+			// The kiosk's own user (0000) is logged in at once: the start screen is shown (the login's page,
+			// added after it, lies behind it) and the staff's buttons stay hidden.
+			Until(() => ((string[])Read(Pages))?.First() == "StartTab");
+			Assert.False(Visible("StartAdminButton"));
+			Click("StartGastkaufButton");
+			Assert.Equal(new[] { "ProduktsucheTab" }, (string[])Read(Pages));
+
+			string[] catalogue = (string[])Read(CatalogueProducts);
+			Click("ProduktsucheProdukt" + (Array.FindIndex(catalogue, name => name.StartsWith("Kies")) + 1));
+			Assert.Equal(new[] { "MengenwahlTab" }, (string[])Read(Pages));
+			Press("MengenwahlNum{0}", "2");
+			Click("MengenwahlNum00");
+			Click("MengenwahlWeiter");
+			Until(() => ((string[])Read(Pages))?.SequenceEqual(new[] { "ProduktsucheTab" }) == true);
+			Assert.Equal(new[] { "Kies 2/16 lose 2.00" }, (string[])Read(CartLines));
+		}
+
 		/// <summary>Makes today a holiday of this test's own (or takes it back), in both databases.</summary>
 		private static void Holiday(bool today)
 		{
@@ -308,6 +331,24 @@ namespace Valnezo.Tests
 		private static void CartId()
 		{
 			OnMainWindow(form => ((BRANELOR.Kasse.Forms.NewMainForm)form).Cart.Record.Id.Value.ToByteArray());
+		}
+
+		/// <summary>The names of the products the catalogue's buttons show, in order.</summary>
+		private static void CatalogueProducts()
+		{
+			OnMainWindow(form => Enumerable.Range(1, 6).Select(i => form.Controls.Find("ProduktsucheProdukt" + i, true).Single())
+				.Where(button => button.Visible).Select(button => ((Valnezo.LocalDatabase.Tables.Artikel)button.Tag).Name).ToArray());
+		}
+
+		/// <summary>Product and quantity of each line of the cart being filled.</summary>
+		private static void CartLines()
+		{
+			OnMainWindow(form =>
+			{
+				var cart = ((BRANELOR.Kasse.Forms.NewMainForm)form).Cart;
+				var items = (System.Collections.Generic.List<BRANELOR.Kasse.Forms.NewMainForm.CartItem>)cart.GetType().GetField("Items", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cart);
+				return items.Select(item => item.Artikel.Name + " " + item.Menge.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+			});
 		}
 
 		private static void Pages()

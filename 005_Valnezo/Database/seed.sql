@@ -1,7 +1,8 @@
 -- What a first start of the register needs (loaded by scripts/start-kasse.sh after scripts/db.sh):
 -- in the company's remote database a machine model and this register's terminal row (company 1,
 -- terminal number 1), and in both databases a user group for the register staff, with the rights of the admin area, and one user
--- (number 1001, PIN 1234) with the same guid, so the sync matches them. No licence setting.
+-- (number 1001, PIN 1234) with the same guid, so the sync matches them, and the user without a group that
+-- a terminal in kiosk mode logs in with (number 0000, PIN 0000). No licence setting.
 -- Existing rows are kept; each statement can run again.
 
 INSERT IGNORE INTO `betontankstelle_remote`.`models` (`id`, `name`, `minimum_portion`, `maximum_portion`, `qrcode_version`, `baender`)
@@ -36,6 +37,10 @@ INSERT IGNORE INTO `betontankstelle_remote`.`users` (`guid`, `nummer`, `name`, `
   VALUES (UNHEX('6B617373652D62656E75747A65723031'), '1001', 'Kassierer', '1234', UNHEX('6B617373652D67727570706531303031'), 0);
 INSERT IGNORE INTO `betontankstelle`.`users` (`guid`, `nummer`, `name`, `pin`, `group_guid`, `disabled`)
   VALUES (UNHEX('6B617373652D62656E75747A65723031'), '1001', 'Kassierer', '1234', UNHEX('6B617373652D67727570706531303031'), 0);
+INSERT IGNORE INTO `betontankstelle_remote`.`users` (`guid`, `nummer`, `name`, `pin`, `disabled`)
+  VALUES (UNHEX('6B617373652D6B696F736B2D30303030'), '0000', 'Kiosk', '0000', 0);
+INSERT IGNORE INTO `betontankstelle`.`users` (`guid`, `nummer`, `name`, `pin`, `disabled`)
+  VALUES (UNHEX('6B617373652D6B696F736B2D30303030'), '0000', 'Kiosk', '0000', 0);
 
 -- What a sale needs (issue 6), in both databases with the same ids and time stamps, so the sync at
 -- the start has nothing to move: two customers (4711 may buy on account and has a service PIN,

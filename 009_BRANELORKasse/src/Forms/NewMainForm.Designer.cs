@@ -2671,6 +2671,8 @@ namespace BRANELOR.Kasse.Forms
             this.MengenwahlText.Name = "MengenwahlText";
             this.MengenwahlText.Size = new System.Drawing.Size(440, 80);
             this.MengenwahlText.TabIndex = 1;
+            // The unit stands beside it (MengenwahlEinheit) and "Weiter" parses the text as a number.
+            this.MengenwahlText.VolumeUnit = "";
             // 
             // MengenwahlEinheit
             // 
