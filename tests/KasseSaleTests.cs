@@ -181,6 +181,36 @@ namespace Valnezo.Tests
 		}
 
 		[Fact]
+		public void AtTheRegisterQuantityDiscountFixedPriceAndStornoChangeTheCart()
+		{
+			StartKasse();
+			Press("AnmeldungButton{0}", "10011234");
+			Click("StartGastkaufButton");
+			// PLU 201, then six of it: the tier above 5 t (26.00 instead of 28.50).
+			Press("ProduktauswahlNumpad{0}", "2");
+			Click("ProduktauswahlNumpadTimes");
+			Press("ProduktauswahlNumpad{0}", "6");
+			Click("ProduktauswahlEnter");
+			Assert.Equal(new[] { "Kies 2/16 lose 6.00" }, (string[])Read(CartLines));
+			// 6 × 26.00, less the 5 % above 100.00, which is reckoned on the list price: 156.00 - 8.55.
+			Assert.Equal(147.45m, (decimal)Read(CartTotal));
+			// 10 % off that line, and a fixed price of 20.00 at 7 % tax (price, then tax).
+			Click("ProduktauswahlNumpadPercent");
+			Press("ProduktauswahlNumpad{0}", "10");
+			Click("ProduktauswahlEnter");
+			Click("ProduktauswahlNumpadPrice");
+			Press("ProduktauswahlNumpad{0}", "20");
+			Click("ProduktauswahlEnter");
+			Press("ProduktauswahlNumpad{0}", "7");
+			Click("ProduktauswahlEnter");
+			// Less 10 % of the line at its tier price (15.60), plus 20.00.
+			Assert.Equal(151.85m, (decimal)Read(CartTotal));
+			// Storno takes the last line back.
+			Click("ProduktauswahlStorno");
+			Assert.Equal(131.85m, (decimal)Read(CartTotal));
+		}
+
+		[Fact]
 		public void TheKioskLogsItselfInAndTakesGravelFromTheCatalogueByQuantity()
 		{
 			Configuration.Terminal.kioskMode = true;
@@ -347,7 +377,17 @@ namespace Valnezo.Tests
 			{
 				var cart = ((BRANELOR.Kasse.Forms.NewMainForm)form).Cart;
 				var items = (System.Collections.Generic.List<BRANELOR.Kasse.Forms.NewMainForm.CartItem>)cart.GetType().GetField("Items", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cart);
-				return items.Select(item => item.Artikel.Name + " " + item.Menge.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+				return items.Where(item => item.Artikel != null).Select(item => item.Artikel.Name + " " + item.Menge.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+			});
+		}
+
+		/// <summary>The cart's total, as its receipt (HtmlBon) reckons it.</summary>
+		private static void CartTotal()
+		{
+			OnMainWindow(form =>
+			{
+				var cart = ((BRANELOR.Kasse.Forms.NewMainForm)form).Cart;
+				return cart.HtmlBon.Length > 0 ? cart.Gesamtsumme : -1m;
 			});
 		}
 

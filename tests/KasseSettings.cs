@@ -12,7 +12,7 @@ namespace Valnezo.Tests
 	/// What scripts/start-kasse.sh prepares for a start of the Kasse: the rows of seed.sql (terminal 1
 	/// of company 1, user 1001, customers 4711/4712, products 101/201 ...) and the settings it writes
 	/// for this machine (that terminal, German, no Acrobat installer, no update check, no print
-	/// watchdog), set for a test and put back after it. Every other setting starts from its default,
+	/// watchdog, the open kiosk delivery notes already listed today), set for a test and put back after it. Every other setting starts from its default,
 	/// as on a new machine, whatever earlier starts on this machine left (office mode, card terminal
 	/// ...); only the databases and the API that the scripts point at this machine stay. Mono keeps
 	/// registry writes in memory for a few seconds; they are flushed to the files here, because the
@@ -52,6 +52,8 @@ namespace Valnezo.Tests
 			Configuration.Core.updateCheck = false;
 			Configuration.Core.periodicalUpdateCheck = false;
 			Configuration.Print.EnableWatchdog = false;
+			// Today's list of open kiosk delivery notes counts as done, so it does not open over a test's steps.
+			Configuration.Kiosk.LastExport = DateTime.Now;
 			Flush();
 		}
 
