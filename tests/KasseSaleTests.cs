@@ -183,6 +183,9 @@ namespace Valnezo.Tests
 		[Fact]
 		public void AtTheRegisterQuantityDiscountFixedPriceAndStornoChangeTheCart()
 		{
+			// Today a holiday, for the same fees whatever the day: the gravel's 10 % on its line, and 25.00 on a Saturday.
+			Holiday(true);
+			decimal fees = 15.60m + (DateTime.Today.DayOfWeek == DayOfWeek.Saturday ? 25m : 0m);
 			StartKasse();
 			Press("AnmeldungButton{0}", "10011234");
 			Click("StartGastkaufButton");
@@ -191,9 +194,9 @@ namespace Valnezo.Tests
 			Click("ProduktauswahlNumpadTimes");
 			Press("ProduktauswahlNumpad{0}", "6");
 			Click("ProduktauswahlEnter");
-			Assert.Equal(new[] { "Kies 2/16 lose 6.00" }, (string[])Read(CartLines));
+			Assert.StartsWith("Kies 2/16 lose 6.00 + ", ((string[])Read(CartLines)).Single());
 			// 6 × 26.00, less the 5 % above 100.00, which is reckoned on the list price: 156.00 - 8.55.
-			Assert.Equal(147.45m, (decimal)Read(CartTotal));
+			Assert.Equal(147.45m + fees, (decimal)Read(CartTotal));
 			// 10 % off that line, and a fixed price of 20.00 at 7 % tax (price, then tax).
 			Click("ProduktauswahlNumpadPercent");
 			Press("ProduktauswahlNumpad{0}", "10");
@@ -204,10 +207,10 @@ namespace Valnezo.Tests
 			Press("ProduktauswahlNumpad{0}", "7");
 			Click("ProduktauswahlEnter");
 			// Less 10 % of the line at its tier price (15.60), plus 20.00.
-			Assert.Equal(151.85m, (decimal)Read(CartTotal));
+			Assert.Equal(151.85m + fees, (decimal)Read(CartTotal));
 			// Storno takes the last line back.
 			Click("ProduktauswahlStorno");
-			Assert.Equal(131.85m, (decimal)Read(CartTotal));
+			Assert.Equal(131.85m + fees, (decimal)Read(CartTotal));
 		}
 
 		[Fact]
@@ -229,8 +232,12 @@ namespace Valnezo.Tests
 			Press("MengenwahlNum{0}", "2");
 			Click("MengenwahlNum00");
 			Click("MengenwahlWeiter");
-			Until(() => ((string[])Read(Pages))?.SequenceEqual(new[] { "ProduktsucheTab" }) == true);
-			Assert.Equal(new[] { "Kies 2/16 lose 2.00" }, (string[])Read(CartLines));
+			// The gravel's fee to choose (vehicle cleaning): chosen, it goes with the line.
+			Assert.Equal(new[] { "Gebühren2Tab" }, (string[])Read(Pages));
+			Click("customButton4");
+			Click("Gebühren2Weiter");
+			Assert.Equal(new[] { "ProduktsucheTab" }, (string[])Read(Pages));
+			Assert.Contains("Kies 2/16 lose 2.00 + Reinigung Fahrzeug", ((string[])Read(CartLines)).Single());
 		}
 
 		/// <summary>Makes today a holiday of this test's own (or takes it back), in both databases.</summary>
@@ -370,14 +377,15 @@ namespace Valnezo.Tests
 				.Where(button => button.Visible).Select(button => ((Valnezo.LocalDatabase.Tables.Artikel)button.Tag).Name).ToArray());
 		}
 
-		/// <summary>Product and quantity of each line of the cart being filled.</summary>
+		/// <summary>Product, quantity and fees of each line of the cart being filled.</summary>
 		private static void CartLines()
 		{
 			OnMainWindow(form =>
 			{
 				var cart = ((BRANELOR.Kasse.Forms.NewMainForm)form).Cart;
 				var items = (System.Collections.Generic.List<BRANELOR.Kasse.Forms.NewMainForm.CartItem>)cart.GetType().GetField("Items", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cart);
-				return items.Where(item => item.Artikel != null).Select(item => item.Artikel.Name + " " + item.Menge.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+				return items.Where(item => item.Artikel != null).Select(item => item.Artikel.Name + " " + item.Menge.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)
+					+ string.Concat(item.Gebühren.Select(fee => " + " + fee.Name))).ToArray();
 			});
 		}
 

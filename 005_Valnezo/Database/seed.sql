@@ -45,8 +45,8 @@ INSERT IGNORE INTO `betontankstelle`.`users` (`guid`, `nummer`, `name`, `pin`, `
 -- What a sale needs (issue 6), in both databases with the same ids and time stamps, so the sync at
 -- the start has nothing to move: two customers (4711 may buy on account and has a service PIN,
 -- 4712 pays cash), the components and recipe of one concrete (PLU 101, sold per m³) and one
--- non-concrete product with tiered prices (PLU 201, gravel per t), fees (every day and one to
--- choose for the concrete, Saturday, Sunday and holiday for the gravel), a discount above 100 EUR
+-- non-concrete product with tiered prices (PLU 201, gravel per t), fees (every day for the concrete,
+-- one to choose for both, Saturday, Sunday and holiday for the gravel), a discount above 100 EUR
 -- for all products and two holidays.
 INSERT IGNORE INTO `betontankstelle_remote`.`customer` (`guid`, `crdate`, `tstamp`, `number`, `number_formatted`, `name`, `first_name`, `last_name`, `company_name`, `address_1`, `zipcode`, `city`, `country`, `service_pin`, `service_pin_required`, `may_buy_on_credit`, `discount`)
   VALUES (UNHEX('6B617373652D6B756E64652D34373131'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', 4711, 'K-04711', 'Bau Müller GmbH', 'Max', 'Müller', 'Bau Müller GmbH', 'Hauptstraße 5', '12345', 'Musterstadt', 'DE', '4321', 1, 1, 0),
@@ -100,12 +100,14 @@ INSERT IGNORE INTO `betontankstelle_remote`.`fees_articles` (`id`, `crdate`, `ts
   VALUES (UNHEX('6B617373652D6765626172742D313031'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', UNHEX('6B617373652D617274696B656C313031'), UNHEX('6B617373652D676562756568722D756D'), 'Umweltpauschale'),
     (UNHEX('6B617373652D6765626172742D313032'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', UNHEX('6B617373652D617274696B656C313031'), UNHEX('6B617373652D676562756568722D7265'), 'Reinigung Fahrzeug'),
     (UNHEX('6B617373652D6765626172742D323031'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', UNHEX('6B617373652D617274696B656C323031'), UNHEX('6B617373652D676562756568722D7361'), 'Samstagszuschlag'),
-    (UNHEX('6B617373652D6765626172742D323032'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', UNHEX('6B617373652D617274696B656C323031'), UNHEX('6B617373652D676562756568722D736F'), 'Sonn- und Feiertagszuschlag');
+    (UNHEX('6B617373652D6765626172742D323032'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', UNHEX('6B617373652D617274696B656C323031'), UNHEX('6B617373652D676562756568722D736F'), 'Sonn- und Feiertagszuschlag'),
+    (UNHEX('6B617373652D6765626172742D323033'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', UNHEX('6B617373652D617274696B656C323031'), UNHEX('6B617373652D676562756568722D7265'), 'Reinigung Fahrzeug');
 INSERT IGNORE INTO `betontankstelle`.`fees_articles` (`id`, `crdate`, `tstamp`, `articles_guid`, `fees_guid`, `name`)
   VALUES (UNHEX('6B617373652D6765626172742D313031'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', UNHEX('6B617373652D617274696B656C313031'), UNHEX('6B617373652D676562756568722D756D'), 'Umweltpauschale'),
     (UNHEX('6B617373652D6765626172742D313032'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', UNHEX('6B617373652D617274696B656C313031'), UNHEX('6B617373652D676562756568722D7265'), 'Reinigung Fahrzeug'),
     (UNHEX('6B617373652D6765626172742D323031'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', UNHEX('6B617373652D617274696B656C323031'), UNHEX('6B617373652D676562756568722D7361'), 'Samstagszuschlag'),
-    (UNHEX('6B617373652D6765626172742D323032'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', UNHEX('6B617373652D617274696B656C323031'), UNHEX('6B617373652D676562756568722D736F'), 'Sonn- und Feiertagszuschlag');
+    (UNHEX('6B617373652D6765626172742D323032'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', UNHEX('6B617373652D617274696B656C323031'), UNHEX('6B617373652D676562756568722D736F'), 'Sonn- und Feiertagszuschlag'),
+    (UNHEX('6B617373652D6765626172742D323033'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', UNHEX('6B617373652D617274696B656C323031'), UNHEX('6B617373652D676562756568722D7265'), 'Reinigung Fahrzeug');
 
 INSERT IGNORE INTO `betontankstelle_remote`.`discounts` (`id`, `crdate`, `tstamp`, `name`, `type`, `percentage`, `fixed`, `min`, `product_based`, `all_products`, `all_customers`)
   VALUES (UNHEX('6B617373652D7261626174742D313030'), '2026-01-01 00:00:00', '2026-01-01 00:00:00', 'Mengenrabatt', 'percent', 5.0000, 0, 100.0000, 0, 1, 1);
