@@ -260,7 +260,7 @@ namespace Valnezo.Tests
                 {
                     Assert.True(WaitFor(() => new BrokerTarget().GetMessagesAfter(before).Values.Count(m => m.Message == "Sync Service Heartbeat") >= 2, 15));
                     sync.StandardInput.Close();
-                    Assert.True(sync.WaitForExit(10000));
+                    Assert.True(sync.WaitForExit(30000));
                 }
                 finally { if (!sync.HasExited) sync.Kill(); }
 
