@@ -256,11 +256,14 @@ namespace Valnezo.Tests
                 {
                     UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true
                 });
+                var output = new System.Text.StringBuilder();
+                sync.OutputDataReceived += (o, e) => { lock (output) output.AppendLine(e.Data); };
+                sync.BeginOutputReadLine();
                 try
                 {
                     Assert.True(WaitFor(() => new BrokerTarget().GetMessagesAfter(before).Values.Count(m => m.Message == "Sync Service Heartbeat") >= 2, 15));
                     sync.StandardInput.Close();
-                    Assert.True(sync.WaitForExit(30000));
+                    Assert.True(sync.WaitForExit(30000), "The sync service still runs; it wrote: " + output);
                 }
                 finally { if (!sync.HasExited) sync.Kill(); }
 
