@@ -56,7 +56,8 @@ namespace Valnezo.Tests
 
 			string prefix = "https://" + Configuration.Core.shopDomain.Replace("http://", "").Replace("https://", "") + "/ticket/";
 			string url = Regex.Matches(html, "data:image/png;base64,([^\"]+)").Cast<Match>()
-				.Select(m => new ZXing.BarcodeReader().Decode(new Bitmap(new MemoryStream(Convert.FromBase64String(m.Groups[1].Value))))?.Text)
+				// Read as the clean generated image it is: the general detector misses about one in 200 of them.
+				.Select(m => new ZXing.BarcodeReader { Options = { PureBarcode = true } }.Decode(new Bitmap(new MemoryStream(Convert.FromBase64String(m.Groups[1].Value))))?.Text)
 				.Single(text => text != null);
 			Assert.StartsWith(prefix, url);
 			byte[] code = Convert.FromBase64String(url.Substring(prefix.Length));
