@@ -9,7 +9,6 @@ using System.Resources;
 using System.Windows.Forms;
 using KasseAdministration;
 using CommonDialog = System.Windows.Forms.CommonDialog;
-using MySqlConnector;
 using s2industries.ZUGFeRD;
 using Valnezo.LocalDatabase.Tables;
 using Xunit;
@@ -284,18 +283,7 @@ namespace Valnezo.Tests
         private static string Lokal => Configuration.Core.localDatabaseString;
         private static string Entfernt => Configuration.Core.remoteDatabaseString;
 
-        private static object Wert(string connectionString, string sql, params (string, object)[] werte)
-        {
-            using (var c = new MySqlConnection(connectionString))
-            {
-                c.Open();
-                using (var cmd = new MySqlCommand(sql, c))
-                {
-                    foreach (var (name, wert) in werte) cmd.Parameters.AddWithValue(name, wert);
-                    return cmd.ExecuteScalar();
-                }
-            }
-        }
+        private static object Wert(string connectionString, string sql, params (string, object)[] werte) => DatabaseTests.Wert(connectionString, sql, werte);
 
         /// <summary>This terminal's row in the remote database, made for the test when missing.</summary>
         private void TerminalZeile()

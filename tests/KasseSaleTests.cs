@@ -47,11 +47,11 @@ namespace Valnezo.Tests
 			StartKasse();
 
 			Press("AnmeldungButton{0}", "10019999");
-			Assert.True((bool)Read(ErrorLabelVisible));
+			Assert.True(Visible("AnmeldungFehlerLabel"));
 			Assert.Equal(new[] { "AnmeldungTab" }, (string[])Read(Pages));
 
 			// The keypad comes back once the lockout (FailedLoginWaitTime) has passed.
-			Until(() => !(bool)Read(ErrorLabelVisible));
+			Until(() => !Visible("AnmeldungFehlerLabel"));
 			Press("AnmeldungButton{0}", "10011234");
 			Assert.Equal(new[] { "StartTab" }, (string[])Read(Pages));
 
@@ -244,18 +244,10 @@ namespace Valnezo.Tests
 		private static void Holiday(bool today)
 		{
 			foreach (string database in new[] { Configuration.Core.localDatabaseString, Configuration.Core.remoteDatabaseString })
-				using (var connection = new MySqlConnection(database))
-				{
-					connection.Open();
-					using (var command = new MySqlCommand(today
-						? "INSERT IGNORE INTO feiertage (guid, date, name) VALUES (@guid, @date, 'KasseSaleTests')"
-						: "DELETE FROM feiertage WHERE guid = @guid", connection))
-					{
-						command.Parameters.AddWithValue("@guid", System.Text.Encoding.ASCII.GetBytes("kasse-test-heute"));
-						command.Parameters.AddWithValue("@date", DateTime.Today);
-						command.ExecuteNonQuery();
-					}
-				}
+				DatabaseTests.Ausführen(database, today
+					? "INSERT IGNORE INTO feiertage (guid, date, name) VALUES (@guid, @date, 'KasseSaleTests')"
+					: "DELETE FROM feiertage WHERE guid = @guid",
+					("@guid", System.Text.Encoding.ASCII.GetBytes("kasse-test-heute")), ("@date", DateTime.Today));
 		}
 
 		private static object[] Row(string sql, object cart)
@@ -395,18 +387,15 @@ namespace Valnezo.Tests
 			OnMainWindow(form =>
 			{
 				var cart = ((BRANELOR.Kasse.Forms.NewMainForm)form).Cart;
-				return cart.HtmlBon.Length > 0 ? cart.Gesamtsumme : -1m;
+				// Reading the receipt reckons the total.
+				string bon = cart.HtmlBon;
+				return cart.Gesamtsumme;
 			});
 		}
 
 		private static void Pages()
 		{
 			OnMainWindow(form => ((TabControl)form.Controls.Find("TabControl", true).Single()).TabPages.Cast<TabPage>().Select(page => page.Name).ToArray());
-		}
-
-		private static void ErrorLabelVisible()
-		{
-			OnMainWindow(form => form.Controls.Find("AnmeldungFehlerLabel", true).Single().Visible);
 		}
 
 		private static void UiCulture()
