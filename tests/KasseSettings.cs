@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Microsoft.Win32;
 using MySqlConnector;
@@ -73,13 +74,25 @@ namespace Valnezo.Tests
 
 		/// <summary>
 		/// Unloads the Kasse's application domain once its window is closed: that writes the registry keys it
-		/// holds now, so they cannot later overwrite the settings put back by <see cref="Dispose"/>.
+		/// holds now, so they cannot later overwrite the settings put back by <see cref="Dispose"/>. A sync of
+		/// the main window that still runs is waited for first: it writes the terminal's settings at its end,
+		/// and a write cut off by the unload leaves that settings file open in this process, so that every
+		/// later write of it fails with a sharing violation.
 		/// </summary>
 		public static void Unload(AppDomain kasse)
 		{
+			kasse.DoCallBack(AfterSync);
+			kasse.DoCallBack(Flush);
 			Thread unload = new Thread(() => { try { AppDomain.Unload(kasse); } catch (CannotUnloadAppDomainException) { } });
 			unload.Start();
 			unload.Join(TimeSpan.FromSeconds(20));
+		}
+
+		// In the Kasse's domain.
+		private static void AfterSync()
+		{
+			FieldInfo syncing = typeof(BRANELOR.Kasse.Forms.NewMainForm).GetField("syncing", BindingFlags.NonPublic | BindingFlags.Static);
+			for (DateTime end = DateTime.Now.AddSeconds(60); (bool)syncing.GetValue(null) && DateTime.Now < end; ) Thread.Sleep(200);
 		}
 
 		public static void Flush()
