@@ -4,7 +4,11 @@
 # terminal 1 of company 1, user 1001 with PIN 1234), the vendor API stand-in (scripts/api-server.sh,
 # which points Core.apiDomain at it), and the settings that keep the start on this machine:
 # this terminal, German, no Acrobat installer, no update check, and the card terminal (the
-# stand-in libcardterm32.so beside the programs) with its print, log and message files under run/.
+# stand-in libcardterm32.so beside the programs) with its print, log and message files under run/,
+# and the printers, as the station's installer sets them (the first start then has no old print
+# settings to migrate): delivery notes and pick-up slips as A4 PDFs (format 0) on the CUPS queues
+# A4-Drucker and Abholdrucker of stubs/Printers, receipts on Bondrucker; customers go to the
+# company's database with each table sync.
 # Then the Kasse on $DISPLAY (Xvfb).
 source "$(dirname "$0")/env.sh"
 cd "$ROOT"
@@ -32,7 +36,14 @@ Valnezo.Configuration.Zvt.PlanEndOfDay = true;
 Valnezo.Configuration.Zvt.StartDelay = 2;
 Valnezo.Configuration.Zvt.PrintFile = "'"$ROOT/run/cardterm.prn"'";
 Valnezo.Configuration.Zvt.LogFile = "'"$ROOT/run/cardterm.log"'";
-Valnezo.Configuration.Zvt.MessageFile = "'"$ROOT/run/cardterm-messages.log"'";' >/dev/null || exit 1
+Valnezo.Configuration.Zvt.MessageFile = "'"$ROOT/run/cardterm-messages.log"'";
+Valnezo.Configuration.Print.Lieferscheine.Format = 0;
+Valnezo.Configuration.Print.Lieferscheine.Printer = "A4-Drucker";
+Valnezo.Configuration.Print.Abholbelege.Format = 0;
+Valnezo.Configuration.Print.Abholbelege.Printer = "Abholdrucker";
+Valnezo.Configuration.Print.bonPrinter = "Bondrucker";
+Valnezo.Configuration.Print.Migrated = true;
+Valnezo.Configuration.Sync.syncUsers = true;' >/dev/null || exit 1
 
 cd "$bin"
 # A German register: numbers, dates and the currency as on the station's German system.

@@ -173,7 +173,7 @@ namespace Valnezo.Tests
             var timer = new Timer { Interval = 100 };
             timer.Tick += (o, e) =>
             {
-                var dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => !f.InvokeRequired && f.Visible);
+                var dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => !f.InvokeRequired && f.Visible && f.Modal);
                 if (dialog == null) return;
                 timer.Stop();
                 handler(dialog);
@@ -360,9 +360,19 @@ namespace Valnezo.Tests
             var komponenten = Komponente.All(true).Values.Where(k => k.Name.EndsWith(marke)).ToList();
             aufräumen.Add(() => { foreach (var k in komponenten) Wert(Lokal, "DELETE FROM components WHERE name = @n", ("@n", k.Name)); });
 
-            // Only support may change the counts.
-            adminForm.SupportFunctionsEnabled = true;
+            // Only support may change the counts: a wrong support password leaves them locked.
+            var texte = Antworten(() => Dialog<Form>(() => Feld<ToolStripMenuItem>(adminForm, "mnuSupportFunctions").PerformClick(), d =>
+            {
+                d.Controls["txtPassword"].Text = "falsch";
+                ((Button)d.AcceptButton).PerformClick();
+            }), "OK");
+            Assert.Equal(new[] { Text("GenericDialogTitle.Warning") + ": " + Text("AdminForm.EnableSupportFunctions.Failure") }, texte);
             var form = Menü<AnlagenKonfigurationForm>("mnuAnlagenKonfiguration");
+            Assert.False(Feld<ComboBox>(form, "cmbSiloCount").Enabled);
+            form.Close();
+            Pump();
+            adminForm.SupportFunctionsEnabled = true;
+            form = Menü<AnlagenKonfigurationForm>("mnuAnlagenKonfiguration");
             Feld<ComboBox>(form, "cmbSiloCount").SelectedIndex = 1;
             Feld<ComboBox>(form, "cmbBunkerCount").SelectedIndex = 2;
             Feld<ComboBox>(form, "cmbAdditivCount").SelectedIndex = 1;

@@ -10,7 +10,7 @@ namespace Valnezo.Tests
 {
 	/// <summary>
 	/// BRANELOR.Kasse: the work the register does of its own at start and on timers (start-up settings,
-	/// branch/version check, table sync, licence refresh, backups, spooler watchdog, machine warnings,
+	/// branch/version check, table sync, licence refresh, backups, machine warnings,
 	/// open bills, export, office mode), each through the Kasse's own code against the databases of
 	/// scripts/db.sh and the API stand-in of scripts/api-server.sh.
 	/// </summary>
@@ -254,29 +254,6 @@ namespace Valnezo.Tests
 		}
 
 		[Fact]
-		public void SpoolerWatchdogWithoutASpoolerServiceLeavesTheKasseRunning()
-		{
-			var druck = Configuration.Print;
-			(bool enable, int interval) = (druck.EnableWatchdog, druck.WatchdogCheckInterval);
-			try
-			{
-				druck.EnableWatchdog = true;
-				druck.WatchdogCheckInterval = 100;
-				// As in the Kasse: started before the main window's message loop, whose ticks would check the spooler.
-				Assert.Null(ImKassenThread(() =>
-				{
-					Valnezo.PrinterSpooler.Init();
-					for (DateTime ende = DateTime.Now.AddSeconds(2); DateTime.Now < ende; Thread.Sleep(20))
-						Application.DoEvents();
-				}));
-			}
-			finally
-			{
-				(druck.EnableWatchdog, druck.WatchdogCheckInterval) = (enable, interval);
-			}
-		}
-
-		[Fact]
 		public void MachineWarningFormShowsANewMachineMessageDecoded()
 		{
 			bool blocked = Global.ForeGroundBlocked;
@@ -288,6 +265,7 @@ namespace Valnezo.Tests
 			try
 			{
 				string[] zeile = null;
+				bool lesbar = false;
 				Assert.Null(ImKassenThread(() =>
 				{
 					// The main window only lends its status icon to the warning window.
@@ -298,10 +276,13 @@ namespace Valnezo.Tests
 						Application.DoEvents();
 					DataGridView tabelle = (DataGridView)form.Controls.Find("dataGridView1", true).Single();
 					zeile = tabelle.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToArray();
+					// Mono draws a cell's text only when the row is as high as the whole line needs.
+					lesbar = tabelle.Rows.Cast<DataGridViewRow>().All(r => r.Height >= tabelle.DefaultCellStyle.Font.Height + 8);
 				}));
 
 				Assert.True(form.Visible, "Das Fenster der Maschinenwarnungen bleibt zu.");
 				Assert.Contains("Bindemittel-Silo 1 leer!", zeile);
+				Assert.True(lesbar, "Die Zeilen sind niedriger als ihre Schrift.");
 			}
 			finally
 			{

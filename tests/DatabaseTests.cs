@@ -265,6 +265,43 @@ namespace Valnezo.Tests
         }
 
         [Fact]
+        public void TäglicheRechnungslegungFasstDieOffenenEinkäufeEinmalZusammen()
+        {
+            bool lizenz = Configuration.License.featuresAutomaticBilling;
+            DateTime letztePrüfung = Configuration.Core.lastBillCheck;
+            Guid kunde = Guid.NewGuid(), einkauf1 = Guid.NewGuid(), einkauf2 = Guid.NewGuid();
+            // Billed every day (automatic_billing 1), with two unpaid carts.
+            Ausführen(Lokal, "INSERT INTO customer SET guid = @g, name = @n, automatic_billing = 1, crdate = NOW()", ("@g", kunde.ToByteArray()), ("@n", "Sammelrechnung " + Marke));
+            foreach (var (einkauf, summe) in new[] { (einkauf1, 119m), (einkauf2, 60.5m) })
+                Ausführen(Lokal, "INSERT INTO carts SET guid = @g, customer_guid = @k, paid = 0, storno = 0, sum = @s, crdate = NOW()",
+                    ("@g", einkauf.ToByteArray()), ("@k", kunde.ToByteArray()), ("@s", summe));
+            object Rechnungen(string spalte) => Wert(Lokal, "SELECT " + spalte + " FROM invoices WHERE customer_guid = @k", ("@k", kunde.ToByteArray()));
+            try
+            {
+                Configuration.License.featuresAutomaticBilling = false;
+                Bills.Manager.CheckForOpenBills();
+                Assert.Equal(0L, Rechnungen("COUNT(*)"));
+
+                Configuration.License.featuresAutomaticBilling = true;
+                Bills.Manager.CheckForOpenBills();
+                Bills.Manager.CheckForOpenBills();
+
+                Assert.Equal(1L, Rechnungen("COUNT(*)"));
+                Assert.Equal(179.5m, Rechnungen("sum"));
+                Assert.Equal(2L, Wert(Lokal, "SELECT COUNT(*) FROM carts WHERE invoice_guid = @r", ("@r", Rechnungen("guid"))));
+                Assert.Equal(DateTime.Now.Date, Configuration.Core.lastBillCheck.Date);
+            }
+            finally
+            {
+                Configuration.License.featuresAutomaticBilling = lizenz;
+                Configuration.Core.lastBillCheck = letztePrüfung;
+                Ausführen(Lokal, "DELETE FROM invoices WHERE customer_guid = @k", ("@k", kunde.ToByteArray()));
+                Ausführen(Lokal, "DELETE FROM carts WHERE customer_guid = @k", ("@k", kunde.ToByteArray()));
+                Ausführen(Lokal, "DELETE FROM customer WHERE guid = @k", ("@k", kunde.ToByteArray()));
+            }
+        }
+
+        [Fact]
         public void LogManagerSchreibtInDieLogdatei()
         {
             string app = "DatabaseTests-" + Marke;

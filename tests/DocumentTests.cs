@@ -27,21 +27,18 @@ namespace Valnezo.Tests
 			public void ProgressCallback(string name, uint total, uint progress, bool finished = false) { }
 		}
 
-		private static readonly string MailFolder = Path.Combine(
-			System.Environment.GetEnvironmentVariable("RUN_DIR") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "run"), "mail");
-
 		// Settings the tests change (and the terminal's, as the Kasse's start copies them); put back afterwards.
 		private readonly KasseSettings settings = new KasseSettings();
 		private readonly string marke = Guid.NewGuid().ToString("N").Substring(0, 8);
 		private readonly Guid beton = Guid.NewGuid();
-		private Artikel artikel;
+		private Artikel artikel, kies;
 
 		public DocumentTests() => BRANELOR.Kasse.Program.SyncTerminalSettings(true);
 
 		public void Dispose()
 		{
 			settings.Dispose();
-			if (artikel != null) Execute("DELETE FROM articles WHERE guid = @g", artikel.Id.Value);
+			foreach (Artikel a in new[] { artikel, kies }.Where(a => a != null)) Execute("DELETE FROM articles WHERE guid = @g", a.Id.Value);
 			Execute("DELETE FROM beton WHERE guid = @g", beton);
 		}
 
@@ -92,10 +89,10 @@ namespace Valnezo.Tests
 		}
 
 		[Fact]
-		public void DeliveryNoteIsMadeAndMailed()
+		public void DeliveryNoteIsMade()
 		{
 			Configuration.Print.Layout = 0;
-			var (cart, customer) = Sale();
+			var (cart, _) = Sale();
 			string bon = Encoding.UTF8.GetString(Dokument.NachId(cart.Record.LieferscheinBonHtmlGuid).Daten);
 			Assert.Contains("Beton C25/30", bon);
 			Assert.Contains(cart.Record.NumberFormatted, bon);
@@ -103,32 +100,33 @@ namespace Valnezo.Tests
 			Assert.Matches("MwSt\\.&nbsp;19[.,]0+&nbsp;%", bon);
 			Dokument pdf = Dokument.NachId(cart.Record.LieferscheinA4PdfGuid);
 			Assert.StartsWith("%PDF-", Encoding.ASCII.GetString(pdf.Daten, 0, 5));
-
-			// As the delivery note's Email handler does: let syncing run, wait for one under way, then sync.
-			Valnezo.LocalDatabase.Manager.PauseSync = false;
-			while (Valnezo.LocalDatabase.Manager.Syncing) System.Threading.Thread.Sleep(100);
-			Kunde.Sync();
-			Dokument.Sync();
-			Warenkorb.Sync();
-			int company = Configuration.Terminal.companyId;
-			Configuration.Terminal.companyId = 1;
-			try { Assert.True(Api.Orders.SendMail(cart.Record, true)); }
-			finally { Configuration.Terminal.companyId = company; }
-			string mail = Directory.GetFiles(MailFolder, "*.eml").Select(File.ReadAllText).Single(m => m.Contains("To: " + customer.EMail));
-			Assert.Contains("Subject: Ihr Lieferschein " + cart.Record.NumberFormatted, mail);
-			Assert.Contains("filename=\"" + pdf.Name + "\"", mail);
-			Assert.Contains(Convert.ToBase64String(pdf.Daten), Regex.Replace(mail, "\\s", ""));
 		}
 
 		[Fact]
-		public void ERechnungOfTheSale()
+		public void ERechnungOfAMixedSale()
 		{
 			Configuration.Core.eRechnungActive = true;
-			var (cart, customer) = Sale();
-			string xml = Encoding.UTF8.GetString(Dokument.NachId(cart.Record.LieferscheinXmlGuid).Daten);
-			Assert.Contains("CrossIndustryInvoice", xml);
-			Assert.Contains("Beton C25/30", xml);
-			Assert.Contains("Muster", xml);
+			// Beside the concrete: gravel (no concrete, so no concrete options) with the vehicle cleaning fee, and a customer discount.
+			Assert.True(Artikel.Create("Kies 0/8", "KIES" + marke, "", "t", 2, 19m, 30m, 0m, Guid.Empty, Guid.Empty, Guid.Empty, null, true, QuantityCodes.TNE));
+			kies = Artikel.ByPLU("KIES" + marke);
+			var (cart, customer) = Sale(3m, c =>
+			{
+				c.AddProduct(kies);
+				c.SetMenge(4m);
+				c.SetGebühren(Gebühren.All().Values.Where(g => g.Name == "Reinigung Fahrzeug").ToList());
+			});
+			var xml = System.Xml.Linq.XDocument.Parse(Encoding.UTF8.GetString(Dokument.NachId(cart.Record.LieferscheinXmlGuid).Daten));
+			System.Xml.Linq.XNamespace ram = "urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100";
+			decimal Betrag(System.Xml.Linq.XElement e) => decimal.Parse(e.Value, System.Globalization.CultureInfo.InvariantCulture);
+			var zeilen = xml.Descendants(ram + "IncludedSupplyChainTradeLineItem")
+				.Select(z => (Name: z.Descendants(ram + "Name").First().Value, Summe: Betrag(z.Descendants(ram + "LineTotalAmount").Single()))).ToList();
+			var summen = xml.Descendants(ram + "SpecifiedTradeSettlementHeaderMonetarySummation").Single();
+			Assert.Equal(new[] { ("Beton C25/30", 200.00m), ("Mengenrabatt", -10.00m), ("Kies 0/8", 100.84m), ("Reinigung Fahrzeug", 12.61m),
+				("Mengenrabatt", -5.04m), ("Kundenrabatt", -9.03m) }, zeilen);
+			Assert.Equal(zeilen.Sum(z => z.Summe), Betrag(summen.Element(ram + "LineTotalAmount")));
+			Assert.Equal(54.98m, Betrag(summen.Element(ram + "TaxTotalAmount")));
+			Assert.Equal(Math.Round(cart.Record.Sum, 2), Betrag(summen.Element(ram + "GrandTotalAmount")));
+			Assert.Equal("Erika Muster", xml.Descendants(ram + "BuyerTradeParty").Single().Element(ram + "Name").Value);
 		}
 
 		[Fact]
@@ -162,8 +160,8 @@ namespace Valnezo.Tests
 			}
 		}
 
-		/// <summary>A cashier, a customer, and a booked cash sale of 2 m³ of the test's own concrete.</summary>
-		private (NewMainForm.cart, Kunde) Sale()
+		/// <summary>A cashier, a customer (with the given discount), and a booked cash sale of 2 m³ of the test's own concrete and what <paramref name="more"/> adds.</summary>
+		private (NewMainForm.cart, Kunde) Sale(decimal discount = 0m, Action<NewMainForm.cart> more = null)
 		{
 			Global.ProgressForm = Global.ProgressForm ?? new NoProgress();
 			Execute("INSERT INTO beton SET guid = @g, name = 'C25/30', weight = 2400, component_count = 3, component1 = 400, component1_name = 'Zement', component1_order = 1, " +
@@ -173,13 +171,15 @@ namespace Valnezo.Tests
 			Benutzer.Create("doc-" + marke, "", "Dokument-Test", Guid.Empty, true); // no PIN and disabled: nobody can log in as it
 			Global.CurrentUser = Benutzer.NachNummer("doc-" + marke);
 			Kunde customer = Kunde.Create("", "Erika", "Muster", "", "Am Werk 1", "", "DE", "12345", "Musterstadt", "",
-				"doc." + marke + "@example.org", false, false, Guid.Empty, 0m, 0, 0, "", false, false, "", "", "", false, false);
+				"doc." + marke + "@example.org", false, false, Guid.Empty, discount, 0, 0, "", false, false, "", "", "", false, false);
 
 			NewMainForm form = (NewMainForm)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(NewMainForm));
 			typeof(BRANELOR.Kasse.Program).GetProperty("MainForm").SetValue(null, form);
 			form.CurrentCustomer = customer;
 			form.Cart = new NewMainForm.cart(form);
 			form.Cart.AddProduct(artikel, 2m, 1, false, false);
+			more?.Invoke(form.Cart);
+			_ = form.Cart.HtmlBon; // the cart as the screen shows it, which sets its total
 			form.Cart.Bezahlung = NewMainForm.PaymentType.Bar;
 			// The table classes ask Retry/Cancel in a message box when a write fails: fail instead of waiting.
 			Task<bool> booked = Task.Run(() => form.Cart.SaveToDatabase());

@@ -75,9 +75,8 @@ namespace Valnezo.Tests
             var lokal = Configuration.Core.localDatabaseString;
             var entfernt = Configuration.Core.remoteDatabaseString;
             var terminal = Configuration.Terminal;
-            var alt = (terminal.companyId, terminal.companyPassword, terminal.terminalId, terminal.terminalName, terminal.terminalModel, terminal.modelId,
-                terminal.standortnummer, terminal.orderNumberOffset, terminal.orderNumberFormat, terminal.keyFile, Configuration.Print.kopftext);
-            var lizenz = Configuration.License.featuresSync;
+            // Every setting the switch writes (credentials, company, terminal, licence) is put back afterwards.
+            var einstellungen = new KasseSettings();
 
             // Config.LocalDatabase takes its host and database from the settings on first use (the
             // dumper's); that must stay the real local database, not the scratch copy below.
@@ -150,12 +149,7 @@ namespace Valnezo.Tests
             }
             finally
             {
-                Configuration.Core.localDatabaseString = lokal;
-                Configuration.Core.remoteDatabaseString = entfernt;
-                (terminal.companyId, terminal.companyPassword, terminal.terminalId, terminal.terminalName, terminal.terminalModel, terminal.modelId,
-                    terminal.standortnummer, terminal.orderNumberOffset, terminal.orderNumberFormat, terminal.keyFile, Configuration.Print.kopftext) =
-                    (alt.Item1, alt.Item2, alt.Item3, alt.Item4, alt.Item5, alt.Item6, alt.Item7, alt.Item8, alt.Item9, alt.Item10 ?? new byte[0], alt.Item11);
-                Configuration.License.featuresSync = lizenz;
+                einstellungen.Dispose();
                 Mysql("DROP DATABASE IF EXISTS betontankstelle_wechsel");
             }
         }

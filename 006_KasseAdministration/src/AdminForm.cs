@@ -48,6 +48,7 @@ namespace KasseAdministration
         private ToolStripMenuItem mnuExport;
         private ToolStripMenuItem mnuSupport;
         private ToolStripMenuItem mnuBackups;
+        private ToolStripMenuItem mnuSupportFunctions;
         private ToolStripMenuItem mnuFenster;
         private ToolStripMenuItem mnuSchließen;
         private System.ComponentModel.IContainer components = null;
@@ -107,7 +108,36 @@ namespace KasseAdministration
             mnuSammelrechnungPrinter.Click += (o, e) => CurrentSammelrechnungPrinterForm = Open(CurrentSammelrechnungPrinterForm, () => new SammelrechnungPrinterForm(), f => CurrentSammelrechnungPrinterForm = null);
             mnuExport.Click += (o, e) => CurrentExportForm = Open(CurrentExportForm, () => new ExportForm(), f => CurrentExportForm = null);
             mnuBackups.Click += (o, e) => CurrentBackupManagerForm = Open(CurrentBackupManagerForm, () => new BackupManagerForm(), f => CurrentBackupManagerForm = null);
+            mnuSupportFunctions.Click += (o, e) =>
+            {
+                string password = AskSupportPassword();
+                if (password == null) return;
+                if (password == Valnezo.Global.SupportPassword)
+                {
+                    SupportFunctionsEnabled = true;
+                    MessageBox.Show(this, _strings.AdminForm_EnableSupportFunctions_Success, _strings.GenericDialogTitle_Notice, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                }
+                else
+                    MessageBox.Show(this, _strings.AdminForm_EnableSupportFunctions_Failure, _strings.GenericDialogTitle_Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            };
             mnuSchließen.Click += (o, e) => Close();
+        }
+
+        /// <summary>Asks for the support password; null when the dialog is cancelled.</summary>
+        private string AskSupportPassword()
+        {
+            using (Form dialog = new Form { Name = "SupportPasswordForm", Text = mnuSupportFunctions.Text, FormBorderStyle = FormBorderStyle.FixedDialog, MinimizeBox = false, MaximizeBox = false,
+                StartPosition = FormStartPosition.CenterParent, ClientSize = new System.Drawing.Size(340, 130), Font = menuStrip.Font })
+            {
+                Label label = new Label { Text = "Support-Passwort:", AutoSize = true, Location = new System.Drawing.Point(12, 12) };
+                TextBox password = new TextBox { Name = "txtPassword", UseSystemPasswordChar = true, Location = new System.Drawing.Point(12, 40), Width = 316 };
+                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new System.Drawing.Point(132, 84), Size = new System.Drawing.Size(90, 34) };
+                Button cancel = new Button { Text = "Abbrechen", DialogResult = DialogResult.Cancel, Location = new System.Drawing.Point(228, 84), Size = new System.Drawing.Size(100, 34) };
+                dialog.Controls.AddRange(new Control[] { label, password, ok, cancel });
+                dialog.AcceptButton = ok;
+                dialog.CancelButton = cancel;
+                return dialog.ShowDialog(this) == DialogResult.OK ? password.Text : null;
+            }
         }
 
         /// <summary>
@@ -202,6 +232,7 @@ namespace KasseAdministration
             this.mnuExport = new ToolStripMenuItem("Automatischer Export");
             this.mnuSupport = new ToolStripMenuItem("Support");
             this.mnuBackups = new ToolStripMenuItem("Backups");
+            this.mnuSupportFunctions = new ToolStripMenuItem("Support-Funktionen freischalten");
             this.mnuFenster = new ToolStripMenuItem("Fenster");
             this.mnuSchließen = new ToolStripMenuItem("Schließen");
             this.menuStrip.SuspendLayout();
@@ -210,7 +241,7 @@ namespace KasseAdministration
             this.mnuStammdaten.DropDownItems.AddRange(new ToolStripItem[] { mnuBenutzer, mnuBenutzergruppen, mnuFeiertage, mnuGebühren });
             this.mnuRezepturen.DropDownItems.AddRange(new ToolStripItem[] { mnuExtendedBeton, mnuAnlagenKonfiguration });
             this.mnuEinstellungen.DropDownItems.AddRange(new ToolStripItem[] { mnuCommonPrinter, mnuIdCardPrinter, mnuSammelrechnungPrinter, mnuExport });
-            this.mnuSupport.DropDownItems.AddRange(new ToolStripItem[] { mnuBackups });
+            this.mnuSupport.DropDownItems.AddRange(new ToolStripItem[] { mnuBackups, mnuSupportFunctions });
             this.menuStrip.Items.AddRange(new ToolStripItem[] { mnuStammdaten, mnuRezepturen, mnuEinstellungen, mnuSupport, mnuFenster, mnuSchließen });
             this.menuStrip.MdiWindowListItem = this.mnuFenster;
             this.menuStrip.Name = "menuStrip";

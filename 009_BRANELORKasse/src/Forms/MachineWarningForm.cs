@@ -129,6 +129,8 @@ namespace BRANELOR.Kasse.Forms
                         cell.ReadOnly = true;
 
                         row.Tag = m;
+                        // As high as the cells' font needs: Mono draws a cell's text only when the whole line fits.
+                        row.Height = dataGridView1.DefaultCellStyle.Font.Height + 8;
 
                         dataGridView1.Rows.Add(row);
                         map.Add(m.Message, row);

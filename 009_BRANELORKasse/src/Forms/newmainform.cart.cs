@@ -168,7 +168,7 @@ namespace BRANELOR.Kasse.Forms
                         // The retarder surcharge applies only when the article points to a
                         // concrete record, meaning a non-null, non-empty Guid, and the option is
                         // chosen. It is added to the unit price, so it is scaled by the quantity.
-                        if (ci.Artikel.Beton != null && ci.BetonProperties.Verzoegerer && ci.Artikel.Beton != Guid.Empty)
+                        if (ci.Artikel.Beton != null && ci.Artikel.Beton != Guid.Empty && ci.BetonProperties.Verzoegerer)
                         {
                             // With price type "kg" the surcharge is the retarder weight times the
                             // price per unit. For example, 2 × 1.50 gives 3.00 per unit. Any other
