@@ -231,8 +231,11 @@ namespace Valnezo.Tests
 				DateTime start = DateTime.Now;
 
 				// As in the Kasse: the manager's timer ticks in the message loop of the thread that started it.
+				// Mono keeps a timer started on a thread without a message queue aside until a window is activated
+				// (in the Kasse: its main window, right after); so this thread gets its queue first.
 				Assert.Null(ImKassenThread(() =>
 				{
+					Application.DoEvents();
 					Valnezo.Backup.Manager.Init();
 					for (DateTime ende = DateTime.Now.AddSeconds(60); b.LastBackup < start && DateTime.Now < ende; Thread.Sleep(50))
 						Application.DoEvents();
