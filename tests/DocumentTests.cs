@@ -47,7 +47,7 @@ namespace Valnezo.Tests
 		{
 			Configuration.Print.Layout = 0;
 			Configuration.Print.Abholbelege.PrintData = true;
-			var (cart, customer) = Sale();
+			var cart = Sale();
 			WarenkorbPosten line = WarenkorbPosten.NachWarenkorb(cart.Record.Id.Value).Values.Single(p => p.AbholbelegBonHtmlGuid != Guid.Empty);
 			string html = Encoding.UTF8.GetString(Dokument.NachId(line.AbholbelegBonHtmlGuid).Daten);
 
@@ -79,7 +79,7 @@ namespace Valnezo.Tests
 		public void SelberaLayoutMakesA4Pdfs()
 		{
 			Configuration.Print.Layout = 1;
-			var (cart, _) = Sale();
+			var cart = Sale();
 			WarenkorbPosten line = WarenkorbPosten.NachWarenkorb(cart.Record.Id.Value).Values.Single(p => p.AbholbelegBonHtmlGuid != Guid.Empty);
 
 			Dokument slip = Dokument.NachId(line.AbholbelegA4PdfGuid);
@@ -92,7 +92,7 @@ namespace Valnezo.Tests
 		public void DeliveryNoteIsMade()
 		{
 			Configuration.Print.Layout = 0;
-			var (cart, _) = Sale();
+			var cart = Sale();
 			string bon = Encoding.UTF8.GetString(Dokument.NachId(cart.Record.LieferscheinBonHtmlGuid).Daten);
 			Assert.Contains("Beton C25/30", bon);
 			Assert.Contains(cart.Record.NumberFormatted, bon);
@@ -109,7 +109,7 @@ namespace Valnezo.Tests
 			// Beside the concrete: gravel (no concrete, so no concrete options) with the vehicle cleaning fee, and a customer discount.
 			Assert.True(Artikel.Create("Kies 0/8", "KIES" + marke, "", "t", 2, 19m, 30m, 0m, Guid.Empty, Guid.Empty, Guid.Empty, null, true, QuantityCodes.TNE));
 			kies = Artikel.ByPLU("KIES" + marke);
-			var (cart, customer) = Sale(3m, c =>
+			var cart = Sale(3m, c =>
 			{
 				c.AddProduct(kies);
 				c.SetMenge(4m);
@@ -132,7 +132,7 @@ namespace Valnezo.Tests
 		[Fact]
 		public void StoredDeliveryNotePrintsToTheNamedPrinter()
 		{
-			var (cart, _) = Sale();
+			var cart = Sale();
 			Dokument pdf = Dokument.NachId(cart.Record.LieferscheinA4PdfGuid);
 			string file = Path.Combine(Path.GetTempPath(), "doc-" + marke + ".pdf");
 			File.WriteAllBytes(file, pdf.Daten);
@@ -160,8 +160,8 @@ namespace Valnezo.Tests
 			}
 		}
 
-		/// <summary>A cashier, a customer (with the given discount), and a booked cash sale of 2 m³ of the test's own concrete and what <paramref name="more"/> adds.</summary>
-		private (NewMainForm.cart, Kunde) Sale(decimal discount = 0m, Action<NewMainForm.cart> more = null)
+		/// <summary>A cashier, a customer (with the given discount) and the cart of its booked cash sale of 2 m³ of the test's own concrete and what <paramref name="more"/> adds.</summary>
+		private NewMainForm.cart Sale(decimal discount = 0m, Action<NewMainForm.cart> more = null)
 		{
 			Global.ProgressForm = Global.ProgressForm ?? new NoProgress();
 			Execute("INSERT INTO beton SET guid = @g, name = 'C25/30', weight = 2400, component_count = 3, component1 = 400, component1_name = 'Zement', component1_order = 1, " +
@@ -185,7 +185,7 @@ namespace Valnezo.Tests
 			Task<bool> booked = Task.Run(() => form.Cart.SaveToDatabase());
 			Assert.True(booked.Wait(TimeSpan.FromSeconds(60)), "Die Buchung wartet auf eine Antwort im Fehlerdialog.");
 			Assert.True(booked.Result);
-			return (form.Cart, customer);
+			return form.Cart;
 		}
 
 		private static void Execute(string sql, Guid guid)

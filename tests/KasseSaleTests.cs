@@ -387,8 +387,7 @@ namespace Valnezo.Tests
 			OnMainWindow(form =>
 			{
 				var cart = ((BRANELOR.Kasse.Forms.NewMainForm)form).Cart;
-				// Reading the receipt reckons the total.
-				string bon = cart.HtmlBon;
+				_ = cart.HtmlBon; // reading the receipt reckons the total
 				return cart.Gesamtsumme;
 			});
 		}
