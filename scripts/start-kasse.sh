@@ -3,12 +3,13 @@
 # the two databases (scripts/db.sh) with what a first start needs (005_Valnezo/Database/seed.sql:
 # terminal 1 of company 1, user 1001 with PIN 1234), the vendor API stand-in (scripts/api-server.sh,
 # which points Core.apiDomain at it), and the settings that keep the start on this machine:
-# this terminal, German, no Acrobat installer, no update check, and the card terminal (the
-# stand-in libcardterm32.so beside the programs) with its print, log and message files under run/,
-# and the printers, as the station's installer sets them (the first start then has no old print
-# settings to migrate): delivery notes and pick-up slips as A4 PDFs (format 0) on the CUPS queues
-# A4-Drucker and Abholdrucker of stubs/Printers, receipts on Bondrucker; customers go to the
-# company's database with each table sync.
+# this terminal, German, no Acrobat installer, no update check at the start (the periodical check
+# for a newer release stays on), and the card terminal (the stand-in libcardterm32.so beside the
+# programs) with its print, log and message files under run/, and the printers, as the station's
+# installer sets them (the first start then has no old print settings to migrate): the delivery note
+# after every payment, which can also be mailed, and the pick-up slips as A4 PDFs (format 0) on the
+# CUPS queues A4-Drucker and Abholdrucker of stubs/Printers, receipts on Bondrucker; customers go to
+# the company's database with each table sync.
 # Then the Kasse on $DISPLAY (Xvfb).
 source "$(dirname "$0")/env.sh"
 cd "$ROOT"
@@ -29,7 +30,7 @@ Valnezo.Configuration.Terminal.terminalId = 1;
 Valnezo.Configuration.Core.culture = "de-DE";
 Valnezo.Configuration.Core.acrobatInstalled = true;
 Valnezo.Configuration.Core.updateCheck = false;
-Valnezo.Configuration.Core.periodicalUpdateCheck = false;
+Valnezo.Configuration.Core.periodicalUpdateCheck = true;
 Valnezo.Configuration.Zvt.Aktiv = true;
 Valnezo.Configuration.Zvt.EndOfDay = true;
 Valnezo.Configuration.Zvt.PlanEndOfDay = true;
@@ -37,6 +38,8 @@ Valnezo.Configuration.Zvt.StartDelay = 2;
 Valnezo.Configuration.Zvt.PrintFile = "'"$ROOT/run/cardterm.prn"'";
 Valnezo.Configuration.Zvt.LogFile = "'"$ROOT/run/cardterm.log"'";
 Valnezo.Configuration.Zvt.MessageFile = "'"$ROOT/run/cardterm-messages.log"'";
+Valnezo.Configuration.Print.Lieferscheine.Enabled = 1;
+Valnezo.Configuration.Print.Lieferscheine.EnableEmail = true;
 Valnezo.Configuration.Print.Lieferscheine.Format = 0;
 Valnezo.Configuration.Print.Lieferscheine.Printer = "A4-Drucker";
 Valnezo.Configuration.Print.Abholbelege.Format = 0;

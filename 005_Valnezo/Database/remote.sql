@@ -723,7 +723,7 @@ CREATE TABLE IF NOT EXISTS `terminal` (
   `ERechnungBT32` VARCHAR(255) DEFAULT '',
   `ERechnungBT34` INT DEFAULT 0,
   `ERechnungBT34Val` VARCHAR(255) DEFAULT '',
-  `ERechnungCurrencyCode` INT DEFAULT 0,
+  `ERechnungCurrencyCode` INT DEFAULT 978,
   `ERechnungSepaBic` VARCHAR(255) DEFAULT '',
   `ERechnungSepaIban` VARCHAR(255) DEFAULT '',
   `ERechnungSepaName` VARCHAR(255) DEFAULT '',
