@@ -14,6 +14,7 @@ namespace Valnezo.Service.Log
 		/// </summary>
 		protected static Dictionary<UInt64, LogMessage> messages = new Dictionary<ulong, LogMessage>();
 		protected static SqlCeConnection Database;
+		private static readonly object databaseLock = new object();
 
 		// Maximum number of entries in a target queue
 		private const int maxQueueLength = 100;
@@ -117,8 +118,9 @@ ALTER TABLE [Log] ADD CONSTRAINT  [Log_PK] PRIMARY KEY ([Id]);
 					stackString.Add($"{stackItem.Method} in file {stackItem.File} at line {stackItem.Line}");
 				}
 
-				// Runs outside the lock on the single shared connection, which is null if the
+				// Runs under the database lock on the single shared connection, which is null if the
 				// static constructor failed.
+				lock (databaseLock)
 				using (var cmd = new SqlCeCommand(@"
 INSERT INTO 
     [Log] 
@@ -172,6 +174,7 @@ INSERT INTO
 				}
 			}
 
+			lock (databaseLock)
 			using (var cmd = new SqlCeCommand("DELETE FROM [Log] WHERE [Time] < @Time", Database))
 			{
 				// Today's midnight, so all stored entries from earlier days are deleted on every
