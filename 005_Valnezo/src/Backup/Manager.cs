@@ -51,7 +51,7 @@ namespace Valnezo.Backup {
 		private static void RunBackups() {
 			if (!Directory.Exists(Configuration.Backups.TargetPath)) return;
 			// Set before the thread starts so ticks during the backup return early; any exception
-			// or early return inside the thread leaves it true and stops further backups.
+			// inside the thread leaves it true and stops further backups.
 			backupRunning = true;
 			Thread thread = new Thread(() => {
 				// The name holds only the date, so a second backup on the same day reuses the same
@@ -65,13 +65,20 @@ namespace Valnezo.Backup {
 				}
 				// When compression returns null the database dump is skipped and LastBackup is not
 				// updated.
-				if (info == null ) return;
+				if (info == null ) { backupRunning = false; return; }
 				LocalDatabase.Tables.Backups.Create(info.FullName, "reg", filename);
-				LocalDatabase.Dumper.Dump(dump + ".sql");
+				try {
+					LocalDatabase.Dumper.Dump(dump + ".sql");
+				} catch (Exception ex) {
+					Log.Manager.Add("Valnezo.Backup.Manager", "Datenbanksicherung fehlgeschlagen", ex, Log.Type.Warning);
+					backupRunning = false;
+					return;
+				}
 				info = new FileInfo(dump + ".sql");
 				if (Configuration.Backups.Compress) {
 					info = Valnezo.Environment.CompressFile(info, true);
 				}
+				if (info == null ) { backupRunning = false; return; }
 				LocalDatabase.Tables.Backups.Create(info.FullName, "sql", filename);
 				// Stored only after both dumps are recorded, so the interval counts from the last
 				// complete run.
