@@ -65,8 +65,8 @@ namespace Valnezo.Bills
             }
 
             // Prefers the customer's parent record when one exists, otherwise the customer itself.
-            // Customer must not be null here, because Parent is read before the fallback.
-            LocalDatabase.Tables.Kunde customer = LocalDatabase.Tables.Kunde.NachId(Customer.Parent) ?? Customer;
+            // Without a customer this stays null, so the address falls back further down.
+            LocalDatabase.Tables.Kunde customer = Customer != null ? (LocalDatabase.Tables.Kunde.NachId(Customer.Parent) ?? Customer) : null;
 
             //MigraDoc
             MigraDoc.DocumentObjectModel.Document document = new MigraDoc.DocumentObjectModel.Document();
