@@ -161,25 +161,29 @@ namespace Valnezo.Controls
                     // strips are stretched along the sides between the corners, and the middle
                     // image fills the rest. The border insets are taken from the edge images so
                     // the content clears the frame exactly.
-                    topBorderWidth = Resources.whiteO.Height;
-                    bottomBorderWidth = Resources.whiteU.Height;
-                    leftBorderWidth = Resources.whiteL.Width;
-                    rightBorderWidth = Resources.whiteR.Width;
-                    pevent.Graphics.DrawImage(Resources.whiteOL, 0, 0);
-                    pevent.Graphics.DrawImage(Resources.whiteOR, ClientRectangle.Width - Resources.whiteOR.Width - 2, 0);
-                    pevent.Graphics.DrawImage(Resources.whiteUL, 0, ClientRectangle.Height - Resources.whiteUL.Height);
-                    pevent.Graphics.DrawImage(Resources.whiteUR, ClientRectangle.Width - Resources.whiteOR.Width - 2, ClientRectangle.Height - Resources.whiteUL.Height);
-                    // The top strip starts where the top-left corner ends and is stretched across
-                    // the remaining width.
-                    pevent.Graphics.DrawImage(Resources.whiteO, Resources.whiteOL.Width, 0, ClientRectangle.Width - Resources.whiteOL.Width - Resources.whiteOR.Width - 2, Resources.whiteO.Height);
-                    pevent.Graphics.DrawImage(Resources.whiteU, Resources.whiteUL.Width, ClientRectangle.Height - Resources.whiteU.Height, ClientRectangle.Width - Resources.whiteUL.Width - Resources.whiteUR.Width - 2, Resources.whiteU.Height);
-                    // The side strip starts under the top corner and is stretched down to the
-                    // bottom corner, with one extra pixel of height.
-                    pevent.Graphics.DrawImage(Resources.whiteL, 0, Resources.whiteOL.Height, Resources.whiteL.Width, ClientRectangle.Height - Resources.whiteOL.Height - Resources.whiteUL.Height + 1);
-                    pevent.Graphics.DrawImage(Resources.whiteR, ClientRectangle.Width - Resources.whiteR.Width - 2, Resources.whiteOR.Height, Resources.whiteR.Width, ClientRectangle.Height - Resources.whiteOR.Height - Resources.whiteUR.Height + 1);
-                    // The middle image is placed at the inner corner made by the left strip and
-                    // the top strip.
-                    pevent.Graphics.DrawImage(Resources.whiteM, Resources.whiteL.Width, Resources.whiteO.Height, ClientRectangle.Width - Resources.whiteOL.Width - Resources.whiteOR.Width, ClientRectangle.Height - Resources.whiteOR.Height - Resources.whiteUR.Height + 1);
+                    using (Bitmap whiteO = Resources.whiteO, whiteU = Resources.whiteU, whiteL = Resources.whiteL, whiteR = Resources.whiteR,
+                        whiteOL = Resources.whiteOL, whiteOR = Resources.whiteOR, whiteUL = Resources.whiteUL, whiteUR = Resources.whiteUR, whiteM = Resources.whiteM)
+                    {
+                        topBorderWidth = whiteO.Height;
+                        bottomBorderWidth = whiteU.Height;
+                        leftBorderWidth = whiteL.Width;
+                        rightBorderWidth = whiteR.Width;
+                        pevent.Graphics.DrawImage(whiteOL, 0, 0);
+                        pevent.Graphics.DrawImage(whiteOR, ClientRectangle.Width - whiteOR.Width - 2, 0);
+                        pevent.Graphics.DrawImage(whiteUL, 0, ClientRectangle.Height - whiteUL.Height);
+                        pevent.Graphics.DrawImage(whiteUR, ClientRectangle.Width - whiteOR.Width - 2, ClientRectangle.Height - whiteUL.Height);
+                        // The top strip starts where the top-left corner ends and is stretched across
+                        // the remaining width.
+                        pevent.Graphics.DrawImage(whiteO, whiteOL.Width, 0, ClientRectangle.Width - whiteOL.Width - whiteOR.Width - 2, whiteO.Height);
+                        pevent.Graphics.DrawImage(whiteU, whiteUL.Width, ClientRectangle.Height - whiteU.Height, ClientRectangle.Width - whiteUL.Width - whiteUR.Width - 2, whiteU.Height);
+                        // The side strip starts under the top corner and is stretched down to the
+                        // bottom corner, with one extra pixel of height.
+                        pevent.Graphics.DrawImage(whiteL, 0, whiteOL.Height, whiteL.Width, ClientRectangle.Height - whiteOL.Height - whiteUL.Height + 1);
+                        pevent.Graphics.DrawImage(whiteR, ClientRectangle.Width - whiteR.Width - 2, whiteOR.Height, whiteR.Width, ClientRectangle.Height - whiteOR.Height - whiteUR.Height + 1);
+                        // The middle image is placed at the inner corner made by the left strip and
+                        // the top strip.
+                        pevent.Graphics.DrawImage(whiteM, whiteL.Width, whiteO.Height, ClientRectangle.Width - whiteOL.Width - whiteOR.Width, ClientRectangle.Height - whiteOR.Height - whiteUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.Red:
                     using (Control c = new Control())
@@ -216,35 +220,43 @@ namespace Valnezo.Controls
                     break;
                 case UIColorStyle.Inset:
                     // Same nine-part layout as the white style, using the inset images.
-                    topBorderWidth = Resources.insetO.Height;
-                    bottomBorderWidth = Resources.insetU.Height;
-                    leftBorderWidth = Resources.insetL.Width;
-                    rightBorderWidth = Resources.insetR.Width;
-                    pevent.Graphics.DrawImage(Resources.insetOL, 0, 0);
-                    pevent.Graphics.DrawImage(Resources.insetOR, ClientRectangle.Width - Resources.insetOR.Width - 2, 0);
-                    pevent.Graphics.DrawImage(Resources.insetUL, 0, ClientRectangle.Height - Resources.insetUL.Height);
-                    pevent.Graphics.DrawImage(Resources.insetUR, ClientRectangle.Width - Resources.insetOR.Width - 2, ClientRectangle.Height - Resources.insetUL.Height);
-                    pevent.Graphics.DrawImage(Resources.insetO, Resources.insetOL.Width, 0, ClientRectangle.Width - Resources.insetOL.Width - Resources.insetOR.Width - 2, Resources.insetO.Height);
-                    pevent.Graphics.DrawImage(Resources.insetU, Resources.insetUL.Width, ClientRectangle.Height - Resources.insetU.Height, ClientRectangle.Width - Resources.insetUL.Width - Resources.insetUR.Width - 2, Resources.insetU.Height);
-                    pevent.Graphics.DrawImage(Resources.insetL, 0, Resources.insetOL.Height, Resources.insetL.Width, ClientRectangle.Height - Resources.insetOL.Height - Resources.insetUL.Height + 1);
-                    pevent.Graphics.DrawImage(Resources.insetR, ClientRectangle.Width - Resources.insetR.Width - 2, Resources.insetOR.Height, Resources.insetR.Width, ClientRectangle.Height - Resources.insetOR.Height - Resources.insetUR.Height + 1);
-                    pevent.Graphics.DrawImage(Resources.insetM, Resources.insetL.Width, Resources.insetO.Height, ClientRectangle.Width - Resources.insetOL.Width - Resources.insetOR.Width, ClientRectangle.Height - Resources.insetOR.Height - Resources.insetUR.Height + 1);
+                    using (Bitmap insetO = Resources.insetO, insetU = Resources.insetU, insetL = Resources.insetL, insetR = Resources.insetR,
+                        insetOL = Resources.insetOL, insetOR = Resources.insetOR, insetUL = Resources.insetUL, insetUR = Resources.insetUR, insetM = Resources.insetM)
+                    {
+                        topBorderWidth = insetO.Height;
+                        bottomBorderWidth = insetU.Height;
+                        leftBorderWidth = insetL.Width;
+                        rightBorderWidth = insetR.Width;
+                        pevent.Graphics.DrawImage(insetOL, 0, 0);
+                        pevent.Graphics.DrawImage(insetOR, ClientRectangle.Width - insetOR.Width - 2, 0);
+                        pevent.Graphics.DrawImage(insetUL, 0, ClientRectangle.Height - insetUL.Height);
+                        pevent.Graphics.DrawImage(insetUR, ClientRectangle.Width - insetOR.Width - 2, ClientRectangle.Height - insetUL.Height);
+                        pevent.Graphics.DrawImage(insetO, insetOL.Width, 0, ClientRectangle.Width - insetOL.Width - insetOR.Width - 2, insetO.Height);
+                        pevent.Graphics.DrawImage(insetU, insetUL.Width, ClientRectangle.Height - insetU.Height, ClientRectangle.Width - insetUL.Width - insetUR.Width - 2, insetU.Height);
+                        pevent.Graphics.DrawImage(insetL, 0, insetOL.Height, insetL.Width, ClientRectangle.Height - insetOL.Height - insetUL.Height + 1);
+                        pevent.Graphics.DrawImage(insetR, ClientRectangle.Width - insetR.Width - 2, insetOR.Height, insetR.Width, ClientRectangle.Height - insetOR.Height - insetUR.Height + 1);
+                        pevent.Graphics.DrawImage(insetM, insetL.Width, insetO.Height, ClientRectangle.Width - insetOL.Width - insetOR.Width, ClientRectangle.Height - insetOR.Height - insetUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.GreenInset:
                     // Same nine-part layout as the white style, using the green inset images.
-                    topBorderWidth = Resources.greenInsetO.Height;
-                    bottomBorderWidth = Resources.greenInsetU.Height;
-                    leftBorderWidth = Resources.greenInsetL.Width;
-                    rightBorderWidth = Resources.greenInsetR.Width;
-                    pevent.Graphics.DrawImage(Resources.greenInsetOL, 0, 0);
-                    pevent.Graphics.DrawImage(Resources.greenInsetOR, ClientRectangle.Width - Resources.greenInsetOR.Width - 2, 0);
-                    pevent.Graphics.DrawImage(Resources.greenInsetUL, 0, ClientRectangle.Height - Resources.greenInsetUL.Height);
-                    pevent.Graphics.DrawImage(Resources.greenInsetUR, ClientRectangle.Width - Resources.greenInsetOR.Width - 2, ClientRectangle.Height - Resources.greenInsetUL.Height);
-                    pevent.Graphics.DrawImage(Resources.greenInsetO, Resources.greenInsetOL.Width, 0, ClientRectangle.Width - Resources.greenInsetOL.Width - Resources.greenInsetOR.Width - 2, Resources.greenInsetO.Height);
-                    pevent.Graphics.DrawImage(Resources.greenInsetU, Resources.greenInsetUL.Width, ClientRectangle.Height - Resources.greenInsetU.Height, ClientRectangle.Width - Resources.greenInsetUL.Width - Resources.greenInsetUR.Width - 2, Resources.greenInsetU.Height);
-                    pevent.Graphics.DrawImage(Resources.greenInsetL, 0, Resources.greenInsetOL.Height, Resources.greenInsetL.Width, ClientRectangle.Height - Resources.greenInsetOL.Height - Resources.greenInsetUL.Height + 1);
-                    pevent.Graphics.DrawImage(Resources.greenInsetR, ClientRectangle.Width - Resources.greenInsetR.Width - 2, Resources.greenInsetOR.Height, Resources.greenInsetR.Width, ClientRectangle.Height - Resources.greenInsetOR.Height - Resources.greenInsetUR.Height + 1);
-                    pevent.Graphics.DrawImage(Resources.greenInsetM, Resources.greenInsetL.Width, Resources.greenInsetO.Height, ClientRectangle.Width - Resources.greenInsetOL.Width - Resources.greenInsetOR.Width, ClientRectangle.Height - Resources.greenInsetOR.Height - Resources.greenInsetUR.Height + 1);
+                    using (Bitmap greenInsetO = Resources.greenInsetO, greenInsetU = Resources.greenInsetU, greenInsetL = Resources.greenInsetL, greenInsetR = Resources.greenInsetR,
+                        greenInsetOL = Resources.greenInsetOL, greenInsetOR = Resources.greenInsetOR, greenInsetUL = Resources.greenInsetUL, greenInsetUR = Resources.greenInsetUR, greenInsetM = Resources.greenInsetM)
+                    {
+                        topBorderWidth = greenInsetO.Height;
+                        bottomBorderWidth = greenInsetU.Height;
+                        leftBorderWidth = greenInsetL.Width;
+                        rightBorderWidth = greenInsetR.Width;
+                        pevent.Graphics.DrawImage(greenInsetOL, 0, 0);
+                        pevent.Graphics.DrawImage(greenInsetOR, ClientRectangle.Width - greenInsetOR.Width - 2, 0);
+                        pevent.Graphics.DrawImage(greenInsetUL, 0, ClientRectangle.Height - greenInsetUL.Height);
+                        pevent.Graphics.DrawImage(greenInsetUR, ClientRectangle.Width - greenInsetOR.Width - 2, ClientRectangle.Height - greenInsetUL.Height);
+                        pevent.Graphics.DrawImage(greenInsetO, greenInsetOL.Width, 0, ClientRectangle.Width - greenInsetOL.Width - greenInsetOR.Width - 2, greenInsetO.Height);
+                        pevent.Graphics.DrawImage(greenInsetU, greenInsetUL.Width, ClientRectangle.Height - greenInsetU.Height, ClientRectangle.Width - greenInsetUL.Width - greenInsetUR.Width - 2, greenInsetU.Height);
+                        pevent.Graphics.DrawImage(greenInsetL, 0, greenInsetOL.Height, greenInsetL.Width, ClientRectangle.Height - greenInsetOL.Height - greenInsetUL.Height + 1);
+                        pevent.Graphics.DrawImage(greenInsetR, ClientRectangle.Width - greenInsetR.Width - 2, greenInsetOR.Height, greenInsetR.Width, ClientRectangle.Height - greenInsetOR.Height - greenInsetUR.Height + 1);
+                        pevent.Graphics.DrawImage(greenInsetM, greenInsetL.Width, greenInsetO.Height, ClientRectangle.Width - greenInsetOL.Width - greenInsetOR.Width, ClientRectangle.Height - greenInsetOR.Height - greenInsetUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.Blue:
                     using (Control c = new Control())
