@@ -23,18 +23,17 @@ namespace Valnezo.Controls
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            // The base draws the text first, so the border is painted on top of it. All four
-            // Border properties must be assigned before the first paint, because each one is
-            // dereferenced here.
+            // The base draws the text first, so the border is painted on top of it. A side
+            // whose Border property is not assigned is left undrawn.
             base.OnPaint(e);
 
             //Left, top, right, bottom
             ControlPaint.DrawBorder(e.Graphics, 
                 this.ClientRectangle, 
-                this.LeftBorder.BorderColor, this.LeftBorder.BorderSize, this.LeftBorder.BorderStyle,
-                this.TopBorder.BorderColor, this.TopBorder.BorderSize, this.TopBorder.BorderStyle,
-                this.RightBorder.BorderColor, this.RightBorder.BorderSize, this.RightBorder.BorderStyle,
-                this.BottomBorder.BorderColor, this.BottomBorder.BorderSize, this.BottomBorder.BorderStyle);
+                this.LeftBorder?.BorderColor ?? Color.Empty, this.LeftBorder?.BorderSize ?? 0, this.LeftBorder?.BorderStyle ?? ButtonBorderStyle.None,
+                this.TopBorder?.BorderColor ?? Color.Empty, this.TopBorder?.BorderSize ?? 0, this.TopBorder?.BorderStyle ?? ButtonBorderStyle.None,
+                this.RightBorder?.BorderColor ?? Color.Empty, this.RightBorder?.BorderSize ?? 0, this.RightBorder?.BorderStyle ?? ButtonBorderStyle.None,
+                this.BottomBorder?.BorderColor ?? Color.Empty, this.BottomBorder?.BorderSize ?? 0, this.BottomBorder?.BorderStyle ?? ButtonBorderStyle.None);
         }
     }
 }
