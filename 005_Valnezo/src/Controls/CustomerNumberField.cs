@@ -34,7 +34,7 @@ namespace Valnezo.Controls
 
         /// <summary>
         /// DefaultValue only tells the designer which value not to serialize. The backing field
-        /// itself starts at 0, so the length must be set before digits mean anything.
+        /// itself starts at the same value of 4.
         /// </summary>
         [Browsable(true)]
         [DefaultValue(4)]
@@ -66,12 +66,12 @@ namespace Valnezo.Controls
         protected string Value = "";
         private int leftBorderWidth = 12, topBorderWidth = 12, bottomBorderWidth = 12, rightBorderWidth = 12;
         private UIColorStyle colorStyle = UIColorStyle.LightGrey;
-        private ushort fieldLength;
+        private ushort fieldLength = 4;
 
         public CustomerNumberField()
         {
-            // At this point fieldLength is still 0, so the padded placeholder is empty until
-            // FieldLength is assigned.
+            // At this point fieldLength holds its default of 4, so the padded placeholder is
+            // "----" until FieldLength is assigned.
             this.Text = string.Empty.PadLeft(this.FieldLength, '-');
             this.Reset();
         }
