@@ -310,6 +310,10 @@ namespace Valnezo.Controls
       {
         SetValue(unicodeBaseValue);
       }
+      else if (shifted)
+      {
+        SetValue(unicodeShiftValue);
+      }
       else if (unicodeHasCapsValues)
       {
         SetValue(unicodeCapsValue);
