@@ -157,8 +157,9 @@ namespace Valnezo
 
             if (binaryData.Length > 0)
             {
-                using (MemoryStream memstr = new MemoryStream(binaryData))
-                    i = Image.FromStream(memstr);
+                // The image keeps reading from this stream, so it must stay open for the image's lifetime.
+                MemoryStream memstr = new MemoryStream(binaryData);
+                i = Image.FromStream(memstr);
             }
             return i;
         }
@@ -173,8 +174,8 @@ namespace Valnezo
 
             try
             {
-                using (var registryKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(
-                        @"SOFTWARE\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION", true))
+                using (var registryKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(
+                        @"SOFTWARE\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION"))
                 {
                     if(!uninstall)
                     {
