@@ -46,6 +46,8 @@ namespace Valnezo.LocalDatabase
                 p.Start();
                 // Blocks the caller until the dump program exits.
                 p.WaitForExit();
+                if (p.ExitCode != 0)
+                    throw new InvalidOperationException("mysqldump exited with code " + p.ExitCode);
                 p.Close();
             }
         }
@@ -84,6 +86,8 @@ namespace Valnezo.LocalDatabase
                 p.StartInfo = psi;
                 p.Start();
                 p.WaitForExit();
+                if (p.ExitCode != 0)
+                    throw new InvalidOperationException("mysql exited with code " + p.ExitCode);
                 p.Close();
             }
         }
