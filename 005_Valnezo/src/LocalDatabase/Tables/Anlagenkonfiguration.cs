@@ -738,6 +738,7 @@ namespace Valnezo.LocalDatabase.Tables
         {
             // This connection comes from the remote manager. The local delete below uses the local
             // manager's connection.
+            bool remoteFlagged = false;
             using (MySqlConnection dbConLock = RemoteDatabase.Manager.NewConnection) {
             if (dbConLock != null)
             {
@@ -749,6 +750,7 @@ namespace Valnezo.LocalDatabase.Tables
                     try
                     {
                         Query.ExecuteNonQuery();
+                        remoteFlagged = true;
                     }
                     catch(Exception e)
                     {
@@ -765,7 +767,7 @@ namespace Valnezo.LocalDatabase.Tables
             }
 
             using (MySqlConnection dbConLock = Manager.NewConnection) {
-            if (dbConLock != null)
+            if (dbConLock != null && remoteFlagged)
             {
                 using (MySqlCommand Query = new MySqlCommand("DELETE FROM `system_configuration` WHERE id = @oid", dbConLock))
                 {
@@ -888,6 +890,9 @@ namespace Valnezo.LocalDatabase.Tables
                         Manager.DatabaseQuery(null, queryRecordsDeleteLocal);
                         queryRecordsDeleteLocal.Prepare();
                         queryRecordsDeleteLocal.ExecuteNonQuery();
+                        foreach (byte[] deletedIdBytes in deleteLocal.Values) {
+                            Cache.Remove(new Guid(deletedIdBytes));
+                        }
                         }
                     }
 
@@ -1299,6 +1304,10 @@ namespace Valnezo.LocalDatabase.Tables
 
                             success = true;
                         }
+                    }
+                    else
+                    {
+                        throw new Exception("Keine Verbindung zur lokalen Datenbank verfügbar");
                     }
                     Manager.Release(dbConLock);
                     }
