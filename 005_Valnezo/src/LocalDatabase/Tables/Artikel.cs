@@ -1103,6 +1103,14 @@ namespace Valnezo.LocalDatabase.Tables
                     {
                         temp.Tax = decimal.Zero;
                     }
+                    try
+                    {
+                        temp.Warehouse = result.GetDecimal("warehouse");
+                    }
+                    catch
+                    {
+                        temp.Warehouse = decimal.Zero;
+                    }
                     // The image is reset before decoding, so a NULL or undecodable blob leaves no
                     // image at all instead of keeping the previous one. Any decoding error is
                     // swallowed.
@@ -1114,10 +1122,10 @@ namespace Valnezo.LocalDatabase.Tables
                         long size = result.GetBytes(result.GetOrdinal("image"), 0, null, 0, int.MaxValue);
                         byte[] image = new byte[size];
                         result.GetBytes(result.GetOrdinal("image"), 0, image, 0, (int)size);
-                        using (MemoryStream stream = new MemoryStream(image))
-                        {
-                            temp.Image = Image.FromStream(stream);
-                        }
+                        // The image keeps reading from this stream, so it must stay open for
+                        // the image's lifetime.
+                        MemoryStream stream = new MemoryStream(image);
+                        temp.Image = Image.FromStream(stream);
                     }
                     catch
                     {
@@ -1324,8 +1332,9 @@ namespace Valnezo.LocalDatabase.Tables
 
         public void Delete()
         {
-            // A failure here is only logged. The local delete below still runs, and in that case
-            // the central row stays undeleted.
+            // A failure here is logged, and the local delete below is then skipped, so the row
+            // stays in both tables.
+            bool remoteDeleted = false;
             using (MySqlConnection con = RemoteDatabase.Manager.NewConnection)
             {
                 if (con != null)
@@ -1342,6 +1351,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             cmd.ExecuteNonQuery();
+                            remoteDeleted = true;
                         }
                         catch (Exception ex)
                         {
@@ -1350,6 +1360,11 @@ namespace Valnezo.LocalDatabase.Tables
                     }
                 }
                 Manager.Release(con);
+            }
+
+            if (!remoteDeleted)
+            {
+                return;
             }
 
             using (MySqlConnection con = Manager.NewConnection)
@@ -1911,12 +1926,12 @@ namespace Valnezo.LocalDatabase.Tables
                                 {
                                     try
                                     {
-                                        // The image is stored as a Base64 string here, while Save
-                                        // stores raw PNG bytes. ParseFromResult expects raw image
-                                        // bytes, so it cannot decode a string blob and leaves
-                                        // Image empty.
-                                        string imgstr = Global.ToBase64(Bild);
-                                        cmd.Parameters.Add("@image", MySqlDbType.Blob, imgstr.Length).Value = imgstr;
+                                        // The image is stored as raw PNG bytes, as in Save, so
+                                        // ParseFromResult can decode it.
+                                        MemoryStream ms = new MemoryStream();
+                                        Bild.Save(ms, ImageFormat.Png);
+                                        byte[] imgbytes = ms.ToArray();
+                                        cmd.Parameters.Add("@image", MySqlDbType.Blob, imgbytes.Length).Value = imgbytes;
                                     }
                                     catch
                                     {
@@ -1937,6 +1952,10 @@ namespace Valnezo.LocalDatabase.Tables
                                 LastInserted = Artikel.ById(guid);
                                 success = true;
                             }
+                        }
+                        else
+                        {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                         }
                         Manager.Release(con);
                     }
