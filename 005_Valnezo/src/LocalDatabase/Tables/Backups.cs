@@ -533,6 +533,11 @@ namespace Valnezo.LocalDatabase.Tables
                                 success = true;
                             }
                         }
+                        else
+                        {
+                            // Without a connection the loop ends and nothing is inserted.
+                            success = true;
+                        }
 
                         Manager.Release(connection);
                     }
