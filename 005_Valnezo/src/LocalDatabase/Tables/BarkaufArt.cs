@@ -216,6 +216,7 @@ namespace Valnezo.LocalDatabase.Tables {
 						Cache.Add(id, entty);
 					}
 					entty.Id = id;
+					entty.OriginalId = id;
 					try {
 						// Missing or NULL text columns fall back to an empty string, and missing
 						// dates to null, so a partial row still yields a record.
@@ -284,6 +285,7 @@ namespace Valnezo.LocalDatabase.Tables {
 		}
 
 		public void Delete() {
+			bool remoteDone = false;
 			//delete on the remote database
 			using(MySqlConnection connection = Valnezo.RemoteDatabase.Manager.NewConnection) {
 				if(connection != null) {
@@ -296,6 +298,7 @@ namespace Valnezo.LocalDatabase.Tables {
 						command.Prepare();
 						try {
 							command.ExecuteNonQuery();
+							remoteDone = true;
 						} catch(Exception exception) {
 							Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der entfernten Datenbank trat ein Fehler auf", exception.Message);
 						}
@@ -303,6 +306,7 @@ namespace Valnezo.LocalDatabase.Tables {
 				}
 				Manager.Release(connection);
 			}
+			if(!remoteDone) return;
 			using(MySqlConnection connection = Manager.NewConnection) {
 				if(connection != null) {
 					const string CommandString = "DELETE FROM `" + TableName + "` WHERE " + "id" + " = @oid";
@@ -638,6 +642,7 @@ namespace Valnezo.LocalDatabase.Tables {
             {
                 using (MySqlConnection connection = Valnezo.LocalDatabase.Manager.NewConnection)
                 {
+                    if (connection == null) throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                     if (connection != null)
                     {
                         Guid newId = EnsureNonExistingId(TableName);
