@@ -533,6 +533,7 @@ namespace Valnezo.LocalDatabase.Tables
 
         public void Delete()
         {
+            bool remoteDone = false;
             using (MySqlConnection c = RemoteDatabase.Manager.NewConnection)
             {
                 if (c != null)
@@ -545,6 +546,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             q.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch (Exception e)
                         {
@@ -553,6 +555,10 @@ namespace Valnezo.LocalDatabase.Tables
                     }
                 }
                 Manager.Release(c);
+            }
+            if (!remoteDone)
+            {
+                return;
             }
             using (MySqlConnection c = Manager.NewConnection)
             {
@@ -923,6 +929,10 @@ namespace Valnezo.LocalDatabase.Tables
                                 ok = true;
                             }
                         }
+                        else
+                        {
+                            throw new InvalidOperationException();
+                        }
                         Manager.Release(conn);
                     }
                 }
@@ -964,6 +974,10 @@ namespace Valnezo.LocalDatabase.Tables
                                 found = (res != null && (long)res > 0);
                                 done = true;
                             }
+                        }
+                        else
+                        {
+                            throw new InvalidOperationException();
                         }
                         Manager.Release(conn);
                     }
