@@ -2142,6 +2142,7 @@ namespace Valnezo.LocalDatabase.Tables
         {
             // The remote row is not removed but marked deleted with a zero timestamp. The next
             // Sync on other installations reads this flag and deletes their local copies.
+            bool remoteDone = false;
             using (MySqlConnection connection = Valnezo.RemoteDatabase.Manager.NewConnection)
             {
                 if (connection != null)
@@ -2157,6 +2158,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             command.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch (Exception e)
                         {
@@ -2165,6 +2167,10 @@ namespace Valnezo.LocalDatabase.Tables
                     }
                 }
                 Manager.Release(connection);
+            }
+            if (!remoteDone)
+            {
+                return;
             }
             // The local row is removed outright, and the cache entry goes with it, so NachId no
             // longer returns this instance.
@@ -3131,6 +3137,10 @@ namespace Valnezo.LocalDatabase.Tables
                                 command.ExecuteNonQuery();
                                 success = true;
                             }
+                        }
+                        else
+                        {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                         }
                         Manager.Release(connection);
                     }
