@@ -175,6 +175,7 @@ namespace Valnezo.LocalDatabase.Tables
                         Cache.Add(id, erg);
                     }
                     erg.Id = id;
+                    erg.OriginalId = id;
                     // Each column is read on its own. A NULL or missing column falls back to null,
                     // an empty string or zero instead of failing the whole row.
                     try { erg.CustomerId = result.GetUInt32("customer"); } catch { erg.CustomerId = null; }
@@ -642,6 +643,10 @@ namespace Valnezo.LocalDatabase.Tables
                 if (disposing)
                 {
 				}
+				lock (Cache)
+				{
+					if (id != null && Cache.ContainsKey(id.Value) && Cache[id.Value] == this) Cache.Remove(id.Value);
+				}
 				// Going through the Id setter means this throws RecordDeletedException if the
 				// record is already marked deleted.
 				OriginalId = Id = null;
@@ -989,6 +994,7 @@ namespace Valnezo.LocalDatabase.Tables
                 {
                     using (MySqlConnection conn = Manager.NewConnection)
                     {
+                        if (conn == null) throw new InvalidOperationException();
                         if (conn != null)
                         {
                             using (MySqlCommand cmd = new MySqlCommand("INSERT INTO `orders` SET `crdate`=NOW(),`id`=@id,`paid`=@paid,`customer`=@customer,`customer_string`=@customer_string,`product`=@product,`product_string`=@product_string,`user`=@user,`user_string`=@user_string,`payment`=@payment,`terminal`=@terminal,`terminal_string`=@terminal_string,`menge`=@menge,`portion`=@portion,`price`=@price,`vat`=@vat,`vat_price`=@vat_price,`sum`=@sum,`code`=@code,`number`=@number,`number_formatted`=@number_formatted,`number_offset`=@number_offset,`reference`=@reference", conn))
