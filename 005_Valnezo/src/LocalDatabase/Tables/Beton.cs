@@ -1910,6 +1910,7 @@ namespace Valnezo.LocalDatabase.Tables
         /// </summary>
         public void Delete()
         {
+            bool remoteMarked = false;
             using (MySqlConnector.MySqlConnection connection = Valnezo.RemoteDatabase.Manager.NewConnection)
             {
                 if (connection != null)
@@ -1924,6 +1925,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             command.ExecuteNonQuery();
+                            remoteMarked = true;
                         }
                         catch (System.Exception e)
                         {
@@ -1932,6 +1934,10 @@ namespace Valnezo.LocalDatabase.Tables
                     }
                 }
                 Manager.Release(connection);
+            }
+            if (!remoteMarked)
+            {
+                return;
             }
             using (MySqlConnector.MySqlConnection connection = Manager.NewConnection)
             {
