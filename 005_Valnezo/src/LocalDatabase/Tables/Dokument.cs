@@ -518,6 +518,7 @@ namespace Valnezo.LocalDatabase.Tables
         /// </summary>
         public void Delete()
         {
+            bool remoteDone = false;
             using (MySqlConnection sql = RemoteDatabase.Manager.NewConnection)
             {
                 if (sql != null)
@@ -532,6 +533,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             cmd.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch (Exception ex)
                         {
@@ -540,6 +542,10 @@ namespace Valnezo.LocalDatabase.Tables
                     }
                 }
                 Manager.Release(sql);
+            }
+            if (!remoteDone)
+            {
+                return;
             }
 
             using (MySqlConnection sql = NewConnection)
@@ -1073,6 +1079,8 @@ namespace Valnezo.LocalDatabase.Tables
                                 Created = NachId(newid);
                             }
                         }
+                        else
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                         Manager.Release(sql);
                     }
                 }
@@ -1102,9 +1110,9 @@ namespace Valnezo.LocalDatabase.Tables
             if (!string.Equals(Path.GetDirectoryName(filename), baseDir.TrimEnd(Path.DirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
                 throw new InvalidOperationException("Ungültiger Dokumentname: " + this.Name);
 
-            // An existing file with the same name is reused and not overwritten, so it can differ
-            // from the current Daten.
-            if (!File.Exists(filename))
+            // An existing file with the same name is reused only if its content matches the
+            // current Daten; otherwise it is overwritten.
+            if (!File.Exists(filename) || !File.ReadAllBytes(filename).SequenceEqual(Daten ?? new byte[0]))
             {
                 StoreLocally(filename);
             }
