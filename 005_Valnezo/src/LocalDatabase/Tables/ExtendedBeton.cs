@@ -351,7 +351,7 @@ namespace Valnezo.LocalDatabase.Tables
                     try { adresse.Konsistenzklasse = result.GetUInt16("konsistenzklasse"); } catch { adresse.Konsistenzklasse = 0; }
                     try { adresse.Wasserverbrauch = result.GetUInt16("wasserverbrauch"); } catch { adresse.Wasserverbrauch = 0; }
                     try { adresse.Mixtime = result.GetUInt16("mixtime"); } catch { adresse.Mixtime = decimal.Zero; }
-                    try { adresse.MaxMixvolume = result.GetUInt16("max_mixvolume"); } catch { adresse.MaxMixvolume = decimal.Zero; }
+                    try { adresse.MaxMixvolume = result.GetDecimal("max_mixvolume"); } catch { adresse.MaxMixvolume = decimal.Zero; }
                     // Any non-zero stored value counts as true.
                     try { adresse.Additive_forced = result.GetUInt16("additive_forced") > 0; } catch { adresse.Additive_forced = false; }
                     try { adresse.CompressiveStrengthClass = result.GetString("compressive_strength_class"); } catch { adresse.CompressiveStrengthClass = ""; }
@@ -445,10 +445,11 @@ namespace Valnezo.LocalDatabase.Tables
         }
         /// <summary>
         /// Removes the recipe on both sides. The remote row is only marked as deleted, so other
-        /// copies can drop it during their own Sync. The local row is removed for good.
+        /// copies can drop it during their own Sync. Only then is the local row removed for good.
         /// </summary>
         public void Delete()
         {
+            bool remoteDone = false;
             using (MySqlConnection sqlRemote = Valnezo.RemoteDatabase.Manager.NewConnection)
             {
                 if (sqlRemote != null)
@@ -463,6 +464,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             databaseCommands.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch (Exception e)
                         {
@@ -470,9 +472,13 @@ namespace Valnezo.LocalDatabase.Tables
                         }
                     }
                 }
-                // A failure on the remote side is only reported. The local delete below still
-                // runs.
+                // A failure on the remote side is reported, and the local delete below is then
+                // skipped.
                 Manager.Release(sqlRemote);
+            }
+            if (!remoteDone)
+            {
+                return;
             }
 
             using (MySqlConnection sqlLocal = Manager.NewConnection)
