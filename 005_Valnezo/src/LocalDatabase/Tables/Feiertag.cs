@@ -414,6 +414,7 @@ namespace Valnezo.LocalDatabase.Tables
 		/// Delete this record from the database
 		/// </summary>
 		public void Delete() {
+			bool remoteFlagged = false;
 			using (MySqlConnection Connection = RemoteDatabase.Manager.NewConnection) {
 				if (Connection != null) {
 
@@ -426,6 +427,7 @@ namespace Valnezo.LocalDatabase.Tables
 						command.Prepare();
 						try {
 							command.ExecuteNonQuery();
+							remoteFlagged = true;
 						} catch (Exception e) {
 							Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der entfernten Datenbank trat ein Fehler auf", e.Message);
 						}
@@ -433,10 +435,10 @@ namespace Valnezo.LocalDatabase.Tables
 				}
 				Manager.Release(Connection);
 			}
-			// The local row is deleted after the server update, and the cache entry, the Deleted
-			// flag and Dispose follow only if the local delete succeeded.
+			// The local row is deleted only if the server update succeeded, and the cache entry,
+			// the Deleted flag and Dispose follow only if the local delete succeeded.
 			using (MySqlConnection Connection = Manager.NewConnection) {
-				if (Connection != null) {
+				if (Connection != null && remoteFlagged) {
 					using (MySqlCommand command = new MySqlCommand("DELETE FROM `" + Tables.Feiertag.TableName + "` WHERE guid = @oid", Connection)) {
 						command.Parameters.AddWithValue("@oid", OriginalId.Value.ToByteArray());
 
@@ -785,6 +787,7 @@ namespace Valnezo.LocalDatabase.Tables
 							}
 						}
 						Manager.Release(Connection);
+						if (Connection == null) throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank");
 					}
 				} catch {
 					if (Global.CurrentForm == null) 
