@@ -588,6 +588,7 @@ namespace Valnezo.LocalDatabase.Tables
 					}
 
 					g.Id = guid;
+					g.OriginalId = guid;
 
 					try
 					{ g.CreateDate = result.GetDateTime("crdate"); }
@@ -740,12 +741,14 @@ namespace Valnezo.LocalDatabase.Tables
 
 		/// <summary>
 		/// The remote row is not removed but flagged deleted, and its tstamp is set to zero. The
-		/// next Sync of any client reads the flag and deletes its own local copy. The local row is
-		/// then deleted and the instance is dropped from Cache and disposed. If the local delete
-		/// fails, the record stays usable and cached, while the remote flag may already be set.
+		/// next Sync of any client reads the flag and deletes its own local copy. Only if that
+		/// succeeded, the local row is then deleted and the instance is dropped from Cache and
+		/// disposed. If the local delete fails, the record stays usable and cached, while the
+		/// remote flag is already set.
 		/// </summary>
 		public void Delete()
 		{
+			bool remoteDone = false;
 			using (MySqlConnection mySqlConnection = RemoteDatabase.Manager.NewConnection)
 			{
 				if (mySqlConnection is not null)
@@ -760,6 +763,7 @@ namespace Valnezo.LocalDatabase.Tables
 						try
 						{
 							c.ExecuteNonQuery();
+							remoteDone = true;
 						}
 						catch (Exception e)
 						{
@@ -768,6 +772,10 @@ namespace Valnezo.LocalDatabase.Tables
 					}
 				}
 				Manager.Release(mySqlConnection);
+			}
+			if (!remoteDone)
+			{
+				return;
 			}
 
 			using (MySqlConnection mySqlConnection = Manager.NewConnection)
@@ -871,6 +879,9 @@ namespace Valnezo.LocalDatabase.Tables
 							Manager.DatabaseQuery(null, c);
 							c.Prepare();
 							c.ExecuteNonQuery();
+							lock (Cache)
+								foreach (byte[] deletedId in l1.Values)
+									Cache.Remove(new Guid(deletedId));
 						}
 
 					// The local read takes every row. Deletions have already been applied above,
@@ -1201,6 +1212,10 @@ namespace Valnezo.LocalDatabase.Tables
 
 								success = true;
 							}
+						}
+						else
+						{
+							throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
 						}
 						Manager.Release(mySqlConnection);
 					}
