@@ -312,6 +312,7 @@ namespace Valnezo.LocalDatabase.Tables {
                     // The id is set before the other columns. A record with its Deleted flag set
                     // would throw here, and that lands in the outer catch, which returns null.
                     item.Id = id;
+                    item.OriginalId = id;
 
                     try
                     {
@@ -406,6 +407,7 @@ namespace Valnezo.LocalDatabase.Tables {
 		/// </summary>
 		public void Delete()
         {
+            bool remoteDone = false;
             using (var ldb = RemoteDatabase.Manager.NewConnection) {
                 // Abfrage in entfernter Datenbank starten
                 if (ldb != null)
@@ -422,6 +424,7 @@ namespace Valnezo.LocalDatabase.Tables {
                         try
                         {
                             c.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch (Exception e)
                         {
@@ -430,6 +433,10 @@ namespace Valnezo.LocalDatabase.Tables {
                     }
                 }
                 Manager.Release(ldb);
+            }
+            if (!remoteDone)
+            {
+                return;
             }
 
             using (var con = Manager.NewConnection) {
@@ -472,6 +479,7 @@ namespace Valnezo.LocalDatabase.Tables {
 		/// </summary>
 		public static void Delete(Guid Artikel, Guid Gebühr)
         {
+            bool remoteDone = false;
             using (var ldb = RemoteDatabase.Manager.NewConnection) {
                 // Abfrage in entfernter Datenbank starten
                 if (ldb != null)
@@ -487,6 +495,7 @@ namespace Valnezo.LocalDatabase.Tables {
                         try
                         {
                             c.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch (Exception e)
                         {
@@ -495,6 +504,10 @@ namespace Valnezo.LocalDatabase.Tables {
                     }
                 }
                 Manager.Release(ldb);
+            }
+            if (!remoteDone)
+            {
+                return;
             }
 
             using (var con = Manager.NewConnection) {
@@ -607,6 +620,11 @@ namespace Valnezo.LocalDatabase.Tables {
 
                                 rl1.Prepare();
                                 rl1.ExecuteNonQuery();
+                                lock (Cache)
+                                {
+                                    foreach (var deletedId in remoteDeleteForce.Values)
+                                        Cache.Remove(new Guid(deletedId));
+                                }
                             }
                         }
 
@@ -968,6 +986,10 @@ namespace Valnezo.LocalDatabase.Tables {
                                 created = true;
                             }
                         }
+                        else
+                        {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
+                        }
                         Manager.Release(con);
                     }
                 }
@@ -992,7 +1014,7 @@ namespace Valnezo.LocalDatabase.Tables {
      #region Felder
         /// <summary>
         /// This is the identity map shared by every load path. It is locked only inside
-        /// ParseFromResult.
+        /// ParseFromResult and the Sync purge of remotely deleted rows.
         /// </summary>
         protected static Dictionary<Guid, GebührenArtikel> Cache = new Dictionary<Guid, GebührenArtikel>();
         public static bool Syncing = false;
