@@ -38,6 +38,12 @@ namespace Valnezo.LocalDatabase.Tables
             {
                 if (disposing)
                 {
+                    lock (Cache)
+                    {
+                        MaschinenProtokoll cached;
+                        if (Cache.TryGetValue(OriginalId, out cached) && ReferenceEquals(cached, this))
+                            Cache.Remove(OriginalId);
+                    }
 
                 }
 
@@ -154,10 +160,14 @@ namespace Valnezo.LocalDatabase.Tables
         /// <param name="forceReload">When true a cached record will be ignored and the database will be asked</param>
         public static MaschinenProtokoll NachId(ulong id, bool forceReload)
         {
-            // The cache is checked without taking the lock, and a cached entry is returned without
+            // The cache is checked under the lock, and a cached entry is returned without
             // going to the database.
-            if (Cache.ContainsKey(id) && !forceReload)
-                return Cache[id];
+            lock (Cache)
+            {
+                MaschinenProtokoll cached;
+                if (!forceReload && Cache.TryGetValue(id, out cached))
+                    return cached;
+            }
 
             using (MySqlConnection connection = Manager.NewConnection)
             {
@@ -227,6 +237,7 @@ namespace Valnezo.LocalDatabase.Tables
                                     // The non-short-circuit | has the same effect here as ||. A
                                     // row is parsed again when it is not cached or when a reload
                                     // is forced.
+                                    lock (Cache)
                                     if (!Cache.ContainsKey(id) | forceReload)
                                         rcs.Add(id, ParseFromResult(result));
                                     else
