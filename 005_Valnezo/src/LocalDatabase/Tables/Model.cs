@@ -254,6 +254,8 @@ namespace Valnezo.LocalDatabase.Tables
 
 				// release only the unmanaged objects
 				bool tmpDeleted = this.Deleted;
+				if (this.OriginalId != null)
+					lock (Cache) { if (Cache.ContainsKey((uint)this.OriginalId) && Cache[(uint)this.OriginalId] == this) Cache.Remove((uint)this.OriginalId); }
 				Deleted = false;
 				this.OriginalId = this.Id = null;
 				this.Name = null;
