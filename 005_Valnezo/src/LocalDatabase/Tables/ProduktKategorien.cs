@@ -532,11 +532,12 @@ namespace Valnezo.LocalDatabase.Tables
         }
         /// <summary>
         /// First marks the row deleted in the central database with a zero tstamp, so other
-        /// clients' syncs drop it, and then removes it locally. Both statements run even if the
-        /// first one fails.
+        /// clients' syncs drop it, and then removes it locally. The local row is removed only when
+        /// the central update succeeded.
         /// </summary>
         public void Delete()
         {
+            bool remoteDone = false;
             using (MySqlConnector.MySqlConnection conn = Valnezo.RemoteDatabase.Manager.NewConnection)
             {
                 if (conn != null)
@@ -552,6 +553,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             command.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch (Exception ex)
                         {
@@ -563,6 +565,7 @@ namespace Valnezo.LocalDatabase.Tables
                 // manager.
                 Manager.Release(conn);
             }
+            if (!remoteDone) return;
             using (MySqlConnector.MySqlConnection conn = Manager.NewConnection)
             {
                 if (conn != null)
@@ -662,6 +665,13 @@ namespace Valnezo.LocalDatabase.Tables
                                 Manager.DatabaseQuery(null, sql_command);
                                 sql_command.Prepare();
                                 sql_command.ExecuteNonQuery();
+                                lock (Cache)
+                                {
+                                    foreach (byte[] deletedId in need_deletion.Values)
+                                    {
+                                        Cache.Remove(new Guid(deletedId));
+                                    }
+                                }
                             }
                         }
                         using (MySqlConnector.MySqlCommand sql_command = new MySqlConnector.MySqlCommand("SELECT `guid`, `tstamp` FROM `product_categories_extended`", local_conn))
@@ -967,7 +977,7 @@ namespace Valnezo.LocalDatabase.Tables
                                 // An existing pair is reported as success without inserting a
                                 // duplicate. Manager.Release is skipped on this early return.
                                 if ((long)command.ExecuteScalar() > 0) return true; //already available
-                                valid = true;
+                                valid = false;
                             }
                             using (MySqlConnector.MySqlCommand command = new MySqlConnector.MySqlCommand("INSERT INTO `product_categories_extended` SET `articles_guid` = @articles_id, `product_categories_guid` = @product_categories_id, `guid` = @guid, `crdate` = NOW()", conn))
                             {
@@ -982,6 +992,10 @@ namespace Valnezo.LocalDatabase.Tables
                                 valid = true;
                             }
 
+                        }
+                        else
+                        {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                         }
                         Manager.Release(conn);
                     }
