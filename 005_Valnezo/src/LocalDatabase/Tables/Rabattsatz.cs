@@ -606,6 +606,7 @@ namespace Valnezo.LocalDatabase.Tables
                     }
 
                     item.Id = id;
+                    item.OriginalId = id;
 
                     // Each column is read in its own try. A missing or unreadable column only
                     // falls back to its default instead of dropping the row: an empty string, 0,
@@ -772,6 +773,7 @@ namespace Valnezo.LocalDatabase.Tables
         {
             // The remote row is only marked with deleted = 1, so the next Sync on each client
             // removes its local copy. The local row is deleted outright afterwards.
+            bool remoteDone = false;
             using (MySqlConnection cn = Valnezo.RemoteDatabase.Manager.NewConnection)
             {
                 if (!(cn is null))
@@ -784,6 +786,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             cmd.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch (Exception error)
                         {
@@ -793,8 +796,11 @@ namespace Valnezo.LocalDatabase.Tables
                 }
                 Manager.Release(cn);
             }
-            // This step runs even when the remote update failed. In that case the remote row keeps
-            // deleted = 0, and the next Sync inserts it locally again.
+            // This step is skipped when the remote update failed, so the row stays in both tables.
+            if (!remoteDone)
+            {
+                return;
+            }
             using (MySqlConnection cn = Manager.NewConnection)
             {
                 if (!(cn is null))
@@ -924,6 +930,9 @@ namespace Valnezo.LocalDatabase.Tables
                             Manager.DatabaseQuery(null, cmd);
                             cmd.Prepare();
                             cmd.ExecuteNonQuery();
+                            lock (Cache)
+                                foreach (byte[] deletedId in DeleteLocalIds.Values)
+                                    Cache.Remove(new Guid(deletedId));
                         }
                     }
 
@@ -1232,6 +1241,10 @@ namespace Valnezo.LocalDatabase.Tables
 
                                 Success = true;
                             }
+                        }
+                        else
+                        {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                         }
                         Manager.Release(cn);
                     }
