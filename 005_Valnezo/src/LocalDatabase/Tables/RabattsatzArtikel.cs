@@ -357,6 +357,7 @@ namespace Valnezo.LocalDatabase.Tables
 		/// </summary>
 		public void Delete()
 		{
+			bool remoteDone = false;
 			using (MySqlConnection db_remote = RemoteDatabase.Manager.NewConnection)
 			{
 				if (db_remote != null)
@@ -372,6 +373,7 @@ namespace Valnezo.LocalDatabase.Tables
 						try
 						{
 							sql_remote.ExecuteNonQuery();
+							remoteDone = true;
 						}
 						catch (Exception ex)
 						{
@@ -381,8 +383,12 @@ namespace Valnezo.LocalDatabase.Tables
 				}
 				Manager.Release(db_remote);
 			}
-			// The local row is deleted even when the remote update failed or there was no remote
-			// connection. A remote failure is logged but does not stop this step.
+			// The local row is deleted only when the remote update succeeded; otherwise it stays
+			// in both tables.
+			if (!remoteDone)
+			{
+				return;
+			}
 			using (MySqlConnection db = Manager.NewConnection)
 			{
 				if (db != null)
@@ -420,6 +426,7 @@ namespace Valnezo.LocalDatabase.Tables
 		/// <param name="Rabatt">Value for `discounts_guid`</param>
 		public static void Delete(Guid Artikel, Guid Rabatt)
 		{
+			bool remoteDone = false;
 			using (MySqlConnection db_remote = RemoteDatabase.Manager.NewConnection)
 			{
 				if (db_remote != null)
@@ -433,6 +440,7 @@ namespace Valnezo.LocalDatabase.Tables
 						try
 						{
 							sql_remote.ExecuteNonQuery();
+							remoteDone = true;
 						}
 						catch (Exception ex)
 						{
@@ -441,6 +449,10 @@ namespace Valnezo.LocalDatabase.Tables
 					}
 				}
 				Manager.Release(db_remote);
+			}
+			if (!remoteDone)
+			{
+				return;
 			}
 			using (MySqlConnection db = Manager.NewConnection)
 			{
@@ -538,6 +550,8 @@ namespace Valnezo.LocalDatabase.Tables
 								Manager.DatabaseQuery(null, removeFromCloud);
 								removeFromCloud.Prepare();
 								removeFromCloud.ExecuteNonQuery();
+								foreach (byte[] deletedId in cloudDeleteQueue.Values)
+									Cache.Remove(new Guid(deletedId));
 							}
 						}
 
@@ -829,6 +843,8 @@ namespace Valnezo.LocalDatabase.Tables
 								OK = true;
 							}
 						}
+						else
+							throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
 						Manager.Release(db);
 					}
 				}
