@@ -259,7 +259,7 @@ namespace Valnezo.LocalDatabase.Tables
         #region Edge events
         /// <summary>
         /// Builds or refreshes the record for the current reader row and registers it in Cache. The
-        /// lock only covers this method; other Cache accesses in this class are not locked. It
+        /// lock only covers this method and the Sync purge; other Cache accesses are not locked. It
         /// returns null if the id cannot be read.
         /// </summary>
         protected static RabattsatzKunde ParseFromResult(MySqlDataReader result)
@@ -291,6 +291,7 @@ namespace Valnezo.LocalDatabase.Tables
                     // never counts as a change. It throws if the cached instance is already marked
                     // as deleted, and the outer catch then returns null.
                     RabattsatzKunde.Id = guid;
+                    RabattsatzKunde.OriginalId = guid;
 
                     // The id buffer is reused for the next columns. new Guid copies the bytes, so
                     // the Id already set is not affected. A NULL or unreadable column makes
@@ -391,6 +392,7 @@ namespace Valnezo.LocalDatabase.Tables
         /// </summary>
         public void Delete()
         {
+            bool remoteDone = false;
             using(MySqlConnection mysql = RemoteDatabase.Manager.NewConnection)
             {
                 if(mysql != null)
@@ -403,6 +405,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             mysqlCommand.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch(Exception ex)
                         {
@@ -411,6 +414,10 @@ namespace Valnezo.LocalDatabase.Tables
                     }
                 }
                 Manager.Release(mysql);
+            }
+            if(!remoteDone)
+            {
+                return;
             }
             using(MySqlConnection mysql = Manager.NewConnection)
             {
@@ -450,6 +457,7 @@ namespace Valnezo.LocalDatabase.Tables
         /// </summary>
         public static void Delete(Guid Kunde, Guid Rabatt)
         {
+            bool remoteDone = false;
             using(MySqlConnection mysql = RemoteDatabase.Manager.NewConnection)
             {
                 if(mysql != null)
@@ -463,6 +471,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             mysqlCommand.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch(Exception ex)
                         {
@@ -472,14 +481,18 @@ namespace Valnezo.LocalDatabase.Tables
                 }
                 Manager.Release(mysql);
             }
+            if(!remoteDone)
+            {
+                return;
+            }
             using(MySqlConnection mysql = Manager.NewConnection)
             {
                 if(mysql != null)
                 {
                     using(MySqlCommand mysqlCommand = new MySqlCommand("DELETE FROM `" + TableName + "` WHERE customer_guid = @customer_guid AND discounts_guid = @discounts_guid", mysql))
                     {
-                        mysqlCommand.Parameters.AddWithValue("@customer_guid", Kunde);
-                        mysqlCommand.Parameters.AddWithValue("@discounts_guid", Rabatt);
+                        mysqlCommand.Parameters.AddWithValue("@customer_guid", Kunde.ToByteArray());
+                        mysqlCommand.Parameters.AddWithValue("@discounts_guid", Rabatt.ToByteArray());
                         Manager.DatabaseQuery(null, mysqlCommand);
                         mysqlCommand.Prepare();
                         try
@@ -562,6 +575,13 @@ namespace Valnezo.LocalDatabase.Tables
                                 Manager.DatabaseQuery(null, mysqlCommand);
                                 mysqlCommand.Prepare();
                                 mysqlCommand.ExecuteNonQuery();
+                                lock(Cache)
+                                {
+                                    foreach(byte[] deletedId in deletedGuids.Values)
+                                    {
+                                        Cache.Remove(new Guid(deletedId));
+                                    }
+                                }
                             }
                         }
                         #endregion Purge deleted
@@ -871,6 +891,10 @@ namespace Valnezo.LocalDatabase.Tables
                                 mysqlCommand.ExecuteNonQuery();
                                 success = true;
                             }
+                        }
+                        else
+                        {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                         }
                         Manager.Release(mysql);
                     }
