@@ -171,9 +171,12 @@ namespace Valnezo.LocalDatabase.Tables
         {
             // A cached record is returned without touching the database. Its values stay as last
             // loaded unless forceReload is passed.
-            if (Cache.ContainsKey(id) && !forceReload)
+            lock (Cache)
             {
-                return Cache[id];
+                if (Cache.ContainsKey(id) && !forceReload)
+                {
+                    return Cache[id];
+                }
             }
 
             using MySqlConnector.MySqlConnection connection = Manager.NewConnection;
@@ -260,6 +263,7 @@ namespace Valnezo.LocalDatabase.Tables
                         Guid oid = new(id);
                         // Records already cached are taken as they are and are not refreshed from
                         // this row.
+                        lock (Cache)
                         if (!Cache.ContainsKey(oid))
                         {
                             Results.Add(oid, ParseFromResult(Result));
@@ -311,6 +315,7 @@ namespace Valnezo.LocalDatabase.Tables
                         Guid oid = new Guid(id);
                         // With forceReload every row is parsed again, which updates the cached
                         // instances in place.
+                        lock (Cache)
                         if (!Cache.ContainsKey(oid) || forceReload)
                         {
                             Results.Add(oid, ParseFromResult(Result));
@@ -526,6 +531,7 @@ namespace Valnezo.LocalDatabase.Tables
         {
             // The remote row is only marked deleted, not removed. The next Sync of every terminal
             // reads the deleted flag and removes the row from its local table.
+            bool remoteDone = false;
             using (MySqlConnector.MySqlConnection connection = RemoteDatabase.Manager.NewConnection)
             {
                 if (connection != null)
@@ -539,6 +545,7 @@ namespace Valnezo.LocalDatabase.Tables
                     try
                     {
                         _ = command.ExecuteNonQuery();
+                        remoteDone = true;
                     }
                     catch (Exception e)
                     {
@@ -546,6 +553,10 @@ namespace Valnezo.LocalDatabase.Tables
                     }
                 }
                 Manager.Release(connection);
+            }
+            if (!remoteDone)
+            {
+                return;
             }
             using (MySqlConnector.MySqlConnection connection = Manager.NewConnection)
             {
@@ -558,9 +569,12 @@ namespace Valnezo.LocalDatabase.Tables
                     try
                     {
                         _ = command.ExecuteNonQuery();
-                        if (Cache.ContainsKey(OriginalId.Value))
+                        lock (Cache)
                         {
-                            _ = Cache.Remove(OriginalId.Value);
+                            if (Cache.ContainsKey(OriginalId.Value))
+                            {
+                                _ = Cache.Remove(OriginalId.Value);
+                            }
                         }
 
                         // Deleted is set before Dispose so that the restore step in Dispose keeps
@@ -641,6 +655,13 @@ namespace Valnezo.LocalDatabase.Tables
                         Manager.DatabaseQuery(null, command);
                         command.Prepare();
                         _ = command.ExecuteNonQuery();
+                        lock (Cache)
+                        {
+                            foreach (byte[] deletedId in Deletes.Values)
+                            {
+                                _ = Cache.Remove(new Guid(deletedId));
+                            }
+                        }
                     }
 
 
@@ -1016,6 +1037,7 @@ namespace Valnezo.LocalDatabase.Tables
                             order = NachId(guid);
                         }
                         Manager.Release(connection);
+                        if (connection == null) throw new Exception("Keine Verbindung zum lokalen Datenbankserver.");
                     }
                 }
                 catch (Exception e)
@@ -1123,6 +1145,7 @@ namespace Valnezo.LocalDatabase.Tables
                             order = NachId(newGuid);
                         }
                         Manager.Release(connection);
+                        if (connection == null) throw new Exception("Keine Verbindung zum lokalen Datenbankserver.");
                     }
                 }
                 catch (Exception e)
@@ -1179,6 +1202,7 @@ namespace Valnezo.LocalDatabase.Tables
                             order = NachId(newGuid);
                         }
                         Manager.Release(connection);
+                        if (connection == null) throw new Exception("Keine Verbindung zum lokalen Datenbankserver.");
                     }
                 }
                 catch (Exception e)
