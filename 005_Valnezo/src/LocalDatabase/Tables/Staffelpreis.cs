@@ -359,6 +359,7 @@ namespace Valnezo.LocalDatabase.Tables
         {
             // The remote row is first flagged as deleted, not removed. The next Sync reads deleted
             // = 1 and removes the row from every local database.
+            bool remoteDeleted = false;
             using (MySqlConnection connection = RemoteDatabase.Manager.NewConnection)
             {
                 if (connection != null)
@@ -367,12 +368,13 @@ namespace Valnezo.LocalDatabase.Tables
                         command.Parameters.AddWithValue("@oid", OriginalId.Value.ToByteArray());
                         Manager.DatabaseQuery(this, command);
                         command.Prepare();
-                        try { command.ExecuteNonQuery(); }
+                        try { command.ExecuteNonQuery(); remoteDeleted = true; }
                         catch (Exception e) { Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der entfernten Datenbank trat ein Fehler auf", e.Message); }
                     }
                 Manager.Release(connection);
             }
 
+            if (!remoteDeleted) return;
             using (MySqlConnection connection = Manager.NewConnection)
             {
                 if (connection != null)
@@ -465,6 +467,9 @@ namespace Valnezo.LocalDatabase.Tables
                                 Manager.DatabaseQuery(null, command);
                                 command.Prepare();
                                 command.ExecuteNonQuery();
+                                lock (Cache)
+                                    foreach (byte[] deletedId in unusedQueryParameters.Values)
+                                        Cache.Remove(new Guid(deletedId));
                             }
 
                         using (MySqlCommand command = new MySqlCommand("SELECT `guid`, `tstamp` FROM `product_prices`", localConnection))
@@ -727,6 +732,8 @@ namespace Valnezo.LocalDatabase.Tables
                 {
                     using (MySqlConnection connection = Manager.NewConnection)
                     {
+                        if (connection == null)
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                         if (connection != null)
                             using (MySqlCommand command = new MySqlCommand("INSERT INTO `" + TableName + "` SET `crdate`=NOW(),product_guid = @product, min_amount = @minamount, price = @price, discount = @discount, `guid` = @guid", connection))
                             {
