@@ -1016,11 +1016,11 @@ namespace Valnezo.LocalDatabase.Tables {
                     if (Connection != null) {
                         // The row is matched by OriginalId, so a changed Id is written as a new
                         // key value on the same row.
-                        using (MySqlCommand Query = new MySqlCommand("UPDATE `carts` SET `tstamp`=NOW(),`invoice_guid`=@invoice,`customer_guid`=@customer,`customer_string`=@customer_string,`user_guid`=@user,`user_string`=@user_string,`payment`=@payment,`terminal`=@terminal,`terminal_string`=@terminal_string,`number`=@number,`number_formatted`=@number_formatted,`number_offset`=@number_offset,`storno`=@storno,`storno_user`=@storno_user,`paid`=@paid,`reference`=@reference, `kennzeichen`=@kennzeichen, `bon`=@bon, `lieferschein`=@lieferschein, `discount`=@discount, `lieferschein_a4_pdf`=@lieferschein_a4_pdf, `lieferschein_a4_html`=@lieferschein_a4_html, `lieferschein_bon_html`=@lieferschein_bon_html, `lieferschein_xml`=@lieferschein_xml, `mixed`=@mixed, `sum`=@sum WHERE guid = @oid", Connection)) {
-                            Query.Parameters.AddWithValue("@invoice", Invoice?.ToByteArray());
-                            Query.Parameters.AddWithValue("@customer", CustomerId?.ToByteArray());
+                        using (MySqlCommand Query = new MySqlCommand("UPDATE `carts` SET `guid`=@id,`tstamp`=NOW(),`invoice_guid`=@invoice,`customer_guid`=@customer,`customer_string`=@customer_string,`user_guid`=@user,`user_string`=@user_string,`payment`=@payment,`terminal`=@terminal,`terminal_string`=@terminal_string,`number`=@number,`number_formatted`=@number_formatted,`number_offset`=@number_offset,`storno`=@storno,`storno_user`=@storno_user,`paid`=@paid,`reference`=@reference, `kennzeichen`=@kennzeichen, `bon`=@bon, `lieferschein`=@lieferschein, `discount`=@discount, `lieferschein_a4_pdf`=@lieferschein_a4_pdf, `lieferschein_a4_html`=@lieferschein_a4_html, `lieferschein_bon_html`=@lieferschein_bon_html, `lieferschein_xml`=@lieferschein_xml, `mixed`=@mixed, `sum`=@sum WHERE guid = @oid", Connection)) {
+                            Query.Parameters.AddWithValue("@invoice", Invoice == Guid.Empty ? null : Invoice?.ToByteArray());
+                            Query.Parameters.AddWithValue("@customer", CustomerId == Guid.Empty ? null : CustomerId?.ToByteArray());
                             Query.Parameters.AddWithValue("@customer_string", CustomerString);
-                            Query.Parameters.AddWithValue("@user", UserId?.ToByteArray());
+                            Query.Parameters.AddWithValue("@user", UserId == Guid.Empty ? null : UserId?.ToByteArray());
                             Query.Parameters.AddWithValue("@user_string", UserString);
                             Query.Parameters.AddWithValue("@payment", Payment);
                             Query.Parameters.AddWithValue("@terminal", TerminalId);
@@ -1044,6 +1044,7 @@ namespace Valnezo.LocalDatabase.Tables {
                             Query.Parameters.AddWithValue("@discount", Discount);
 
                             Query.Parameters.AddWithValue("@oid", OriginalId?.ToByteArray());
+                            Query.Parameters.AddWithValue("@id", Id?.ToByteArray());
 
                             Manager.DatabaseQuery(this, Query);
 
@@ -1074,6 +1075,7 @@ namespace Valnezo.LocalDatabase.Tables {
         #endregion
         #region Delete
         public void Delete() {
+            bool remoteDone = false;
             using (var RemoteConnection = Valnezo.RemoteDatabase.Manager.NewConnection) {
                 if (RemoteConnection != null) {
                     // The remote row is not removed but flagged as deleted with a zeroed
@@ -1087,12 +1089,16 @@ namespace Valnezo.LocalDatabase.Tables {
                         RemoteQuery.Prepare();
                         try {
                             RemoteQuery.ExecuteNonQuery();
+                            remoteDone = true;
                         } catch (Exception e) {
                             Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der entfernten Datenbank trat ein Fehler auf", e.Message);
                         }
                     }
                 }
                 Manager.Release(RemoteConnection);
+            }
+            if (!remoteDone) {
+                return;
             }
             using (var LocalConnection = Manager.NewConnection) {
                 if (LocalConnection != null) {
@@ -1192,6 +1198,11 @@ namespace Valnezo.LocalDatabase.Tables {
                                 LocalDeleteDeletedQuery.Prepare();
 
                                 LocalDeleteDeletedQuery.ExecuteNonQuery();
+                                lock (Cache) {
+                                    foreach (var deletedId in deletedRows.Values) {
+                                        Cache.Remove(new Guid(deletedId));
+                                    }
+                                }
                             }
                         }
 
@@ -1654,6 +1665,8 @@ namespace Valnezo.LocalDatabase.Tables {
 
                                 done = true;
                             }
+                        } else {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                         }
                         Manager.Release(Connection);
                     }
