@@ -22,6 +22,7 @@ namespace Valnezo.Log
         string appName;
         string file;
         private DateTime lastLogRotation = DateTime.MinValue;
+        private readonly object writeLock = new object();
 
         public FileLogger(string appName)
         {
@@ -29,7 +30,7 @@ namespace Valnezo.Log
             lastLogRotation = DateTime.Now;
             // File names have the form appName-debug-log-<time>.log. Cleanup recognises the
             // current file by this exact full path.
-            string Path = System.IO.Path.Combine(Directory, string.Format(appName + "-debug-log-{0:yyyy-MM-dd-hh-mm-ss}.log", DateTime.Now));
+            string Path = System.IO.Path.Combine(Directory, string.Format(appName + "-debug-log-{0:yyyy-MM-dd-HH-mm-ss}.log", DateTime.Now));
             file = Path;
             handle = new StreamWriter(Path);
             handle.AutoFlush = true;
@@ -152,12 +153,15 @@ namespace Valnezo.Log
                 return;
             // The old writer is closed first, so its file is no longer locked when cleanup runs on
             // it.
-            handle.Flush();
-            handle.Close();
-            lastLogRotation = DateTime.Now;
-            file = System.IO.Path.Combine(Directory, string.Format(appName + "-debug-log-{0:yyyy-MM-dd-hh-mm-ss}.log", DateTime.Now));
-            handle = new StreamWriter(file);
-            handle.AutoFlush = true;
+            lock (writeLock)
+            {
+                handle.Flush();
+                handle.Close();
+                lastLogRotation = DateTime.Now;
+                file = System.IO.Path.Combine(Directory, string.Format(appName + "-debug-log-{0:yyyy-MM-dd-HH-mm-ss}.log", DateTime.Now));
+                handle = new StreamWriter(file);
+                handle.AutoFlush = true;
+            }
             // The file just closed is now eligible for compression or deletion.
             CheckForCleanup();
         }
@@ -173,7 +177,7 @@ namespace Valnezo.Log
         /// <param name="Type">The type of the log.</param>
         public void Add(DateTime Time, string Module, string Message, Exception Exception, Type Type)
         {
-            lock (handle)
+            lock (writeLock)
             {
                 // Writes the message of each nested exception on its own line, outermost first,
                 // then one line per stack-trace frame. Every line is prefixed with a tab and "<".
@@ -190,7 +194,7 @@ namespace Valnezo.Log
                 // Waiting makes the write synchronous, so entries from different callers cannot
                 // interleave inside the lock.
                 handle.WriteLineAsync(string.Format("{0:yyyy-MM-dd-hh-mm-ss-ffff}\t[{1}] {2}\r\n\t@{3}\r\n{4}",
-                  DateTime.Now,
+                  Time,
                   Type.ToString(),
                   Message,
                   Module,
@@ -207,10 +211,10 @@ namespace Valnezo.Log
         /// <param name="Type">The type of the log.</param>
         public void Add(DateTime Time, string Module, string Message, Type Type)
         {
-            lock (handle)
+            lock (writeLock)
             {
                 handle.WriteLineAsync(string.Format("{0:yyyy-MM-dd-hh-mm-ss-ffff}\t[{1}] {2}\r\n\t@{3}",
-                  DateTime.Now,
+                  Time,
                   Type.ToString(),
                   Message,
                   Module)).Wait();
