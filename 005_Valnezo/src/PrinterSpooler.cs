@@ -110,8 +110,8 @@ namespace Valnezo {
 
             // detect unfinished print jobs
             objSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_PrintJob");
-            // Only one job older than the wait time is needed to trigger a restart, and each
-            // further stale job in the same pass triggers another one.
+            // Only one job older than the wait time is needed to trigger a restart, and the
+            // remaining jobs in the same pass are not checked.
             foreach ( ManagementObject printJob in objSearcher.Get() ) {
                 string jobName = printJob["Name"].ToString().ToLower();
                 string jobSubmitTime = printJob["TimeSubmitted"].ToString();
@@ -130,6 +130,7 @@ namespace Valnezo {
                 double waitTime = ( DateTime.Now-jobTime ).TotalSeconds;
                 if ( waitTime > Valnezo.Configuration.Print.WatchdogWaitTime ) {
                     RestartSpooler();
+                    return;
                 }
             }
         
@@ -194,14 +195,18 @@ namespace Valnezo {
                 )==System.Windows.Forms.DialogResult.Yes 
             ) {
 
+                try {
                 FileInfo fi = new FileInfo( Process.GetCurrentProcess().MainModule.FileName );
                 string path = Path.Combine(fi.DirectoryName, "SpoolerRestart.exe");
                 ProcessStartInfo startInfo = new ProcessStartInfo(path);
                 startInfo.UseShellExecute = true;
                 // The "runas" verb with UseShellExecute asks for elevation through UAC; if the
-                // user declines, Process.Start throws, and nothing here catches it.
+                // user declines, Process.Start throws, and the exception is logged below.
                 startInfo.Verb = "runas";
                 Process.Start( startInfo );
+                } catch ( Exception ex ) {
+                    Valnezo.Log.Manager.Add("PrinterSpooler", "Cannot restart spooler: "+ex.Message, Log.Type.Warning);
+                }
             }
             lastRestart = DateTime.Now;
             dialogOpen = false;
