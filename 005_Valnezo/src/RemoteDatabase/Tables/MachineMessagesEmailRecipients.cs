@@ -487,6 +487,7 @@ namespace Valnezo.RemoteDatabase.Tables
 		/// </summary>
 		public static MachineMessagesEmailRecipients NachId(uint id)
 		{
+			MachineMessagesEmailRecipients found = null;
 			using (MySqlConnection conn = Manager.NewConnection)
 			{
 				if (conn != null)
@@ -502,10 +503,11 @@ namespace Valnezo.RemoteDatabase.Tables
 						{
 							using (MySqlDataReader result = cmd.ExecuteReader())
 							{
-								// Returns the first row only, since the filter is on id.
+								// Takes the first row only, since the filter is on id.
 								while (result.Read())
 								{
-									return ParseFromResult(result);
+									found = ParseFromResult(result);
+									break;
 								}
 							}
 						}
@@ -520,7 +522,7 @@ namespace Valnezo.RemoteDatabase.Tables
 				Manager.Release(conn);
 			}
 
-			return null;
+			return found;
 		}
 		
 		
@@ -766,7 +768,31 @@ namespace Valnezo.RemoteDatabase.Tables
 		{
 			if (OriginalId.HasValue)
 			{
-				NachId(OriginalId.Value);
+				using (MachineMessagesEmailRecipients r = NachId(OriginalId.Value))
+				{
+					if (r != null)
+					{
+						Id = r.Id; CreateDate = r.CreateDate; Timestamp = r.Timestamp;
+						name = r.name; email = r.email;
+						_zuschlag1_min = r._zuschlag1_min; _zuschlag2_min = r._zuschlag2_min; _zuschlag3_min = r._zuschlag3_min; _zuschlag4_min = r._zuschlag4_min;
+						_silo1_min = r._silo1_min; _silo1_max = r._silo1_max; _silo2_min = r._silo2_min; _silo2_max = r._silo2_max;
+						_not_aus = r._not_aus; _phasenwaechter = r._phasenwaechter; _dosierzeit = r._dosierzeit;
+						_laufzeitfehler_verschluss = r._laufzeitfehler_verschluss; _fehler_sd_karte = r._fehler_sd_karte;
+						_schalter_handmischer = r._schalter_handmischer; _schalter_hand_silo1 = r._schalter_hand_silo1; _schalter_hand_silo2 = r._schalter_hand_silo2;
+						_wartung_faellig = r._wartung_faellig;
+						_motorschutz_mischer = r._motorschutz_mischer; _motorschutz_verschluss = r._motorschutz_verschluss;
+						_motorschutz_entleerband = r._motorschutz_entleerband; _motorschutz_wasser = r._motorschutz_wasser;
+						_motorschutz_zuschlag1 = r._motorschutz_zuschlag1; _motorschutz_zuschlag2 = r._motorschutz_zuschlag2;
+						_motorschutz_zuschlag3 = r._motorschutz_zuschlag3; _motorschutz_zuschlag4 = r._motorschutz_zuschlag4;
+						_motorschutz_schnecke1 = r._motorschutz_schnecke1; _motorschutz_ruettler1 = r._motorschutz_ruettler1;
+						_motorschutz_schnecke2 = r._motorschutz_schnecke2; _motorschutz_ruettler2 = r._motorschutz_ruettler2;
+						_motorschutz_additiv1 = r._motorschutz_additiv1; _motorschutz_additiv2 = r._motorschutz_additiv2;
+						_motorschutz_additiv3 = r._motorschutz_additiv3; _motorschutz_additiv4 = r._motorschutz_additiv4;
+						_timeout_dosierung = r._timeout_dosierung; _timeout_verschluss = r._timeout_verschluss;
+						_timeout_auslauf = r._timeout_auslauf; _timeout_sdcard = r._timeout_sdcard;
+						ChangesMade = false;
+					}
+				}
 			}
 		}
 		
@@ -848,6 +874,10 @@ namespace Valnezo.RemoteDatabase.Tables
 								cmd.ExecuteNonQuery();
 								success = true;
 							}
+						}
+						else
+						{
+							throw new InvalidOperationException("Keine Verbindung zur Server-Datenbank.");
 						}
 						Manager.Release(conn);
 					}
