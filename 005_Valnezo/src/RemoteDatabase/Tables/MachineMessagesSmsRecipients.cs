@@ -695,6 +695,7 @@ namespace Valnezo.RemoteDatabase.Tables
 			// Finds a recipient by primary key. Returns null when no connection is available, no
 			// row matches, or the query fails; a failure is reported through Global.Error as a
 			// warning.
+			MachineMessagesSmsRecipients found = null;
 			using (MySqlConnection myLink = Manager.NewConnection)
 			{
 				if (myLink != null)
@@ -709,11 +710,12 @@ namespace Valnezo.RemoteDatabase.Tables
 	                    {
 	                        using (MySqlDataReader result = cmd.ExecuteReader())
 	                        {
-	                            // The first row is returned at once, and an id matches at most one
+	                            // The first row is taken at once, and an id matches at most one
 	                            // row.
 	                            while (result.Read())
 	                            {
-	                                return ParseFromResult(result);                                
+	                                found = ParseFromResult(result);
+	                                break;
 	                            }
 	                        }
 	                    }
@@ -725,8 +727,8 @@ namespace Valnezo.RemoteDatabase.Tables
 				}
 				Manager.Release(myLink);
 			}
-			// This is reached on no connection, no matching row, or an error.
-			return null;
+			// found stays null on no connection, no matching row, or an error.
+			return found;
 		}
 
         /// <summary>
@@ -1317,7 +1319,55 @@ namespace Valnezo.RemoteDatabase.Tables
 		{
 			// Only a record that came from the database has an OriginalId to look up.
 			if (OriginalId != null)
-				NachId(OriginalId.Value);
+			{
+				MachineMessagesSmsRecipients fresh = NachId(OriginalId.Value);
+				if (fresh != null)
+				{
+					Id = fresh.Id;
+					Timestamp = fresh.Timestamp;
+					CreateDate = fresh.CreateDate;
+					name = fresh.name;
+					number = fresh.number;
+					_zuschlag1_min = fresh._zuschlag1_min;
+					_zuschlag2_min = fresh._zuschlag2_min;
+					_zuschlag3_min = fresh._zuschlag3_min;
+					_zuschlag4_min = fresh._zuschlag4_min;
+					_silo1_min = fresh._silo1_min;
+					_silo1_max = fresh._silo1_max;
+					_silo2_min = fresh._silo2_min;
+					_silo2_max = fresh._silo2_max;
+					_not_aus = fresh._not_aus;
+					_phasenwaechter = fresh._phasenwaechter;
+					_dosierzeit = fresh._dosierzeit;
+					_laufzeitfehler_verschluss = fresh._laufzeitfehler_verschluss;
+					_fehler_sd_karte = fresh._fehler_sd_karte;
+					_schalter_handmischer = fresh._schalter_handmischer;
+					_schalter_hand_silo1 = fresh._schalter_hand_silo1;
+					_schalter_hand_silo2 = fresh._schalter_hand_silo2;
+					_wartung_faellig = fresh._wartung_faellig;
+					_motorschutz_mischer = fresh._motorschutz_mischer;
+					_motorschutz_verschluss = fresh._motorschutz_verschluss;
+					_motorschutz_entleerband = fresh._motorschutz_entleerband;
+					_motorschutz_wasser = fresh._motorschutz_wasser;
+					_motorschutz_zuschlag1 = fresh._motorschutz_zuschlag1;
+					_motorschutz_zuschlag2 = fresh._motorschutz_zuschlag2;
+					_motorschutz_zuschlag3 = fresh._motorschutz_zuschlag3;
+					_motorschutz_zuschlag4 = fresh._motorschutz_zuschlag4;
+					_motorschutz_schnecke1 = fresh._motorschutz_schnecke1;
+					_motorschutz_ruettler1 = fresh._motorschutz_ruettler1;
+					_motorschutz_schnecke2 = fresh._motorschutz_schnecke2;
+					_motorschutz_ruettler2 = fresh._motorschutz_ruettler2;
+					_motorschutz_additiv1 = fresh._motorschutz_additiv1;
+					_motorschutz_additiv2 = fresh._motorschutz_additiv2;
+					_motorschutz_additiv3 = fresh._motorschutz_additiv3;
+					_motorschutz_additiv4 = fresh._motorschutz_additiv4;
+					_timeout_dosierung = fresh._timeout_dosierung;
+					_timeout_verschluss = fresh._timeout_verschluss;
+					_timeout_auslauf = fresh._timeout_auslauf;
+					_timeout_sdcard = fresh._timeout_sdcard;
+					ChangesMade = false;
+				}
+			}
 		}
 
         /// <summary>
@@ -1441,6 +1491,8 @@ namespace Valnezo.RemoteDatabase.Tables
                             }
                         }
                         Manager.Release(myLink);
+                        if (myLink == null)
+                            throw new InvalidOperationException("Keine Verbindung zur Server-Datenbank");
                     }
                 }
                 catch
