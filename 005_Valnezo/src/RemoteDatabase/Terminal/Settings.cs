@@ -93,11 +93,11 @@ namespace Valnezo.RemoteDatabase.Terminal
                             Global.Error(null, ErrorLevel.WARNING, "Fehler beim synchronisieren der Standort-Einstellungen auf den Client", ex.Message);
                         }
                     }
-                }
 
-                // An early return above leaves before this line; the using block still disposes
-                // the connection.
-                conn.Release();
+                    // An early return above leaves before this line; the using block still disposes
+                    // the connection.
+                    conn.Release();
+                }
             }
         }
 
@@ -147,6 +147,8 @@ namespace Valnezo.RemoteDatabase.Terminal
                             "`tstamp` = @tstamp," +
                             "`logo` = @logo," +
                             "`keyfile` = @keyfile," +
+                            "`header_text` = @header_text," +
+                            "`footer_text` = @footer_text," +
                             "`name` = @name," +
                             "`number_offset` = @number_offset," +
                             "`number_format` = @number_format," +
