@@ -156,13 +156,12 @@ namespace Valnezo {
         /// Returns true, if any of the channels has an update available
         public static bool UpdateAvailable {
             // Nightly, dev, alpha and beta are checked in that order, so the first enabled channel
-            // decides. Unlike BaseAdress, this falls back to the release channel when the selected
-            // channel has nothing newer.
+            // decides. Like BaseAdress, only the selected channel is considered.
             get {
-                if ( Valnezo.Configuration.Core.nightlyChannel && NightlyAvailable ) return true;
-                else if ( Valnezo.Configuration.Core.devChannel && DevAvailable ) return true;
-                else if ( Valnezo.Configuration.Core.alphaChannel && AlphaAvailable ) return true;
-                else if ( Valnezo.Configuration.Core.betaChannel && BetaAvailable ) return true;
+                if ( Valnezo.Configuration.Core.nightlyChannel ) return NightlyAvailable;
+                else if ( Valnezo.Configuration.Core.devChannel ) return DevAvailable;
+                else if ( Valnezo.Configuration.Core.alphaChannel ) return AlphaAvailable;
+                else if ( Valnezo.Configuration.Core.betaChannel ) return BetaAvailable;
                 else return ReleaseAvailable;
             }
         }
@@ -196,8 +195,8 @@ namespace Valnezo {
         /// <summary>
         /// Returns the newest version available for this system
         public static string NewestVersion {
-            // This always returns the selected channel's version, even when only the release
-            // channel is newer, so it can disagree with UpdateAvailable.
+            // This always returns the selected channel's version, the same channel that
+            // UpdateAvailable reports on.
             get {
                 if ( Valnezo.Configuration.Core.nightlyChannel ) return NightlyVersion;
                 else if ( Valnezo.Configuration.Core.devChannel ) return DevVersion;
