@@ -248,7 +248,12 @@ namespace KasseAdministration {
 					if (chkCompressManualBackup.Checked && File.Exists(fileName + ".sql.zip")) {
 						File.Delete(fileName + ".sql.zip");
 					}
-					LocalDatabase.Dumper.Dump(fileName + ".sql");
+					try {
+						LocalDatabase.Dumper.Dump(fileName + ".sql");
+					} catch (Exception ex) {
+						MessageBox.Show(this, ex.Message, _strings.GenericDialogTitle_Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						return;
+					}
 					FileInfo regFileInfo = new FileInfo(fileName + ".sql");
 					if (chkCompressManualBackup.Checked) {
 						regFileInfo = Valnezo.Environment.CompressFile(regFileInfo, true);
@@ -284,6 +289,7 @@ namespace KasseAdministration {
 				// restored, so the restore and a sync never write to the database at the same
 				// time. DoEvents keeps the UI pumping while waiting.
 				LocalDatabase.Manager.PauseSync = true;
+				try {
 				while (LocalDatabase.Manager.Syncing)
 					System.Windows.Forms.Application.DoEvents();
 
@@ -292,7 +298,13 @@ namespace KasseAdministration {
 				
 				MessageBox.Show(_strings.BackupManagerForm_RestoreCompleted, _strings.GenericDialogTitle_Notice, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				// Sync stays paused until the user has closed the completion message.
-				LocalDatabase.Manager.PauseSync = false;
+				}
+				catch (Exception) {
+					MessageBox.Show(_strings.BackupManagerForm_RestoreFailed, _strings.GenericDialogTitle_Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				}
+				finally {
+					LocalDatabase.Manager.PauseSync = false;
+				}
 			}
 		}
 
