@@ -284,7 +284,7 @@ namespace KasseAdministration
             {
                 if (Benutzer == null)
                 {
-                    Benutzer.Create(txtNummer.Text, txtPIN1.Text, txtName.Text,
+                    Benutzer.Create(txtNummer.Text, pinChanged ? txtPIN1.Text : "", txtName.Text,
                         ((EditUserGroupItem)cmbGroup.SelectedItem).Id.Value, chkDisabled.Checked);
                 }
                 else
@@ -297,7 +297,8 @@ namespace KasseAdministration
                     if (txtPIN1.Text != "****") this.Benutzer.Pin = txtPIN1.Text;
                     txtPIN1.UseSystemPasswordChar = true;
                     Benutzer.Disabled = chkDisabled.Checked;
-                    Benutzer.GroupId = ((EditUserGroupItem)cmbGroup.SelectedItem).Id.Value;
+                    if (cmbGroup.SelectedItem != null)
+                        Benutzer.GroupId = ((EditUserGroupItem)cmbGroup.SelectedItem).Id.Value;
                     Benutzer.Save();
                 }
                 // The user list is reloaded only if it is currently open, so new or changed
