@@ -844,12 +844,12 @@ namespace Valnezo.Tests
 
             var texte = Antworten(() => Klick(f, "button3"), "OK");
             Assert.Equal(new[] { "Export: Der Export war erfolgreich." }, texte);
-            // The test export writes all three kinds, each in the format shown.
+            // The test export writes the checked kinds, each in the format shown.
             var dateien = Directory.GetFiles(dir).Select(Path.GetFileName).ToList();
             Assert.Contains(dateien, d => d.EndsWith(" Kassenbuch.csv"));
             Assert.Contains(dateien, d => d.EndsWith(" Kassenbuch-Produkte.csv"));
             Assert.Contains(dateien, d => d.EndsWith(" Rechnungen.csv"));
-            Assert.Contains(dateien, d => d.EndsWith(" Kunden.xlsx"));
+            Assert.DoesNotContain(dateien, d => d.EndsWith(" Kunden.xlsx"));
             Assert.StartsWith("\"" + Text("KassenbuchExportForm.WorksheetColumnProduct") + "\"", File.ReadAllLines(Path.Combine(dir, dateien.Single(d => d.EndsWith(" Kassenbuch.csv"))))[0]);
 
             Klick(f, "button2");

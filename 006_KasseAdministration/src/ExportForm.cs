@@ -203,6 +203,7 @@ namespace KasseAdministration
                 #region Kassenbuch
                 // The exports run in order. An exception stops the remaining ones and reaches
                 // button3_Click.
+                if(chkKassenbuch.Checked)
                 em.RunExport(new ExportManager.ExportConfiguration()
                 {
                     TargetDir = txtTarget.Text,
@@ -215,6 +216,7 @@ namespace KasseAdministration
                 #endregion
 
                 #region Rechnungen
+                if(chkRechnungen.Checked)
                 em.RunExport(new ExportManager.ExportConfiguration()
                 {
                     TargetDir = txtTarget.Text,
@@ -226,6 +228,7 @@ namespace KasseAdministration
                 #endregion
 
                 #region Kunden
+                if(chkKunden.Checked)
                 em.RunExport(new ExportManager.ExportConfiguration()
                 {
                     TargetDir = txtTarget.Text,
