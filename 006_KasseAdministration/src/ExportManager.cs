@@ -4,6 +4,7 @@ using Valnezo.LocalDatabase.Tables;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.IO;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
@@ -15,6 +16,9 @@ namespace KasseAdministration
     public class ExportManager
     {
         private Timer t;
+
+        // A set that failed is tried again at this time, not on the next tick.
+        private DateTime nextTry = DateTime.MinValue;
 
         public void CheckForShedule()
         {
@@ -40,7 +44,7 @@ namespace KasseAdministration
                     isOverdue = true;
                 }
 
-                if (isOverdue) {
+                if (isOverdue && DateTime.Now >= nextTry) {
                     try
                     {
                         // The stored settings are integers, mapped here by explicit comparison
@@ -58,16 +62,16 @@ namespace KasseAdministration
                         // the same LastExport value, read before any of them has run.
                         if (Configuration.Export.Kunden) RunExport(new ExportManager.ExportConfiguration() { TargetDir = Configuration.Export.TargetDir, Type = ExportManager.ExportConfigurationType.Kunden, Format = ((Configuration.Export.KundenFormat == 0) ? ExportManager.ExportConfigurationFormat.Excel : ExportManager.ExportConfigurationFormat.CSV), Timerange = ((Configuration.Export.KundenTimerange == 0) ? ExportManager.ExportConfigurationTimerange.New : ((Configuration.Export.KundenTimerange == 1) ? ExportManager.ExportConfigurationTimerange.NewAndChanged : ExportManager.ExportConfigurationTimerange.All)), LastExport = Configuration.Export.LastExport });
 
-                        // LastExport is set only after all enabled exports have returned. If any
-                        // export throws, control jumps to the catch and LastExport keeps its old
-                        // value, so the whole set is tried again on the next tick, one second
-                        // later. When no export type is enabled, LastExport is never updated and
-                        // the check stays overdue.
+                        // LastExport is set once all enabled exports have returned. If any
+                        // export throws, the catch logs it and LastExport keeps its old value, so
+                        // the whole set is tried again an hour later. When no export type is
+                        // enabled, LastExport is never updated and the check stays overdue.
                         if (Configuration.Export.Kassenbuch || Configuration.Export.Rechnungen || Configuration.Export.Kunden) Configuration.Export.LastExport = DateTime.Now;
                     }
                     catch (Exception ex)
                     {
                         Valnezo.Log.Manager.Add("Exportmanager", "Fehler beim Export", ex, Valnezo.Log.Type.Error);
+                        nextTry = DateTime.Now.AddHours(1);
                     }
                 }
             };
@@ -171,8 +175,9 @@ namespace KasseAdministration
 
                 // With ItemsOnSameSheet, one line is written per item and the cart columns repeat
                 // on each line. In the other modes the loop builds the cart columns on its first
-                // pass, then breaks out without adding the line.
-                foreach (WarenkorbPosten wp in wk.Posten)
+                // pass, then breaks out without adding the line. A cart without items still gets
+                // that one pass.
+                foreach (WarenkorbPosten wp in (configuration.KassenbuchFormat == ExportConfigurationKassenbuchFormat.ItemsOnSameSheet ? wk.Posten.Cast<WarenkorbPosten>() : wk.Posten.Cast<WarenkorbPosten>().DefaultIfEmpty()))
                 {
                     l = "";
                     // The cart Id is the only value written without quotes. Its heading in the
@@ -366,7 +371,8 @@ namespace KasseAdministration
         public void RunKassenbuchExcelExport(List<Warenkorb> data, ExportConfiguration configuration)
         {
             // A fixed English culture makes all numbers use a dot as the decimal separator,
-            // whatever the machine's settings. The numbers are stored in the cells as text.
+            // whatever the machine's settings. The numbers are stored in the cells as text,
+            // except the cart sum.
             var culture = new CultureInfo("en-US");
             var multiplier = 100; //for some reason option discount ist stored in DB in that way
 
@@ -432,10 +438,11 @@ namespace KasseAdministration
                 ws.Cell("J" + row.ToString()).Value = wk.Storno ? wk.StornoUser : Strings.GenericBoolValue_False;
                 ws.Cell("K" + row.ToString()).Value = wk.Paid ? Strings.GenericBoolValue_True : Strings.GenericBoolValue_False;
                 ws.Cell("L" + row.ToString()).Value = wk.Reference;
-                ws.Cell("M" + row.ToString()).Value = wk.Sum.ToString(culture);
+                ws.Cell("M" + row.ToString()).Value = wk.Sum;
 
                 if (configuration.KassenbuchFormat == ExportConfigurationKassenbuchFormat.ItemsOnSameSheet) //option warenkorb content
                 {
+                    int cartRow = row;
                     foreach (WarenkorbPosten wp in wk.Posten)
                     {
                         // Items flagged Zws are skipped on the sheets, so the SubTotal column
@@ -481,11 +488,12 @@ namespace KasseAdministration
                         // The fill covers columns A to AC. PLU and EAN in AD and AE are left
                         // unshaded.
                         ws.Range("A" + row.ToString() + ":AC" + row.ToString()).Style.Fill.BackgroundColor = ClosedXML.Excel.XLColor.FromColor(wcount % 2 == 0 ? System.Drawing.Color.LightGray : System.Drawing.Color.White);
-                        // row ends one past the last item, so the decrement below moves it back
-                        // onto the cart's last item row. The next cart then starts right after it.
+                        // row ends one past the last item, so the step below moves it back onto
+                        // the cart's last item row, or keeps it on the cart row when no item was
+                        // written. The next cart then starts right after it.
                         row++;
                     }
-                    row--;
+                    row = Math.Max(cartRow, row - 1);
                     // A thick bottom border marks the end of each cart's block.
                     ws.Range("A" + row.ToString() + ":AC" + row.ToString()).Style.Border.BottomBorder = ClosedXML.Excel.XLBorderStyleValues.Thick;
                 }
@@ -494,10 +502,10 @@ namespace KasseAdministration
             }
 
             // The sum row is one row below the last data row and covers M2 down to the row above.
-            // Sums are stored as text, so the formula result depends on how the spreadsheet treats
-            // those cells. The formula uses the German function name as written.
+            // Sums are stored as numbers, and the formula uses the English function name as the
+            // file format requires.
             row++;
-            ws.Cell("M" + row.ToString()).Value = "=SUMME(M2:M" + (row - 1).ToString() + ")";
+            ws.Cell("M" + row.ToString()).FormulaA1 = "SUM(M2:M" + (row - 1).ToString() + ")";
             // Bold applies to the header through AC even when the item columns are not present.
             ws.Range("A1:AC1").Style.Font.Bold = true;
             ws.Cell("M" + row.ToString()).Style.Font.Bold = true;
