@@ -134,9 +134,10 @@ namespace KasseAdministration
                 CreateFeiertage(comboBox1.SelectedIndex, comboBox2.SelectedItem.ToString(), numericUpDown1.Value);
             };
 
-            // Manual creation and automatic filling are both tied to the write right; delete
-            // rights are applied per row in Filter.
+            // Manual creation and automatic filling are both tied to the write right; delete-all
+            // is tied to the delete right, which is also applied per row in Filter.
             btnCreate.Enabled = AutoButton.Enabled = Program.CurrentUserGroup.FeiertageSchreiben;
+            DeleteAllButton.Enabled = Program.CurrentUserGroup.FeiertageLöschen;
         }
 
         public void CreateFeiertage(int country, string region, decimal year)
