@@ -1135,9 +1135,10 @@ namespace BRANELOR.Kasse
         #region Formatting
 
         /// <summary>
-        /// The telecash ID must be exactly 4 characters, and none of the three strings may be null,
-        /// otherwise the method returns TCS4_OK without calling the driver. outputWawiHex is only
-        /// overwritten when the driver's return code is not TCS4_OK.
+        /// The telecash ID must be exactly 4 characters, none of the three strings may be null, and
+        /// inputWawi may have at most 200 characters, otherwise the method returns TCS4_OK without
+        /// calling the driver. outputWawiHex is only overwritten when the driver's return code is
+        /// TCS4_OK.
         /// </summary>
         public static Int16 _tcs4_telecash_format_goods(string telecashID, string inputWawi, ref string outputWawiHex)
         {
@@ -1147,7 +1148,7 @@ namespace BRANELOR.Kasse
 
             #region Check Input
 
-            if ((telecashID == null) || (telecashID.Length != 4) || (inputWawi == null) || (outputWawiHex == null))
+            if ((telecashID == null) || (telecashID.Length != 4) || (inputWawi == null) || (inputWawi.Length > 200) || (outputWawiHex == null))
                 return TCS4_OK;
 
             #endregion
@@ -1173,7 +1174,7 @@ namespace BRANELOR.Kasse
             {
                 dll_ret = tcs4_telecash_format_goods(telecashIDAlloc, inputWawiAlloc, outputWawiHexAlloc);
 
-                if (dll_ret != TCS4_OK)
+                if (dll_ret == TCS4_OK)
                 {
                     outputWawiHex = Marshal.PtrToStringAnsi(outputWawiHexAlloc);
                 }
