@@ -14,10 +14,10 @@ namespace BRANELOR.Kasse.Controls
     public class CustomerNumberField : Label, INumberField
     {
         /// <summary>
-        /// This starts at 0, not at the designer default of 4, until FieldLength is assigned. The
+        /// This starts at the designer default of 4 until FieldLength is assigned. The
         /// constructor and Reset pad to this value, so with 0 they leave Text empty.
         /// </summary>
-        private ushort fieldLength;
+        private ushort fieldLength = 4;
 
         [Browsable(true)]
         [DefaultValue(UIColorStyle.LightGrey)]
@@ -74,7 +74,7 @@ namespace BRANELOR.Kasse.Controls
         private UIColorStyle colorStyle = UIColorStyle.LightGrey;
 
         /// <summary>
-        /// FieldLength is still 0 while the constructor runs, so the padded Text starts out empty.
+        /// FieldLength is still 4 while the constructor runs, so the padded Text starts out as "----".
         /// Designer-set properties are applied after construction.
         /// </summary>
         public CustomerNumberField()
