@@ -154,7 +154,7 @@ namespace BRANELOR.Kasse.Forms
 				{
 					if (user == null)
 					{
-						User.Create(txtNummer.Text, txtPIN1.Text, txtName.Text, 
+						User.Create(txtNummer.Text, pinChanged ? txtPIN1.Text : "", txtName.Text, 
 							((EditUserGrroupItem)cmbGroup.SelectedItem).Id.Value, chkDisabled.Checked);
 						parent.Reset();
 					}
@@ -163,12 +163,16 @@ namespace BRANELOR.Kasse.Forms
 						user.Nummer = txtNummer.Text;
 						user.Name = txtName.Text;
 
-						txtPIN1.UseSystemPasswordChar = false;
-						user.Pin = txtPIN1.Text;
-						txtPIN1.UseSystemPasswordChar = true;
+						if (pinChanged)
+						{
+							txtPIN1.UseSystemPasswordChar = false;
+							user.Pin = txtPIN1.Text;
+							txtPIN1.UseSystemPasswordChar = true;
+						}
 
 						user.Disabled = chkDisabled.Checked;
-						user.GroupId = ((EditUserGrroupItem)cmbGroup.SelectedItem).Id.Value;
+						if (cmbGroup.SelectedItem != null)
+							user.GroupId = ((EditUserGrroupItem)cmbGroup.SelectedItem).Id.Value;
 						user.Save();
 
 						parent.Reset();
