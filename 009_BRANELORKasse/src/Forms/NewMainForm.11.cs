@@ -877,7 +877,7 @@ namespace BRANELOR.Kasse.Forms
                         // throws.
                         if (item.BaseItem.Artikel != null && item.BaseItem.Artikel.Discountable)
                         {
-                            discount[itemTax] -= itemPriceNet;
+                            discount[itemTax] += itemPriceNet;
                         }
 
                         if (isRechnung)
