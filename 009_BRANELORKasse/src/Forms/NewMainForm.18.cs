@@ -299,6 +299,7 @@ namespace BRANELOR.Kasse.Forms
                 // a cash payment, using whatever reference text the field already holds.
                 if (Valnezo.Configuration.Core.skipPayment)
                 {
+                    Parent.ResumeLayout();
                     Barzahlung(null, EventArgs.Empty);
                 }
                 else
@@ -363,7 +364,10 @@ namespace BRANELOR.Kasse.Forms
                 // enumerating it would change the collection during the loop.
                 foreach (CustomButton toDelete in deleteList)
                 {
+                    Font oldFont = toDelete.Font;
                     Parent.flowLayoutPanel1.Controls.Remove(toDelete);
+                    toDelete.Dispose();
+                    oldFont.Dispose();
                 }
                 // Configured cash kinds replace the single cash button with one button per kind.
                 // Each button carries its BarkaufArt in Tag, which Barzahlung reads to set
@@ -392,7 +396,7 @@ namespace BRANELOR.Kasse.Forms
 
                 Parent.BezahlungReferenz1.Visible = Parent.BezahlungReferenz2.Visible = Parent.BezahlungReferenz3.Visible = Parent.BezahlungReferenz4.Visible = Parent.BezahlungReferenz5.Visible = false;
 
-                // Without a customer the recent references are not reloaded, and all five
+                // Without a customer the recent references are cleared, and all five
                 // reference buttons stay hidden.
                 if (Parent.CurrentCustomer != null)
                 {
@@ -402,6 +406,13 @@ namespace BRANELOR.Kasse.Forms
                     // pages; 10 give exactly 2; none give 0 pages, which leaves both paging
                     // buttons disabled.
                     ReferencePages = Referenzen.Length / 5 + (Referenzen.Length % 5 > 0 ? 1 : 0);
+                    CurrentReferencePage = 1;
+                    ShowReferenzen();
+                }
+                else
+                {
+                    Referenzen = new string[0];
+                    ReferencePages = 0;
                     CurrentReferencePage = 1;
                     ShowReferenzen();
                 }
@@ -507,6 +518,7 @@ namespace BRANELOR.Kasse.Forms
                 if (Valnezo.Configuration.Print.signPadMode == 0 || !Valnezo.Configuration.License.featuresSignpad)
                 {
                     Log.Manager.Add("Unterschrift", "Unterschrift via Eintellung übersprungen", Valnezo.Log.Type.Debug);
+                    Parent.ResumeLayout();
                     Parent.Ladungswarnung.Activate();
                 }
                 else
