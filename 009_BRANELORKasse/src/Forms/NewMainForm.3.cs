@@ -224,9 +224,9 @@ namespace BRANELOR.Kasse.Forms
         {
             try
             {
-                // The key is under HKCU and opened writable. If it does not exist, OpenSubKey
-                // returns null and the call ends in the empty catch without creating the key.
-                using (var regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION", true))
+                // The key is under HKCU and opened writable. If it does not exist, CreateSubKey
+                // creates it.
+                using (var regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION"))
                 {
                     if (!uninstall)
                     {
