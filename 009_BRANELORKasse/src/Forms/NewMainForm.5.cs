@@ -53,9 +53,12 @@ namespace BRANELOR.Kasse.Forms
 
             public void Reset()
             {
-                foreach (Control c in Parent.flowLayoutPanel5.Controls)
+                foreach (Control c in Parent.flowLayoutPanel5.Controls.Cast<Control>().ToList())
                 {
+                    Font f = c.Font;
                     Parent.flowLayoutPanel5.Controls.Remove(c);
+                    c.Dispose();
+                    if (f != Parent.flowLayoutPanel5.Font) f.Dispose();
                 }
                 Parent.flowLayoutPanel5.Controls.Clear();
 
@@ -308,6 +311,7 @@ namespace BRANELOR.Kasse.Forms
                 if (Valnezo.Configuration.Core.skipCartFees || !Valnezo.Configuration.License.featuresFees)
                 {
                     Valnezo.Log.Manager.Add("Warenkorb-Gebühren", "Ansicht übersprungen durch Einstellung", Valnezo.Log.Type.DEBUG);
+                    Parent.ResumeLayout();
                     Parent.Kundenadresse.Activate();
                 }
                 else
@@ -352,9 +356,12 @@ namespace BRANELOR.Kasse.Forms
 
             public void Reset()
             {
-                foreach (Control c in Parent.flowLayoutPanel4.Controls)
+                foreach (Control c in Parent.flowLayoutPanel4.Controls.Cast<Control>().ToList())
                 {
+                    Font f = c.Font;
                     Parent.flowLayoutPanel4.Controls.Remove(c);
+                    c.Dispose();
+                    if (f != Parent.flowLayoutPanel4.Font) f.Dispose();
                 }
                 Parent.flowLayoutPanel4.Controls.Clear();
 
