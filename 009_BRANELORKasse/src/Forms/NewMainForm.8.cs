@@ -380,14 +380,14 @@ namespace BRANELOR.Kasse.Forms
                             // customer discount. The key was created when that base item was
                             // added, so the base item must come before its discount in Items.
                             if (item.BaseItem.Artikel != null && item.BaseItem.Artikel.Discountable)
-                                taxCustDiscValues[tax] -= value;
+                                taxCustDiscValues[tax] += value;
 
                             h += @"
                 <tr>
                     <td>&nbsp;&nbsp;&nbsp;" + System.Web.HttpUtility.HtmlEncode(string.Format(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_HtmlBon_Discount, item.Percent)) + @"</td>
                     <td>" + string.Format("{0:N2} {1}", (factor * 100), "%") + @"</td>
                     <td align=""right"">" + string.Format("{0:C2}", (net ? price_net : price)) + @"</td>
-                    <td align=""right"">" + string.Format("-{0:C2}&nbsp;{1}&nbsp;", (net ? value_net : value), taxTemp[tax]) + @"</td>
+                    <td align=""right"">" + string.Format("{0:C2}&nbsp;{1}&nbsp;", (net ? value_net : value), taxTemp[tax]) + @"</td>
                 </tr>";
                         }
                         else if (item.FixedPrice > 0)
@@ -448,7 +448,7 @@ namespace BRANELOR.Kasse.Forms
                     <td>" + System.Web.HttpUtility.HtmlEncode(string.Format(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_HtmlBon_CustomerDiscount, Parent.CurrentCustomer.Discount.ToString(), (net ? price_net : price))) + @"</td>
                     <td>" + string.Format("{0:N2} {1}", factor * 100, "%") + @"</td>
                     <td align=""right"">" + string.Format("{0:C2}", (net ? price_net : price)) + @"</td>
-                    <td align=""right"">" + string.Format("-{0:C2}", (net ? value_net : value)).PadLeft(6) + "&nbsp;" + taxTemp[tax] + "&nbsp;</td>" + @"
+                    <td align=""right"">" + string.Format("{0:C2}", (net ? value_net : value)).PadLeft(6) + "&nbsp;" + taxTemp[tax] + "&nbsp;</td>" + @"
                 </tr>";
                         }
                         h += @"
