@@ -345,7 +345,7 @@ namespace BRANELOR.Kasse.Forms
                                     gebuehrItem.Quantity_code = QuantityCodes.KGM;
                                     break;
                                 case "m³":
-                                    gebuehrItem.Quantity_code = QuantityCodes.MTK;
+                                    gebuehrItem.Quantity_code = QuantityCodes.MTQ;
                                     break;
                                 default:
                                     gebuehrItem.Quantity_code = QuantityCodes.Item;
