@@ -70,12 +70,12 @@ namespace BRANELOR.Kasse.Forms
             }
 
             /// <summary>
-            /// Skipping still exports every slip when export is enabled, then returns to the start
-            /// screen without resuming sync.
+            /// Skipping still exports every slip when export is enabled, then resumes sync and
+            /// returns to the start screen.
             /// </summary>
             private void Skip(object sender, EventArgs e)
             {
-                Valnezo.Log.Manager.Add("Abholbeleg", "Druck übersprungen", Type.Info);
+                Valnezo.Log.Manager.Add("Abholbeleg", "Druck übersprungen", Valnezo.Log.Type.Info);
 
                 // Exportiere wenn gewünscht
                 for (int i = 0; i < Bons.Count; i++)
@@ -113,6 +113,7 @@ namespace BRANELOR.Kasse.Forms
                     }
                 }
 
+                Valnezo.LocalDatabase.Manager.PauseSync = false;
                 Parent.Start.Activate();
             }
 
