@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Valnezo;
 using Valnezo.Controls;
@@ -72,6 +73,7 @@ namespace BRANELOR.Kasse.Forms
                     Parent.Cart.SetAdditive(new List<Additiv>());
                     Parent.Gebühren2.Activate(Parent.Produktauswahl.SelectedProduct, produkt.Menge);
                     Valnezo.Log.Manager.Add("UI", "Ansicht Beton-Gebühren übersprungen", Type.ACTIVITY);
+                    Parent.ResumeLayout();
                     return;
                 }
 
@@ -83,6 +85,11 @@ namespace BRANELOR.Kasse.Forms
                 while (Parent.TabControl.TabPages.Count > 0) Parent.TabControl.TabPages.RemoveAt(0);
                 Parent.SelectLangauge(Parent.BetonGebührenTab);
                 Reset();
+                if (Parent.CurrentExtendedBeton.Additive_forced)
+                {
+                    Parent.ResumeLayout();
+                    return;
+                }
                 Parent.ActiveKeyPressHandler = KeyPress;
                 Parent.TabControl.TabPages.Add(Parent.BetonGebührenTab);
                 // Pumps pending messages so the tab gets its final height before the footer is
@@ -115,11 +122,13 @@ namespace BRANELOR.Kasse.Forms
                 //
                 // Clear previous custom buttons
                 //
-                foreach (Control c in Parent.flowLayoutPanel7.Controls)
+                foreach (Control c in Parent.flowLayoutPanel7.Controls.Cast<Control>().ToList())
                 {
-                    // Removing from the collection being enumerated skips entries, so Clear below
-                    // is what empties the panel.
+                    // A copy is enumerated, so every button is removed and disposed with its font.
+                    System.Drawing.Font f = c.Font;
                     Parent.flowLayoutPanel7.Controls.Remove(c);
+                    c.Dispose();
+                    if (f != Parent.flowLayoutPanel7.Font) f.Dispose();
                 }
                 Parent.flowLayoutPanel7.Controls.Clear();
 
