@@ -219,11 +219,11 @@ namespace BRANELOR.Kasse.Forms
             {
                 Parent.SuspendLayout();
                 Log.Manager.Add("UI", "Ansicht Kundenadresse geladen");
-                // The skip path never calls ResumeLayout, so the layout stays suspended until
-                // Kennzeichen.Activate resumes it.
+                // The skip path resumes the layout before handing over to Kennzeichen.Activate.
                 if (Parent.CurrentCustomer != null || !Core.adressForGuests)
                 {
                     Log.Manager.Add("Kundenadresse", "Überpsrungen via Einstellung");
+                    Parent.ResumeLayout();
                     Parent.Kennzeichen.Activate();
                 }
                 else
