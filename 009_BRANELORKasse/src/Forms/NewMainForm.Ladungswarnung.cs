@@ -65,6 +65,7 @@ namespace BRANELOR.Kasse.Forms
                 if (!Parent.Cart.EnthältBeton || Core.skipLadungswarnung)
                 {
                     Manager.Add("Ladungswarnung", "Ladungswarnung übersprungen", Log.Type.Library);
+                    Parent.ResumeLayout();
                     Parent.Gebühren.Activate();
                 }
                 else
