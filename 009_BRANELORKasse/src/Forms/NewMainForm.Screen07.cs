@@ -99,7 +99,7 @@ namespace BRANELOR.Kasse.Forms
                     // pressed with empty input, which cancels the entry.
                     if (Modus == Eingabemodus.Rabatteingabe)
                     {
-                        if (Parent.ProduktauswahlText.Text.Length > 0)
+                        if (Parent.ProduktauswahlText.Text.Trim(',').Length > 0)
                         {
                             Parent.Cart.AddPercent(decimal.Parse(Parent.ProduktauswahlText.Text));
                             Parent.ProduktauswahlWarenkorb.DocumentText = Parent.Cart.HtmlBon;
@@ -124,7 +124,7 @@ namespace BRANELOR.Kasse.Forms
                     // PLU, so a single Enter never runs two blocks.
                     if (Modus == Eingabemodus.Mengeneingabe)
                     {
-                        if (Parent.ProduktauswahlText.Text.Length > 0)
+                        if (Parent.ProduktauswahlText.Text.Trim(',').Length > 0)
                         {
                             Parent.Cart.SetMenge(decimal.Parse(Parent.ProduktauswahlText.Text));
                             Parent.ProduktauswahlWarenkorb.DocumentText = Parent.Cart.HtmlBon;
@@ -151,7 +151,7 @@ namespace BRANELOR.Kasse.Forms
                         if (lastFixedPrice < 0)
                         {
                             // erste Preiserfassung
-                            if (Parent.ProduktauswahlText.Text.Length > 0)
+                            if (Parent.ProduktauswahlText.Text.Trim(',').Length > 0)
                             {
                                 // Fixed price entry takes two Enter presses: the first stores the
                                 // price, and the second reads the tax value and books both
@@ -177,7 +177,7 @@ namespace BRANELOR.Kasse.Forms
                         else
                         {
                             // zweite Preiserfassung
-                            Parent.Cart.AddFixed(lastFixedPrice, Parent.ProduktauswahlText.Text.Length > 0 ? decimal.Parse(Parent.ProduktauswahlText.Text) : 0);
+                            Parent.Cart.AddFixed(lastFixedPrice, Parent.ProduktauswahlText.Text.Trim(',').Length > 0 ? decimal.Parse(Parent.ProduktauswahlText.Text) : 0);
                             Parent.ProduktauswahlWarenkorb.DocumentText = Parent.Cart.HtmlBon;
                             Application.DoEvents();
                             Parent.ProduktsucheTab.Invalidate(true);
@@ -520,6 +520,7 @@ namespace BRANELOR.Kasse.Forms
                 {
                     // Nach PLU suchen
                     int i = 0;
+                    Artikel treffer = null;
                     Parent.ProduktauswahlResult.Text = "";
 
                     GuidRecordCollection<Artikel> produkte = Artikel.FindByPLU(Parent.ProduktauswahlText.Text);
@@ -531,6 +532,7 @@ namespace BRANELOR.Kasse.Forms
                         {
                             Parent.ProduktauswahlResult.Text += p.Value.PLU + " | " + p.Value.Name + "\r\n";
                             i++;
+                            treffer = p.Value;
                         }
                     }
 
@@ -544,9 +546,9 @@ namespace BRANELOR.Kasse.Forms
                     else if (i == 1)
                     {
                         // nur einen Treffer -> direkt anwenden
-                        if (produkte.First().Value.VerkaufTerminal && Valnezo.Configuration.Terminal.kioskMode || produkte.First().Value.VerkaufKasse && !Valnezo.Configuration.Terminal.kioskMode)
+                        if (treffer != null)
                         {
-                            ApplyProduct(produkte.First().Value);
+                            ApplyProduct(treffer);
                         }
                         else
                         {
