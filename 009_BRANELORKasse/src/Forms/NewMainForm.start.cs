@@ -170,6 +170,11 @@ namespace BRANELOR.Kasse.Forms
 						break;
 					case 'K':
 					case 'k':
+						if (Global.CurrentUser.Benutzergruppe == null || !Global.CurrentUser.Benutzergruppe.KundenLesen || Configuration.Terminal.kioskMode)
+						{
+							SystemSounds.Beep.Play();
+							break;
+						}
                         Manager.Add("Start", "Kundenverwaltung gestartet via [K]", LogType.DEBUG);
 						Kundenverwaltung(sender, args);
 						break;
@@ -180,6 +185,11 @@ namespace BRANELOR.Kasse.Forms
 						break;
 					case 'S':
 					case 's':
+						if (Configuration.Terminal.kioskMode)
+						{
+							SystemSounds.Beep.Play();
+							break;
+						}
 						Manager.Add("Start", "Ausschalten gestartet via [S]", LogType.DEBUG);
 						Ausschalten(sender, args);
 						break;
