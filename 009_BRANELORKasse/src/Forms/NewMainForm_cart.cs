@@ -422,7 +422,7 @@ namespace BRANELOR.Kasse.Forms
 							// not also applied to an amount already discounted. The nettod key
 							// exists only if a discountable base item came earlier in Items, which
 							// this line relies on.
-							nettod[_gps] -= _ggg;
+							nettod[_gps] += _ggg;
 						}
 
 						if (Print.Lieferscheine.ShowPrices || Bezahlung != PaymentType.Invoice)
@@ -490,7 +490,7 @@ namespace BRANELOR.Kasse.Forms
             <tr>
                 <td>" + HttpUtility.HtmlEncode(string.Format(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_HtmlBon_CustomerDiscount,
 									this.Parent.CurrentCustomer.Discount.ToString(), (documentNetPrices ? _gpn : _gpg))) + @"</td>
-                <td>" + string.Format("-{0:C2}", (documentNetPrices ? _ggn : _ggg)).PadLeft(6) + @"&nbsp;" + taxts[td.Key] + @"</td>
+                <td>" + string.Format("{0:C2}", (documentNetPrices ? _ggn : _ggg)).PadLeft(6) + @"&nbsp;" + taxts[td.Key] + @"</td>
             </tr>";
 						}
 					}
@@ -534,9 +534,10 @@ namespace BRANELOR.Kasse.Forms
 
 					ApplyTax(_ggg, _ggn, _gps, ref taxts, ref taxs, ref bruttos, ref nets);
 
-					// These fee rows are written even when prices are hidden, and in that case
-					// they fall outside any table.
-					Html += @"
+					// These fee rows are written only when prices are shown, so they stay inside
+					// the table.
+					if (Print.Lieferscheine.ShowPrices || Bezahlung != PaymentType.Invoice)
+						Html += @"
             <tr>
                 <td>
                     " + "+ " + HttpUtility.HtmlEncode(gbhr.Name) + @"
