@@ -184,6 +184,7 @@ namespace BRANELOR.Kasse.Forms
                 picOffline.Image = Valnezo.Global.FromBase64String(Valnezo.Properties.Settings.Default.logo);
                 txtOfflineFoot.Text = Valnezo.Properties.Settings.Default.fusstext;
                 txtOfflineHead.Text = Valnezo.Properties.Settings.Default.kopftext;
+                numNumberOffset.Value = Valnezo.Properties.Settings.Default.orderNumberOffset;
                 keyFile = Valnezo.Properties.Settings.Default.keyFile;
 
                 lblKeyfileSize.Text = keyFile.Length + " Bytes";
