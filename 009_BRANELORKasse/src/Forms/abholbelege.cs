@@ -121,6 +121,7 @@ namespace BRANELOR.Kasse.Forms {
                 // straight to Print.
                 if( Valnezo.Configuration.Core.skipPrinting ) {
                     Bons = Valnezo.Configuration.Print.Abholbelege.Format == 0 ? Parent.Cart.GetAbholLieferscheine() : Parent.Cart.GetAbholBons();
+                    Parent.ResumeLayout();
                     Print( null, EventArgs.Empty );
                     Valnezo.Log.Manager.Add( "UI", "Ansicht Abholbelege übersprungen", Valnezo.Log.Type.Debug );
                 }
@@ -148,10 +149,12 @@ namespace BRANELOR.Kasse.Forms {
             internal async void Reset() {
                 foreach( WebView2 browser in Browser ) {
                     Parent.KassenbonTab.Controls.Remove( browser );
+                    browser.Dispose();
                 }
                 Browser.Clear();
                 foreach( WebBrowser browser in Browser2 ) {
                     Parent.KassenbonTab.Controls.Remove( browser );
+                    browser.Dispose();
                 }
                 Browser2.Clear();
 
@@ -177,6 +180,7 @@ namespace BRANELOR.Kasse.Forms {
                         browser.Size = new Size( browserWidth, Parent.LieferscheinTab.Size.Height - 186 );
                         browser.Anchor = AnchorStyles.Bottom | AnchorStyles.Top;
                         browser.Navigated += ( object o, WebBrowserNavigatedEventArgs e ) => {
+                            if( e.Url != null && e.Url.ToString() == "about:blank" ) return;
                             browsersToLoad--;
                             if( browsersToLoad <= 0 ) {
                                 Parent.KassenbonPrint.Visible = true;
@@ -190,9 +194,11 @@ namespace BRANELOR.Kasse.Forms {
                     // Navigation runs 250 ms later, after all controls have been added to the tab.
                     Task t = Task.Run( async () => {
                         await Task.Delay( 250 );
-                        for( int i = 0; i < Bons.Count; i++ ) {
-                            Browser2[ i ].Navigate( Bons[ i ].StoreLocally() );
-                        }
+                        Parent.BeginInvoke( new Action( () => {
+                            for( int i = 0; i < Bons.Count; i++ ) {
+                                Browser2[ i ].Navigate( Bons[ i ].StoreLocally() );
+                            }
+                        } ) );
                     } );
                 }
                 else {
@@ -325,6 +331,7 @@ namespace BRANELOR.Kasse.Forms {
                     }
                     // The start screen is shown only when mailing and exporting both succeed.
                     // After an error the user stays on this screen with the buttons restored.
+                    Valnezo.LocalDatabase.Manager.PauseSync = false;
                     Parent.Start.Activate();
                 }
                 catch( MissingSmtpException ) {
