@@ -305,7 +305,7 @@ namespace BRANELOR.Kasse.Forms
                                     abo,
                                     lineTotalAmountOfAdditiv,
                                     lineTotalAmountOfAdditiv,
-                                    quantity,
+                                    abrechnungsFaktor,
                                     lineTotalAmountTotalOfAdditiv,
                                     TaxTypes.VAT,
                                     TaxCategoryCodes.S,
@@ -484,7 +484,7 @@ namespace BRANELOR.Kasse.Forms
                         // when a discountable article with that rate was handled earlier in Items.
                         if (ci.BaseItem.Artikel != null && ci.BaseItem.Artikel.Discountable)
                         {
-                            amountDiscountable[taxPercent] -= lineTotalAmountWithTaxesTotal;
+                            amountDiscountable[taxPercent] += lineTotalAmountWithTaxesTotal;
                         }
 
                         erechnung.AddTradeLineItem(
