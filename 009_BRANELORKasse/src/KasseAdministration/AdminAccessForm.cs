@@ -66,7 +66,12 @@ namespace KasseAdministration
             AnmeldungButton8.Click += ButtonPress;
             AnmeldungButton9.Click += ButtonPress;
 
-            // Only the form's direct children are wired, which in this layout is just
+            // The form previews every key press, so digits arrive whichever control inside the
+            // panel has focus.
+            KeyPreview = true;
+            base.KeyPress += KeyPress;
+
+            // The form's direct children are wired as well, which in this layout is just
             // AnmeldungHintergrund.
             foreach (Control ctrl in Controls)
             {
