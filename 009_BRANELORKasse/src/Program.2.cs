@@ -96,10 +96,8 @@ namespace BRANELOR.Kasse
 											var bufferSize = reader.GetBytes(reader.GetOrdinal("logo"), 0, null, 0, Int32.MaxValue);
 											var buffer = new byte[bufferSize];
 											reader.GetBytes(reader.GetOrdinal("logo"), 0, buffer, 0, (Int32)bufferSize);
-											using (var stream = new MemoryStream(buffer))
-											{
-												logoImage = Image.FromStream(stream);
-											}
+											var stream = new MemoryStream(buffer);
+											logoImage = Image.FromStream(stream);
 										} catch (Exception ex)
 										{
 											Log.Manager.Add(nameof(Program) + ".Main", "Failed to fetch terminal logo image", ex, Log.Type.error);
@@ -324,10 +322,8 @@ namespace BRANELOR.Kasse
 											var bufferSize = reader.GetBytes(reader.GetOrdinal("logo"), 0, null, 0, Int32.MaxValue);
 											var buffer = new byte[bufferSize];
 											reader.GetBytes(reader.GetOrdinal("logo"), 0, buffer, 0, (Int32)bufferSize);
-											using (var stream = new MemoryStream(buffer))
-											{
-												logoImage = Image.FromStream(stream);
-											}
+											var stream = new MemoryStream(buffer);
+											logoImage = Image.FromStream(stream);
 										} catch (Exception ex)
 										{
 											Log.Manager.Add(nameof(Program) + ".Main", "Failed to fetch terminal logo image", ex, Log.Type.error);
