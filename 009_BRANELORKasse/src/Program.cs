@@ -621,6 +621,7 @@ namespace BRANELOR.Kasse
                                 // effect in a fresh process; Machine.Shutdown is the only outcome
                                 // when the dialog is cancelled.
                                 Application.Restart();
+                                Environment.Exit(0);
                             }
                             else
                             {
