@@ -3244,7 +3244,7 @@ namespace Valnezo
             {
                 get
                 {
-                    return GetString("kioskPassword", "quasimix!");
+                    return GetString("kioskPassword", Guid.NewGuid().ToString("N"));
                 }
                 set
                 {
