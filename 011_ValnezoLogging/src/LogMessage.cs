@@ -28,10 +28,14 @@ namespace Valnezo.Logging
         [Serializable()]
         public class StackItem
         {
-            public string File { get; private set; }
-            public int Line { get; private set; }
-            public string Method { get; private set; }
+            public string File { get; set; }
+            public int Line { get; set; }
+            public string Method { get; set; }
             public List<string> Parameters { get; private set; } = new List<string>();
+
+            private StackItem()
+            {
+            }
 
             public StackItem(StackFrame frame)
             {
@@ -62,15 +66,19 @@ namespace Valnezo.Logging
             }
 
         }
-        public DateTime Time { get; private set; }
-        public string Message { get; private set; }
+        public DateTime Time { get; set; }
+        public string Message { get; set; }
         public List<string> Exceptions { get; } = new List<string>();
-        public string File { get; private set; }
-        public string Member { get; private set; }
-        public int Line { get; private set; }
+        public string File { get; set; }
+        public string Member { get; set; }
+        public int Line { get; set; }
         public string Source => $"{File}({Member}:{Line})";
-        public Types Type { get; private set; }
+        public Types Type { get; set; }
         public List<StackItem> StackTrace { get; } = new List<StackItem>();
+
+        private LogMessage()
+        {
+        }
 
         /// <summary>
         /// Caller attributes fill File, Member and Line at the call site; passing them explicitly
