@@ -760,7 +760,7 @@ namespace ZVT
     /// <summary>
     /// Returns 0 without calling the native library when the ID is not exactly 4 characters, when
     /// either string is null, or when the input exceeds 200 characters. outputWawiHex is only
-    /// replaced when the native call returns a nonzero value.
+    /// replaced when the native call returns 0 (TCS4_OK).
     /// </summary>
     public static short _tcs4_telecash_format_goods(string telecashID, string inputWawi, ref string outputWawiHex)
     {
@@ -781,7 +781,7 @@ namespace ZVT
       try
       {
         retVal = tcs4_telecash_format_goods(telecashIDPtr, inputWawiPtr, outputWawiHexPtr);
-        if (retVal != 0)
+        if (retVal == 0)
         {
           outputWawiHex = Marshal.PtrToStringAnsi(outputWawiHexPtr);
         }
