@@ -145,9 +145,10 @@ WHERE
                                         long size = reader.GetBytes(reader.GetOrdinal("logo"), 0, null, 0, Int32.MaxValue);
                                         byte[] bytes = new byte[size];
                                         reader.GetBytes(reader.GetOrdinal("logo"), 0, bytes, 0, (int)size);
-                                        using (MemoryStream ms = new MemoryStream(bytes)) {
-                                            logo = Image.FromStream(ms);
-                                        }
+                                        // The image keeps reading from this stream, so it must
+                                        // stay open for the image's lifetime.
+                                        MemoryStream ms = new MemoryStream(bytes);
+                                        logo = Image.FromStream(ms);
                                     } catch {
                                     }
 
