@@ -314,11 +314,12 @@ namespace Valnezo.LocalDatabase.Tables
         }
         /// <summary>
         /// The remote row is first turned into a deletion marker: zero timestamp and deleted = 1.
-        /// The next Sync on any client then removes its local copy. Only after that is the local
-        /// row deleted.
+        /// The next Sync on any client then removes its local copy. Only if that succeeded is the
+        /// local row deleted.
         /// </summary>
         public void Delete()
         {
+            bool remoteDone = false;
             using (MySqlConnection conn = RemoteDatabase.Manager.NewConnection)
             {
                 if (conn != null)
@@ -333,6 +334,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             comm.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch (Exception e)
                         {
@@ -341,6 +343,10 @@ namespace Valnezo.LocalDatabase.Tables
                     }
                 }
                 Manager.Release(conn);
+            }
+            if (!remoteDone)
+            {
+                return;
             }
 
             using (MySqlConnection conn = Manager.NewConnection)
@@ -757,6 +763,10 @@ namespace Valnezo.LocalDatabase.Tables
                                 ret = NachId(newGuid);
                             }
                         }
+                        else
+                        {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
+                        }
                         Manager.Release(connLocal);
                     }
                 }
@@ -783,9 +793,9 @@ namespace Valnezo.LocalDatabase.Tables
             // March 2021 the name is EC-Beleg-2021-03-05-14-03-07.txt. CreateDate must have a
             // value, or .Value throws.
             fi = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Quasimix", "EC-Beleg-" + this.CreateDate.Value.ToString("yyyy-MM-dd-HH-mm-ss") + ".txt");
-            // An existing file is never overwritten. Two receipts created within the same second
-            // therefore share one file that holds the first document written.
-            if (!System.IO.File.Exists(fi))
+            // An existing file with the same name is reused only if its content matches the
+            // current Daten; otherwise it is overwritten.
+            if (!System.IO.File.Exists(fi) || !System.IO.File.ReadAllBytes(fi).SequenceEqual(this.Daten ?? new byte[0]))
             {
                 System.IO.File.WriteAllBytes(fi, this.Daten);
             }
