@@ -450,7 +450,9 @@ namespace Valnezo.LocalDatabase.Tables
 		/// </summary>
 		public void Delete() {
 			// The row is first marked deleted on the server, with tstamp zeroed, so the next Sync
-			// removes it on other clients too. After that it is deleted from the local table.
+			// removes it on other clients too. Only if that succeeded is it deleted from the
+			// local table.
+			bool remoteDone = false;
 			using (MySqlConnection conn = RemoteDatabase.Manager.NewConnection) {
 				if (conn != null) {
 					using (MySqlCommand query = new MySqlCommand("UPDATE `"+TableName+"`"+
@@ -464,12 +466,16 @@ namespace Valnezo.LocalDatabase.Tables
 
 						try {
 							query.ExecuteNonQuery();
+							remoteDone = true;
 						} catch (Exception ex) {
 							Global.Error(null, ErrorLevel.WARNING, "Beim Abfragen der entfernten Datenbank trat ein Fehler auf", ex.Message);
 						}
 					}
 				}
 				Manager.Release(conn);
+			}
+			if (!remoteDone) {
+				return;
 			}
 
 			using (MySqlConnection conn = Manager.NewConnection) {
@@ -852,6 +858,8 @@ namespace Valnezo.LocalDatabase.Tables
 								query.ExecuteNonQuery();
 								success = true;
 							}
+						} else {
+							throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
 						}
 						Manager.Release(conn);
 					}
