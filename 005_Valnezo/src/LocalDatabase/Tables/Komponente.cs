@@ -586,6 +586,7 @@ namespace Valnezo.LocalDatabase.Tables
 
     public void Delete()
     {
+      bool remoteDone = false;
       using (MySqlConnection connection = RemoteDatabase.Manager.NewConnection)
       {
         if (connection != null)
@@ -604,6 +605,7 @@ namespace Valnezo.LocalDatabase.Tables
             try
             {
               command.ExecuteNonQuery();
+              remoteDone = true;
             }
             catch (Exception exception)
             {
@@ -613,6 +615,10 @@ namespace Valnezo.LocalDatabase.Tables
         }
 
         Manager.Release(connection);
+      }
+      if (!remoteDone)
+      {
+        return;
       }
 
       // The local row is removed for good, using the id the record was loaded with, and the object
@@ -1074,6 +1080,10 @@ namespace Valnezo.LocalDatabase.Tables
                 command.ExecuteNonQuery();
                 success = true;
               }
+            }
+            else
+            {
+              throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
             }
 
             Manager.Release(connection);
