@@ -2104,6 +2104,10 @@ namespace Valnezo.LocalDatabase.Tables
                                 insertedCustomer = NachId(customerId);
                             }
                         }
+                        else
+                        {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
+                        }
                         Manager.Release(connection);
                     }
                 }
