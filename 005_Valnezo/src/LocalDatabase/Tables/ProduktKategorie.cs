@@ -404,11 +404,12 @@ namespace Valnezo.LocalDatabase.Tables
 
         /// <summary>
         /// First flags the row deleted in the remote database and zeroes its timestamp, then
-        /// removes it locally and drops it from the cache. A remote failure is only logged, so the
-        /// local delete still runs.
+        /// removes it locally and drops it from the cache. A remote failure is logged, and the
+        /// local delete is then skipped.
         /// </summary>
         public void Delete()
         {
+            bool remoteDone = false;
             using (MySqlConnector.MySqlConnection cn2 = Valnezo.RemoteDatabase.Manager.NewConnection)
             {
                 if (cn2 != null)
@@ -423,6 +424,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             cmd2.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch (Exception ex)
                         {
@@ -431,6 +433,10 @@ namespace Valnezo.LocalDatabase.Tables
                     }
                 }
                 Manager.Release(cn2);
+            }
+            if (!remoteDone)
+            {
+                return;
             }
 
             using (MySqlConnector.MySqlConnection cn = Manager.NewConnection)
@@ -887,6 +893,10 @@ namespace Valnezo.LocalDatabase.Tables
                                 cmd.ExecuteNonQuery();
                                 ready = true;
                             }
+                        }
+                        else
+                        {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                         }
                         Manager.Release(cn);
                     }
