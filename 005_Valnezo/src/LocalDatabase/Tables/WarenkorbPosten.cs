@@ -965,6 +965,7 @@ namespace Valnezo.LocalDatabase.Tables
 
         public void Delete()
         {
+            bool remoteDone = false;
             using (MySqlConnection sql = RemoteDatabase.Manager.NewConnection)
             {
                 if (sql != null)
@@ -981,6 +982,7 @@ namespace Valnezo.LocalDatabase.Tables
                         try
                         {
                             sqlCommand.ExecuteNonQuery();
+                            remoteDone = true;
                         }
                         catch (Exception err)
                         {
@@ -990,6 +992,10 @@ namespace Valnezo.LocalDatabase.Tables
                 }
                 Manager.Release(sql);
             }
+            if (!remoteDone)
+            {
+                return;
+            }
 
             using (MySqlConnection sql = Manager.NewConnection)
             {
@@ -997,7 +1003,7 @@ namespace Valnezo.LocalDatabase.Tables
                 {
                     using (MySqlCommand sqlCommand = new MySqlCommand($"DELETE FROM `{TableName}` WHERE guid = @oid", sql))
                     {
-                        sqlCommand.Parameters.AddWithValue("@oid", OriginalId);
+                        sqlCommand.Parameters.AddWithValue("@oid", OriginalId?.ToByteArray());
                         Manager.DatabaseQuery(this, sqlCommand);
                         sqlCommand.Prepare();
 
@@ -1615,6 +1621,10 @@ namespace Valnezo.LocalDatabase.Tables
                                 success = true;
                             }
                         }
+                        else
+                        {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
+                        }
                         Manager.Release(sql);
                     }
                 }
@@ -1679,6 +1689,10 @@ namespace Valnezo.LocalDatabase.Tables
                                 success = true;
                             }
                         }
+                        else
+                        {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
+                        }
                         Manager.Release(sql);
                     }
                 }
@@ -1740,6 +1754,10 @@ namespace Valnezo.LocalDatabase.Tables
                                 LastInserted = WarenkorbPosten.ById(cartGuid);
                                 success = true;
                             }
+                        }
+                        else
+                        {
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                         }
                         Manager.Release(sql);
                     }
