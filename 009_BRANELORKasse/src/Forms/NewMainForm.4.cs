@@ -511,11 +511,12 @@ namespace BRANELOR.Kasse.Forms
 			public void Reset()
 			{
 				var netPrice = Configuration.Core.documentNetPrices || Configuration.Core.eRechnungActive;
-				// Removing items while enumerating the same collection skips every other one. The
-				// Clear call that follows removes whatever is left.
-				foreach (Control control in Parent.OfficeProduktListe.Controls)
+				// A copy is enumerated, so every button is removed and disposed. The buttons use
+				// the panel's font, which is not disposed.
+				foreach (Control control in Parent.OfficeProduktListe.Controls.Cast<Control>().ToList())
 				{
 					Parent.OfficeProduktListe.Controls.Remove(control);
+					control.Dispose();
 				}
 
 				Parent.OfficeProduktListe.Controls.Clear();
