@@ -116,6 +116,7 @@ namespace BRANELOR.Kasse.Forms
                         Parent.Produktauswahl.Activate();
                     }
 
+                    Parent.ResumeLayout();
                     return;
                 }
 
