@@ -95,6 +95,7 @@ namespace BRANELOR.Kasse.Forms
                 {
                     Manager.Add("Kennzeichen", "Übersprungen via Einstellung", Type.ACTIVITY);
                     Parent.Bezahlung.Activate();
+                    Parent.ResumeLayout();
                     return;
                 }
 
