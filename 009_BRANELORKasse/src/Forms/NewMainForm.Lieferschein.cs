@@ -54,9 +54,8 @@ namespace BRANELOR.Kasse.Forms
                 Parent.LieferscheinDruckerEinstellungen.Click += DruckeinstellungenZeigen;
                 Parent.LieferscheinDruckerEinstellungen.Visible = false;
 
-                // Skipping neither prints nor exports, and it leaves PauseSync as Reset set it.
-                // Sales containing EnthältBeton continue to the pickup slips, all others go back
-                // to the start screen.
+                // Skipping neither prints nor exports. Sales containing EnthältBeton continue to
+                // the pickup slips, all others resume sync and go back to the start screen.
                 Parent.LieferscheinSkip.Click += (o, e) =>
                 {
                     Valnezo.Log.Manager.Add("Lieferschein", "Druck übersprungen", Type.Info);
@@ -67,6 +66,7 @@ namespace BRANELOR.Kasse.Forms
                     }
                     else
                     {
+                        LocalDatabase.Manager.PauseSync = false;
                         Parent.Start.Activate();
                     }
                 };
@@ -261,8 +261,7 @@ namespace BRANELOR.Kasse.Forms
 
             /// <summary>
             /// Shows the delivery note screen. With skipPrinting set it prints straight away and
-            /// never shows the tab; note that SuspendLayout is then not matched by a ResumeLayout
-            /// here.
+            /// never shows the tab; the layout is resumed before printing.
             /// </summary>
             internal void Activate()
             {
@@ -274,6 +273,7 @@ namespace BRANELOR.Kasse.Forms
                 // come from the previous Reset; an offline printer ends here with nothing shown.
                 if (Valnezo.Configuration.Core.skipPrinting) {
                     Log.Manager.Add("Lieferschein", "Automatischer Druck via Einstellung", Type.Info);
+                    Parent.ResumeLayout();
                     Print(null, EventArgs.Empty);
                 } else {
                     Parent.lastActivity = DateTime.Now;
@@ -306,12 +306,18 @@ namespace BRANELOR.Kasse.Forms
             internal void Reset()
             {
                 if (Browser != null)
+                {
                     Parent.LieferscheinTab.Controls.Remove(Browser);
+                    Browser.Dispose();
+                }
 
                 Browser = null;
 
                 if (Browser2 != null)
+                {
                     Parent.LieferscheinTab.Controls.Remove(Browser2);
+                    Browser2.Dispose();
+                }
 
                 Browser2 = null;
 
@@ -325,8 +331,8 @@ namespace BRANELOR.Kasse.Forms
                 else
                     browserWidth = 372;
 
-                // Sync is paused while the note is on screen; Print and Email resume it, but Skip
-                // does not.
+                // Sync is paused while the note is on screen; Print and Email resume it, Skip only
+                // when it returns to the start screen.
                 LocalDatabase.Manager.PauseSync = true;
 
                 if (Valnezo.Configuration.Print.Lieferscheine.Format == 1)
@@ -364,7 +370,9 @@ namespace BRANELOR.Kasse.Forms
 					// small workaround because the printed values are buggy and old if no delay is there
 					_ = System.Threading.Tasks.Task.Run(async () => {
 						await System.Threading.Tasks.Task.Delay(250);
-						browser2.Navigate(Parent.Cart.BonHtml.StoreLocally());
+						Parent.BeginInvoke(new Action(() => {
+							browser2.Navigate(Parent.Cart.BonHtml.StoreLocally());
+						}));
 				    });
 
                     Browser2 = browser2;
