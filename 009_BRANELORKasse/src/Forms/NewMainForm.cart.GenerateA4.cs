@@ -973,7 +973,7 @@ namespace BRANELOR.Kasse.Forms
 
                             if (item.BaseItem.Artikel != null && item.BaseItem.Artikel.Discountable)
                             {
-                                discountableValue[tax] -= gross;
+                                discountableValue[tax] += gross;
                             }
 
                             if (Configuration.Print.Lieferscheine.ShowPrices || Bezahlung != PaymentType.Invoice)
@@ -1122,7 +1122,7 @@ namespace BRANELOR.Kasse.Forms
                             row.Cells[5].AddParagraph($"");
                             row.Cells[5].VerticalAlignment = VerticalAlignment.Bottom;
 
-                            row.Cells[6].AddParagraph($"-{(UseNetPrices ? calcNetto : calcGross):C2}");
+                            row.Cells[6].AddParagraph($"{(UseNetPrices ? calcNetto : calcGross):C2}");
                             row.Cells[6].VerticalAlignment = VerticalAlignment.Bottom;
                             row.Cells[6].Format.Alignment = ParagraphAlignment.Right;
                             row.Cells[7].AddParagraph($"{availableTaxes[item.Key]}");
