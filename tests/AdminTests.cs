@@ -715,12 +715,16 @@ namespace Valnezo.Tests
             // The row buttons (remove, move) are licence features: without it they do nothing.
             Zelle(f, "ZutatenDataGrid", 0, 5);
             Assert.Equal(2, Feld<DataGridView>(f, "ZutatenDataGrid").Rows.Count);
+            // A batch limit of 0.75 m³, within the model's portions.
+            Feld<CheckBox>(f, "checkBox1").Checked = true;
+            Feld<NumericUpDown>(f, "numericUpDown1").Value = 0.75m;
             Klick(f, "btnSave");
 
             var beton = ExtendedBeton.Alle(true).Values.Single(b => b.Name == "C25-" + marke);
             Assert.Equal(4800u, beton.Weight);
             Assert.Equal(90u, beton.Mixtime);
             Assert.Equal(1u, (uint)beton.Konsistenzklasse);
+            Assert.Equal(0.75m, beton.MaxMixvolume);
             var zutaten = ExtendedBetonComponent.NachRezept(beton.Id.Value).Values.OrderBy(z => z.Sorting).Select(z => z.Amount).ToList();
             Assert.Equal(new[] { 180m, 300m }, zutaten);
             Assert.True(Zeile(liste, "dataGridView1", t => ((ExtendedBeton)t).Id == beton.Id) >= 0);

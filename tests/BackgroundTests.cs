@@ -317,6 +317,12 @@ namespace Valnezo.Tests
 				Assert.True(Valnezo.Updates.UpdateAvailable);
 				Assert.Equal(neu, Valnezo.Updates.NewestVersion.Trim());
 				Assert.False(Valnezo.Updates.BetaAvailable);
+				// On the beta channel only a newer beta counts.
+				using (new KasseSettings())
+				{
+					Configuration.Core.betaChannel = true;
+					Assert.False(Valnezo.Updates.UpdateAvailable);
+				}
 			}
 			finally
 			{

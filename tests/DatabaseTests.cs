@@ -113,10 +113,16 @@ namespace Valnezo.Tests
         public void StaffelpreisFolgtDerMenge()
         {
             string plu = "SP" + Marke;
-            Assert.True(OhneDialog(() => Artikel.Create("Staffelartikel", plu, "", "m³", 2, 19m, 100m, 0m, Guid.Empty, Guid.Empty, Guid.Empty, null, true, QuantityCodes.Unknown)));
+            Assert.True(OhneDialog(() => Artikel.Create("Staffelartikel", plu, "", "m³", 2, 19m, 100m, 12.5m, Guid.Empty, Guid.Empty, Guid.Empty, new System.Drawing.Bitmap(2, 2), true, QuantityCodes.Unknown)));
             Artikel artikel = Artikel.ByPLU(plu);
             try
             {
+                // As stored: the picture loads, and the stock stays through a change of the name.
+                Artikel geladen = Artikel.ById(artikel.Id.Value, true);
+                Assert.NotNull(geladen.Image);
+                geladen.Name = "Staffelartikel neu";
+                geladen.Save();
+                Assert.Equal(12.5m, Wert(Lokal, "SELECT warehouse FROM articles WHERE guid = @g", ("@g", artikel.Id.Value.ToByteArray())));
                 Assert.True(OhneDialog(() => Staffelpreis.Create(artikel.Id.Value, 10m, 90m, 0m)));
                 Assert.True(OhneDialog(() => Staffelpreis.Create(artikel.Id.Value, 50m, 0m, 20m)));
 

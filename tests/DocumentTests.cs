@@ -115,18 +115,39 @@ namespace Valnezo.Tests
 				c.SetMenge(4m);
 				c.SetGebühren(Gebühren.All().Values.Where(g => g.Name == "Reinigung Fahrzeug").ToList());
 			});
-			var xml = System.Xml.Linq.XDocument.Parse(Encoding.UTF8.GetString(Dokument.NachId(cart.Record.LieferscheinXmlGuid).Daten));
-			System.Xml.Linq.XNamespace ram = "urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100";
-			decimal Betrag(System.Xml.Linq.XElement e) => decimal.Parse(e.Value, System.Globalization.CultureInfo.InvariantCulture);
-			var zeilen = xml.Descendants(ram + "IncludedSupplyChainTradeLineItem")
-				.Select(z => (Name: z.Descendants(ram + "Name").First().Value, Summe: Betrag(z.Descendants(ram + "LineTotalAmount").Single()))).ToList();
-			var summen = xml.Descendants(ram + "SpecifiedTradeSettlementHeaderMonetarySummation").Single();
+			var (zeilen, summen) = ERechnung(cart);
 			Assert.Equal(new[] { ("Beton C25/30", 200.00m), ("Mengenrabatt", -10.00m), ("Kies 0/8", 100.84m), ("Reinigung Fahrzeug", 12.61m),
 				("Mengenrabatt", -5.04m), ("Kundenrabatt", -9.03m) }, zeilen);
 			Assert.Equal(zeilen.Sum(z => z.Summe), Betrag(summen.Element(ram + "LineTotalAmount")));
 			Assert.Equal(54.98m, Betrag(summen.Element(ram + "TaxTotalAmount")));
 			Assert.Equal(Math.Round(cart.Record.Sum, 2), Betrag(summen.Element(ram + "GrandTotalAmount")));
-			Assert.Equal("Erika Muster", xml.Descendants(ram + "BuyerTradeParty").Single().Element(ram + "Name").Value);
+			Assert.Equal("Erika Muster", summen.Document.Descendants(ram + "BuyerTradeParty").Single().Element(ram + "Name").Value);
+		}
+
+		[Fact]
+		public void CustomerDiscountIsTakenAfterAPercentDiscount()
+		{
+			Configuration.Core.eRechnungActive = true;
+			// 10 % off the concrete's 238.00 gross; the customer's 3 % is then taken of 214.20 (5.40 net).
+			var cart = Sale(3m, c => c.AddPercent(10m));
+			var (zeilen, summen) = ERechnung(cart);
+			Assert.Equal(-5.40m, zeilen.Single(z => z.Name == "Kundenrabatt").Summe);
+			Assert.Equal(Math.Round(cart.Record.Sum, 2), Betrag(summen.Element(ram + "GrandTotalAmount")));
+			// The receipt shows each discount with its one minus sign.
+			Assert.DoesNotMatch("--[0-9]", cart.HtmlBon);
+		}
+
+		private static readonly System.Xml.Linq.XNamespace ram = "urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:100";
+
+		private static decimal Betrag(System.Xml.Linq.XElement e) => decimal.Parse(e.Value, System.Globalization.CultureInfo.InvariantCulture);
+
+		/// <summary>The lines (name, net total) and the sums of the cart's e-invoice.</summary>
+		private static (System.Collections.Generic.List<(string Name, decimal Summe)>, System.Xml.Linq.XElement) ERechnung(NewMainForm.cart cart)
+		{
+			var xml = System.Xml.Linq.XDocument.Parse(Encoding.UTF8.GetString(Dokument.NachId(cart.Record.LieferscheinXmlGuid).Daten));
+			var zeilen = xml.Descendants(ram + "IncludedSupplyChainTradeLineItem")
+				.Select(z => (Name: z.Descendants(ram + "Name").First().Value, Summe: Betrag(z.Descendants(ram + "LineTotalAmount").Single()))).ToList();
+			return (zeilen, xml.Descendants(ram + "SpecifiedTradeSettlementHeaderMonetarySummation").Single());
 		}
 
 		[Fact]

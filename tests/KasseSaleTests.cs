@@ -154,11 +154,15 @@ namespace Valnezo.Tests
 			Assert.Equal(new object[] { "Barzahlung", 210.125m }, Row("SELECT payment, sum FROM carts WHERE guid = @cart", cartId));
 			Assert.Equal(new object[] { "Beton C25/30 F3", 1.5m, 2L }, Row("SELECT product_name, amount, CAST(portionen AS SIGNED) FROM cart_items WHERE cart_guid = @cart AND LENGTH(code) > 0", cartId));
 			Assert.Equal(new object[] { 3L, 1L }, Row("SELECT COUNT(*), COUNT(NULLIF(LENGTH(code), 0)) FROM cart_items WHERE cart_guid = @cart", cartId));
+			// A guest: no customer.
+			Assert.Equal(new object[] { DBNull.Value }, Row("SELECT customer_guid FROM carts WHERE guid = @cart", cartId));
 
 			Click("LieferscheinSkip");
 			Assert.Equal(new[] { "KassenbonTab" }, (string[])Read(Pages));
 			Click("KassenbonSkipPrint");
 			Assert.Equal(new[] { "StartTab" }, (string[])Read(Pages));
+			// The delivery note held the sync; skipping the slips lets it go on.
+			Assert.False((bool)Read(SyncPaused));
 		}
 
 		[Fact]
@@ -210,6 +214,11 @@ namespace Valnezo.Tests
 			Assert.Equal(151.85m + fees, (decimal)Read(CartTotal));
 			// Storno takes the last line back.
 			Click("ProduktauswahlStorno");
+			Assert.Equal(131.85m + fees, (decimal)Read(CartTotal));
+			// A discount of a lone comma is no entry: Enter cancels it.
+			Click("ProduktauswahlNumpadPercent");
+			Click("ProduktauswahlNumpadKomma");
+			Click("ProduktauswahlEnter");
 			Assert.Equal(131.85m + fees, (decimal)Read(CartTotal));
 		}
 
@@ -390,6 +399,11 @@ namespace Valnezo.Tests
 				_ = cart.HtmlBon; // reading the receipt reckons the total
 				return cart.Gesamtsumme;
 			});
+		}
+
+		private static void SyncPaused()
+		{
+			OnMainWindow(form => Valnezo.LocalDatabase.Manager.PauseSync);
 		}
 
 		private static void Pages()
