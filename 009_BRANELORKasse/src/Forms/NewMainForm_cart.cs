@@ -108,13 +108,13 @@ namespace BRANELOR.Kasse.Forms
 				decimal grnet = 0;
 				decimal gnet = 0;
 				// These are keyed by tax rate. taxts gives the letter printed beside each amount,
-				// taxs/bruttos/nets hold the per-rate sums, and nettod sums the gross of
+				// bruttoSummen/nettoSummen/steuerSummen hold the per-rate sums, and rabattBasis sums the gross of
 				// discountable items per rate, which is the base for the customer discount.
 				Dictionary<decimal, char> taxts = new Dictionary<decimal, char>();
-				Dictionary<decimal, decimal> taxs = new Dictionary<decimal, decimal>();
-				Dictionary<decimal, decimal> bruttos = new Dictionary<decimal, decimal>();
-				Dictionary<decimal, decimal> nets = new Dictionary<decimal, decimal>();
-				Dictionary<decimal, decimal> nettod = new Dictionary<decimal, decimal>();
+				Dictionary<decimal, decimal> bruttoSummen = new Dictionary<decimal, decimal>();
+				Dictionary<decimal, decimal> nettoSummen = new Dictionary<decimal, decimal>();
+				Dictionary<decimal, decimal> steuerSummen = new Dictionary<decimal, decimal>();
+				Dictionary<decimal, decimal> rabattBasis = new Dictionary<decimal, decimal>();
 
 				Html += @"
         <h1>
@@ -174,9 +174,9 @@ namespace BRANELOR.Kasse.Forms
 
 						if (Item.Artikel.Discountable)
 						{
-							if (!nettod.ContainsKey(_ps)) nettod[_ps] = 0;
+							if (!rabattBasis.ContainsKey(_ps)) rabattBasis[_ps] = 0;
 
-							nettod[_ps] += _gg;
+							rabattBasis[_ps] += _gg;
 						}
 
 						grnet += _gg;
@@ -184,7 +184,7 @@ namespace BRANELOR.Kasse.Forms
 
 						// ApplyTax must run before the row is printed, because taxts[_ps] is read
 						// when the row is built and the rate has to be registered by then.
-						ApplyTax(_gg, _gn, _ps, ref taxts, ref taxs, ref bruttos, ref nets);
+						ApplyTax(_gg, _gn, _ps, ref taxts, ref bruttoSummen, ref nettoSummen, ref steuerSummen);
 
 						var pref = Item.Artikel.StaffelpreisValue(Item.Menge);
 
@@ -257,9 +257,9 @@ namespace BRANELOR.Kasse.Forms
 									grnet += lpg;
 									gnet += lpn;
 
-									// Add-on prices count toward the totals but not toward nettod,
+									// Add-on prices count toward the totals but not toward rabattBasis,
 									// so the customer discount never applies to them.
-									ApplyTax(lpg, lpn, bpt, ref taxts, ref taxs, ref bruttos, ref nets);
+									ApplyTax(lpg, lpn, bpt, ref taxts, ref bruttoSummen, ref nettoSummen, ref steuerSummen);
 
 									Html += @"
                     <tr>
@@ -330,7 +330,7 @@ namespace BRANELOR.Kasse.Forms
 								grnet += _ggg;
 								gnet += _ggn;
 
-								ApplyTax(_ggg, _ggn, _gps, ref taxts, ref taxs, ref bruttos, ref nets);
+								ApplyTax(_ggg, _ggn, _gps, ref taxts, ref bruttoSummen, ref nettoSummen, ref steuerSummen);
 
 								Html += @"
                 <tr>
@@ -371,7 +371,7 @@ namespace BRANELOR.Kasse.Forms
 								grnet += _ggg;
 								gnet += _ggn;
 
-								ApplyTax(_ggg, _ggn, _gps, ref taxts, ref taxs, ref bruttos, ref nets);
+								ApplyTax(_ggg, _ggn, _gps, ref taxts, ref bruttoSummen, ref nettoSummen, ref steuerSummen);
 
 								Html += @"
                 <tr>
@@ -414,15 +414,15 @@ namespace BRANELOR.Kasse.Forms
 						grnet += _ggg;
 						gnet += _ggn;
 
-						ApplyTax(_ggg, _ggn, _gps, ref taxts, ref taxs, ref bruttos, ref nets);
+						ApplyTax(_ggg, _ggn, _gps, ref taxts, ref bruttoSummen, ref nettoSummen, ref steuerSummen);
 
 						if (Item.BaseItem.Artikel != null && Item.BaseItem.Artikel.Discountable)
 						{
 							// This lowers the discountable base so that the customer discount is
-							// not also applied to an amount already discounted. The nettod key
+							// not also applied to an amount already discounted. The rabattBasis key
 							// exists only if a discountable base item came earlier in Items, which
 							// this line relies on.
-							nettod[_gps] += _ggg;
+							rabattBasis[_gps] += _ggg;
 						}
 
 						if (Print.Lieferscheine.ShowPrices || Bezahlung != PaymentType.Invoice)
@@ -447,7 +447,7 @@ namespace BRANELOR.Kasse.Forms
 						grnet += _ggg;
 						gnet += _ggn;
 
-						ApplyTax(_ggg, _ggn, _gpt, ref taxts, ref taxs, ref bruttos, ref nets);
+						ApplyTax(_ggg, _ggn, _gpt, ref taxts, ref bruttoSummen, ref nettoSummen, ref steuerSummen);
 
 						if (Print.Lieferscheine.ShowPrices || Bezahlung != PaymentType.Invoice)
 						{
@@ -460,8 +460,8 @@ namespace BRANELOR.Kasse.Forms
 					}
 				}
 
-				// The customer discount is applied per tax rate to nettod, and it runs after all
-				// items so that nettod is complete. For example, 3 % on 1000.00 discountable gross
+				// The customer discount is applied per tax rate to rabattBasis, and it runs after all
+				// items so that rabattBasis is complete. For example, 3 % on 1000.00 discountable gross
 				// gives -30.00.
 				if (this.Parent.CurrentCustomer != null && this.Parent.CurrentCustomer.Discount > 0)
 				{
@@ -469,7 +469,7 @@ namespace BRANELOR.Kasse.Forms
 						Html += @"
             <tr><td colspan=""2"">&nbsp;</td></tr>";
 
-					foreach (var td in nettod)
+					foreach (var td in rabattBasis)
 					{
 						decimal _pgp = -Convert.ToDecimal(this.Parent.CurrentCustomer.Discount) / 100;
 						decimal _gps = td.Key;
@@ -482,7 +482,7 @@ namespace BRANELOR.Kasse.Forms
 						grnet += _ggg;
 						gnet += _ggn;
 
-						ApplyTax(_ggg, _ggn, _gps, ref taxts, ref taxs, ref bruttos, ref nets);
+						ApplyTax(_ggg, _ggn, _gps, ref taxts, ref bruttoSummen, ref nettoSummen, ref steuerSummen);
 
 						if (Print.Lieferscheine.ShowPrices || Bezahlung != PaymentType.Invoice)
 						{
@@ -532,7 +532,7 @@ namespace BRANELOR.Kasse.Forms
 					grnet += _ggg;
 					gnet += _ggn;
 
-					ApplyTax(_ggg, _ggn, _gps, ref taxts, ref taxs, ref bruttos, ref nets);
+					ApplyTax(_ggg, _ggn, _gps, ref taxts, ref bruttoSummen, ref nettoSummen, ref steuerSummen);
 
 					// These fee rows are written only when prices are shown, so they stay inside
 					// the table.
@@ -567,20 +567,20 @@ namespace BRANELOR.Kasse.Forms
 
 					foreach (var tk in taxts)
 					{
-						var _pv = nets[tk.Key];
+						var _pv = steuerSummen[tk.Key];
 
 						if (Print.Lieferscheine.ShowPrices || Bezahlung != PaymentType.Invoice)
 						{
 							Html += @"
             <tr>
-                <td>" + HttpUtility.HtmlEncode(string.Format(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_AccountTax, tk.Value, tk.Key, bruttos[tk.Key])).Replace(" ", "&nbsp;") + @"</td>
+                <td>" + HttpUtility.HtmlEncode(string.Format(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_AccountTax, tk.Value, tk.Key, nettoSummen[tk.Key])).Replace(" ", "&nbsp;") + @"</td>
                 <td align=""right"">" + string.Format("-{0:C2}", _pv) + @"&nbsp;&nbsp;</td>
             </tr>";
 						}
 
 						// Only the values are reset, so the key set of taxts stays the same and
 						// the loop can go on.
-						taxs[tk.Key] = bruttos[tk.Key] = nets[tk.Key] = 0;
+						bruttoSummen[tk.Key] = nettoSummen[tk.Key] = steuerSummen[tk.Key] = 0;
 					}
 
 					grnet = 0;
@@ -605,12 +605,12 @@ namespace BRANELOR.Kasse.Forms
 				decimal tx = 0;
 				foreach (var tk in taxts)
 				{
-					var tv = nets[tk.Key];
+					var tv = steuerSummen[tk.Key];
 
 					if (Print.Lieferscheine.ShowPrices || Bezahlung != PaymentType.Invoice)
 						Html += @"
             <tr>
-                <td>" + HttpUtility.HtmlEncode(string.Format(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_HtmlBon_Tax, tk.Value, tk.Key, bruttos[tk.Key])).Replace("\n", "<br />").Replace(" ", "&nbsp;") + "</td>" + @"
+                <td>" + HttpUtility.HtmlEncode(string.Format(_strings.BRANELOR_Kasse_Forms_NewMainForm_Cart_HtmlBon_Tax, tk.Value, tk.Key, nettoSummen[tk.Key])).Replace("\n", "<br />").Replace(" ", "&nbsp;") + "</td>" + @"
                 <td align=""right"" valign=""top"">" + string.Format("{0:C2}", tv) + @"&nbsp;&nbsp;</td>
             </tr>";
 

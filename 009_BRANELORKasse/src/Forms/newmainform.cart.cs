@@ -150,8 +150,8 @@ namespace BRANELOR.Kasse.Forms
                 var gesamtNetto = 0M;
                 var taxes = new Dictionary<decimal, char>();
                 var totalAmounts = new Dictionary<decimal, decimal>();
-                var basisAmounts = new Dictionary<decimal, decimal>();
                 var taxesAmounts = new Dictionary<decimal, decimal>();
+                var basisAmounts = new Dictionary<decimal, decimal>();
                 var amountDiscountable = new Dictionary<decimal, decimal>();
 
                 var number = 0;
@@ -202,8 +202,8 @@ namespace BRANELOR.Kasse.Forms
                         }
                         gesamt += lineTotalAmountWithTaxesTotal;
                         gesamtNetto += lineTotalAmountTotal;
-                        ApplyTax(lineTotalAmountWithTaxesTotal, lineTotalAmountTotal, taxPercent, ref taxes, ref totalAmounts, ref taxesAmounts,
-                            ref basisAmounts);
+                        ApplyTax(lineTotalAmountWithTaxesTotal, lineTotalAmountTotal, taxPercent, ref taxes, ref totalAmounts, ref basisAmounts,
+                            ref taxesAmounts);
 
                         // SubItems
                         // Staffelpreis
@@ -284,7 +284,7 @@ namespace BRANELOR.Kasse.Forms
                                 gesamtNetto += lineTotalAmountTotalOfAdditiv;
 
                                 ApplyTax(lineTotalAmountWithTaxesTotalOfAdditiv, lineTotalAmountTotalOfAdditiv, taxPercentOfAdditiv, ref taxes,
-                                    ref totalAmounts, ref taxesAmounts, ref basisAmounts);
+                                    ref totalAmounts, ref basisAmounts, ref taxesAmounts);
                                 // Units other than "kg" and "m³" fall back to C62.
                                 var qc = QuantityCodes.C62;
                                 switch (additiv.BasePriceUnit)
@@ -374,7 +374,7 @@ namespace BRANELOR.Kasse.Forms
                             gesamtNetto += lineTotalAmountTotalOfGebuehr;
 
                             ApplyTax(lineTotalAmountWithTaxesTotalOfGebuehr, lineTotalAmountTotalOfGebuehr, taxPercentOfGebuehr, ref taxes, ref totalAmounts,
-                                ref taxesAmounts, ref basisAmounts);
+                                ref basisAmounts, ref taxesAmounts);
 
                             erechnung.AddTradeLineItem(
                                 number + "." + ++subNumber,
@@ -425,7 +425,7 @@ namespace BRANELOR.Kasse.Forms
 
                             ApplyTax(lineTotalAmountWithTaxesTotalOfSubItem, lineTotalAmountTotalOfSubItem, taxPercentOfSubItem, ref taxes,
                                 ref totalAmounts,
-                                ref taxesAmounts, ref basisAmounts);
+                                ref basisAmounts, ref taxesAmounts);
 
                             erechnung.AddTradeLineItem(
                                 number + "." + ++subNumber,
@@ -479,7 +479,7 @@ namespace BRANELOR.Kasse.Forms
                         gesamtNetto += lineTotalAmountTotal;
 
                         ApplyTax(lineTotalAmountWithTaxesTotal, lineTotalAmountTotal, taxPercent, ref taxes, ref totalAmounts,
-                            ref taxesAmounts, ref basisAmounts);
+                            ref basisAmounts, ref taxesAmounts);
                         // This uses the base item's tax rate as the key. That key is only added
                         // when a discountable article with that rate was handled earlier in Items.
                         if (ci.BaseItem.Artikel != null && ci.BaseItem.Artikel.Discountable)
@@ -518,7 +518,7 @@ namespace BRANELOR.Kasse.Forms
                         gesamtNetto += lineTotalAmountTotal;
 
                         ApplyTax(lineTotalAmountWithTaxesTotal, lineTotalAmountTotal, taxPercent, ref taxes, ref totalAmounts,
-                            ref taxesAmounts, ref basisAmounts);
+                            ref basisAmounts, ref taxesAmounts);
 
                         erechnung.AddTradeLineItem(
                             number + "." + ++subNumber,
@@ -556,7 +556,7 @@ namespace BRANELOR.Kasse.Forms
                         gesamtNetto += lineTotalAmountTotalOfCustomerDiscount;
 
                         ApplyTax(lineTotalAmountWithTaxesTotalOfCustomerDiscount, lineTotalAmountTotalOfCustomerDiscount,
-                            taxPercentOfCustomerDiscount, ref taxes, ref totalAmounts, ref taxesAmounts, ref basisAmounts);
+                            taxPercentOfCustomerDiscount, ref taxes, ref totalAmounts, ref basisAmounts, ref taxesAmounts);
 
                         erechnung.AddTradeLineItem(
                             number + "." + ++subNumber,
@@ -612,7 +612,7 @@ namespace BRANELOR.Kasse.Forms
                     gesamtNetto += lineTotalAmountTotalOfGebuehr;
 
                     ApplyTax(lineTotalAmountWithTaxesTotalOfGebuehr, lineTotalAmountTotalOfGebuehr, taxPercentOfGebuehr, ref taxes, ref totalAmounts,
-                        ref taxesAmounts, ref basisAmounts);
+                        ref basisAmounts, ref taxesAmounts);
 
                     // Each cart-wide fee gets its own top-level position number with no
                     // sub-number.
@@ -633,13 +633,13 @@ namespace BRANELOR.Kasse.Forms
 
 
                 // One tax breakdown entry is written per rate collected by ApplyTax. The lookups
-                // rely on ApplyTax having filled taxesAmounts and basisAmounts for every key in
+                // rely on ApplyTax having filled basisAmounts and taxesAmounts for every key in
                 // taxes.
                 var GAmountTax = 0M;
                 foreach (var item in taxes)
                 {
-                    erechnung.AddApplicableTradeTax(taxesAmounts[item.Key], item.Key, TaxTypes.VAT, TaxCategoryCodes.S, null, null);
-                    GAmountTax += basisAmounts[item.Key];
+                    erechnung.AddApplicableTradeTax(basisAmounts[item.Key], item.Key, TaxTypes.VAT, TaxCategoryCodes.S, null, null);
+                    GAmountTax += taxesAmounts[item.Key];
                 }
 
                 // The gross total is rebuilt here from the rounded net sum plus GAmountTax. This
