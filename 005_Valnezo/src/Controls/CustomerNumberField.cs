@@ -170,107 +170,137 @@ namespace Valnezo.Controls
             switch (colorStyle)
             {
                 case UIColorStyle.LightGrey:
-                    // The border widths come from the skin images and are later used to keep the
-                    // text inside the frame. The corner images are drawn at their natural size and
-                    // the edge and middle images are stretched between them.
-                    topBorderWidth = Valnezo.Properties.Resources.lightGreyO.Height;
-                    bottomBorderWidth = Valnezo.Properties.Resources.lightGreyU.Height;
-                    leftBorderWidth = Valnezo.Properties.Resources.lightGreyL.Width;
-                    rightBorderWidth = Valnezo.Properties.Resources.lightGreyR.Width;
+                    using (Bitmap lightGreyO = Valnezo.Properties.Resources.lightGreyO, lightGreyU = Valnezo.Properties.Resources.lightGreyU, lightGreyL = Valnezo.Properties.Resources.lightGreyL, lightGreyR = Valnezo.Properties.Resources.lightGreyR,
+                        lightGreyOL = Valnezo.Properties.Resources.lightGreyOL, lightGreyOR = Valnezo.Properties.Resources.lightGreyOR, lightGreyUL = Valnezo.Properties.Resources.lightGreyUL, lightGreyUR = Valnezo.Properties.Resources.lightGreyUR,
+                        lightGreyM = Valnezo.Properties.Resources.lightGreyM)
+                    {
+                        // The border widths come from the skin images and are later used to keep the
+                        // text inside the frame. The corner images are drawn at their natural size and
+                        // the edge and middle images are stretched between them.
+                        topBorderWidth = lightGreyO.Height;
+                        bottomBorderWidth = lightGreyU.Height;
+                        leftBorderWidth = lightGreyL.Width;
+                        rightBorderWidth = lightGreyR.Width;
 
-                    g.DrawImage(Valnezo.Properties.Resources.lightGreyOL, 0, 0);
-                    // Everything on the right side is placed 2 pixels in from the client edge. The
-                    // same offset is subtracted from the stretched widths so the pieces meet.
-                    g.DrawImage(Valnezo.Properties.Resources.lightGreyOR, this.ClientRectangle.Width - Valnezo.Properties.Resources.lightGreyOR.Width - 2, 0);
-                    g.DrawImage(Valnezo.Properties.Resources.lightGreyUL, 0, this.ClientRectangle.Height - Valnezo.Properties.Resources.lightGreyUL.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.lightGreyUR, this.ClientRectangle.Width - Valnezo.Properties.Resources.lightGreyOR.Width - 2, this.ClientRectangle.Height - Valnezo.Properties.Resources.lightGreyUL.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.lightGreyO, Valnezo.Properties.Resources.lightGreyOL.Width, 0, this.ClientRectangle.Width - Valnezo.Properties.Resources.lightGreyOL.Width - Valnezo.Properties.Resources.lightGreyOR.Width - 2, Valnezo.Properties.Resources.lightGreyO.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.lightGreyU, Valnezo.Properties.Resources.lightGreyUL.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.lightGreyU.Height, this.ClientRectangle.Width - Valnezo.Properties.Resources.lightGreyUL.Width - Valnezo.Properties.Resources.lightGreyUR.Width - 2, Valnezo.Properties.Resources.lightGreyU.Height);
-                    // The +1 makes the vertical edges one pixel taller so that they overlap the
-                    // bottom corners and leave no gap.
-                    g.DrawImage(Valnezo.Properties.Resources.lightGreyL, 0, Valnezo.Properties.Resources.lightGreyOL.Height, Valnezo.Properties.Resources.lightGreyL.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.lightGreyOL.Height - Valnezo.Properties.Resources.lightGreyUL.Height + 1);
-                    g.DrawImage(Valnezo.Properties.Resources.lightGreyR, this.ClientRectangle.Width - Valnezo.Properties.Resources.lightGreyR.Width - 2, Valnezo.Properties.Resources.lightGreyOR.Height, Valnezo.Properties.Resources.lightGreyR.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.lightGreyOR.Height - Valnezo.Properties.Resources.lightGreyUR.Height + 1);
-                    g.DrawImage(Valnezo.Properties.Resources.lightGreyM, Valnezo.Properties.Resources.lightGreyL.Width, Valnezo.Properties.Resources.lightGreyO.Height, this.ClientRectangle.Width - Valnezo.Properties.Resources.lightGreyOL.Width - Valnezo.Properties.Resources.lightGreyOR.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.lightGreyOR.Height - Valnezo.Properties.Resources.lightGreyUR.Height + 1);
+                        g.DrawImage(lightGreyOL, 0, 0);
+                        // Everything on the right side is placed 2 pixels in from the client edge. The
+                        // same offset is subtracted from the stretched widths so the pieces meet.
+                        g.DrawImage(lightGreyOR, this.ClientRectangle.Width - lightGreyOR.Width - 2, 0);
+                        g.DrawImage(lightGreyUL, 0, this.ClientRectangle.Height - lightGreyUL.Height);
+                        g.DrawImage(lightGreyUR, this.ClientRectangle.Width - lightGreyOR.Width - 2, this.ClientRectangle.Height - lightGreyUL.Height);
+                        g.DrawImage(lightGreyO, lightGreyOL.Width, 0, this.ClientRectangle.Width - lightGreyOL.Width - lightGreyOR.Width - 2, lightGreyO.Height);
+                        g.DrawImage(lightGreyU, lightGreyUL.Width, this.ClientRectangle.Height - lightGreyU.Height, this.ClientRectangle.Width - lightGreyUL.Width - lightGreyUR.Width - 2, lightGreyU.Height);
+                        // The +1 makes the vertical edges one pixel taller so that they overlap the
+                        // bottom corners and leave no gap.
+                        g.DrawImage(lightGreyL, 0, lightGreyOL.Height, lightGreyL.Width, this.ClientRectangle.Height - lightGreyOL.Height - lightGreyUL.Height + 1);
+                        g.DrawImage(lightGreyR, this.ClientRectangle.Width - lightGreyR.Width - 2, lightGreyOR.Height, lightGreyR.Width, this.ClientRectangle.Height - lightGreyOR.Height - lightGreyUR.Height + 1);
+                        g.DrawImage(lightGreyM, lightGreyL.Width, lightGreyO.Height, this.ClientRectangle.Width - lightGreyOL.Width - lightGreyOR.Width, this.ClientRectangle.Height - lightGreyOR.Height - lightGreyUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.DarkGrey:
-                    topBorderWidth = Valnezo.Properties.Resources.darkGreyO.Height;
-                    bottomBorderWidth = Valnezo.Properties.Resources.darkGreyU.Height;
-                    leftBorderWidth = Valnezo.Properties.Resources.darkGreyL.Width;
-                    rightBorderWidth = Valnezo.Properties.Resources.darkGreyR.Width;
+                    using (Bitmap darkGreyO = Valnezo.Properties.Resources.darkGreyO, darkGreyU = Valnezo.Properties.Resources.darkGreyU, darkGreyL = Valnezo.Properties.Resources.darkGreyL, darkGreyR = Valnezo.Properties.Resources.darkGreyR,
+                        darkGreyOL = Valnezo.Properties.Resources.darkGreyOL, darkGreyOR = Valnezo.Properties.Resources.darkGreyOR, darkGreyUL = Valnezo.Properties.Resources.darkGreyUL, darkGreyUR = Valnezo.Properties.Resources.darkGreyUR,
+                        darkGreyM = Valnezo.Properties.Resources.darkGreyM)
+                    {
+                        topBorderWidth = darkGreyO.Height;
+                        bottomBorderWidth = darkGreyU.Height;
+                        leftBorderWidth = darkGreyL.Width;
+                        rightBorderWidth = darkGreyR.Width;
 
-                    g.DrawImage(Valnezo.Properties.Resources.darkGreyOL, 0, 0);
-                    g.DrawImage(Valnezo.Properties.Resources.darkGreyOR, this.ClientRectangle.Width - Valnezo.Properties.Resources.darkGreyOR.Width - 2, 0);
-                    g.DrawImage(Valnezo.Properties.Resources.darkGreyUL, 0, this.ClientRectangle.Height - Valnezo.Properties.Resources.darkGreyUL.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.darkGreyUR, this.ClientRectangle.Width - Valnezo.Properties.Resources.darkGreyOR.Width - 2, this.ClientRectangle.Height - Valnezo.Properties.Resources.darkGreyUL.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.darkGreyO, Valnezo.Properties.Resources.darkGreyOL.Width, 0, this.ClientRectangle.Width - Valnezo.Properties.Resources.darkGreyOL.Width - Valnezo.Properties.Resources.darkGreyOR.Width - 2, Valnezo.Properties.Resources.darkGreyO.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.darkGreyU, Valnezo.Properties.Resources.darkGreyUL.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.darkGreyU.Height, this.ClientRectangle.Width - Valnezo.Properties.Resources.darkGreyUL.Width - Valnezo.Properties.Resources.darkGreyUR.Width - 2, Valnezo.Properties.Resources.darkGreyU.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.darkGreyL, 0, Valnezo.Properties.Resources.darkGreyOL.Height, Valnezo.Properties.Resources.darkGreyL.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.darkGreyOL.Height - Valnezo.Properties.Resources.darkGreyUL.Height + 1);
-                    g.DrawImage(Valnezo.Properties.Resources.darkGreyR, this.ClientRectangle.Width - Valnezo.Properties.Resources.darkGreyR.Width - 2, Valnezo.Properties.Resources.darkGreyOR.Height, Valnezo.Properties.Resources.darkGreyR.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.darkGreyOR.Height - Valnezo.Properties.Resources.darkGreyUR.Height + 1);
-                    g.DrawImage(Valnezo.Properties.Resources.darkGreyM, Valnezo.Properties.Resources.darkGreyL.Width, Valnezo.Properties.Resources.darkGreyO.Height, this.ClientRectangle.Width - Valnezo.Properties.Resources.darkGreyOL.Width - Valnezo.Properties.Resources.darkGreyOR.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.darkGreyOR.Height - Valnezo.Properties.Resources.darkGreyUR.Height + 1);
+                        g.DrawImage(darkGreyOL, 0, 0);
+                        g.DrawImage(darkGreyOR, this.ClientRectangle.Width - darkGreyOR.Width - 2, 0);
+                        g.DrawImage(darkGreyUL, 0, this.ClientRectangle.Height - darkGreyUL.Height);
+                        g.DrawImage(darkGreyUR, this.ClientRectangle.Width - darkGreyOR.Width - 2, this.ClientRectangle.Height - darkGreyUL.Height);
+                        g.DrawImage(darkGreyO, darkGreyOL.Width, 0, this.ClientRectangle.Width - darkGreyOL.Width - darkGreyOR.Width - 2, darkGreyO.Height);
+                        g.DrawImage(darkGreyU, darkGreyUL.Width, this.ClientRectangle.Height - darkGreyU.Height, this.ClientRectangle.Width - darkGreyUL.Width - darkGreyUR.Width - 2, darkGreyU.Height);
+                        g.DrawImage(darkGreyL, 0, darkGreyOL.Height, darkGreyL.Width, this.ClientRectangle.Height - darkGreyOL.Height - darkGreyUL.Height + 1);
+                        g.DrawImage(darkGreyR, this.ClientRectangle.Width - darkGreyR.Width - 2, darkGreyOR.Height, darkGreyR.Width, this.ClientRectangle.Height - darkGreyOR.Height - darkGreyUR.Height + 1);
+                        g.DrawImage(darkGreyM, darkGreyL.Width, darkGreyO.Height, this.ClientRectangle.Width - darkGreyOL.Width - darkGreyOR.Width, this.ClientRectangle.Height - darkGreyOR.Height - darkGreyUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.White:
-                    topBorderWidth = Valnezo.Properties.Resources.whiteO.Height;
-                    bottomBorderWidth = Valnezo.Properties.Resources.whiteU.Height;
-                    leftBorderWidth = Valnezo.Properties.Resources.whiteL.Width;
-                    rightBorderWidth = Valnezo.Properties.Resources.whiteR.Width;
+                    using (Bitmap whiteO = Valnezo.Properties.Resources.whiteO, whiteU = Valnezo.Properties.Resources.whiteU, whiteL = Valnezo.Properties.Resources.whiteL, whiteR = Valnezo.Properties.Resources.whiteR,
+                        whiteOL = Valnezo.Properties.Resources.whiteOL, whiteOR = Valnezo.Properties.Resources.whiteOR, whiteUL = Valnezo.Properties.Resources.whiteUL, whiteUR = Valnezo.Properties.Resources.whiteUR,
+                        whiteM = Valnezo.Properties.Resources.whiteM)
+                    {
+                        topBorderWidth = whiteO.Height;
+                        bottomBorderWidth = whiteU.Height;
+                        leftBorderWidth = whiteL.Width;
+                        rightBorderWidth = whiteR.Width;
 
-                    g.DrawImage(Valnezo.Properties.Resources.whiteOL, 0, 0);
-                    g.DrawImage(Valnezo.Properties.Resources.whiteOR, this.ClientRectangle.Width - Valnezo.Properties.Resources.whiteOR.Width - 2, 0);
-                    g.DrawImage(Valnezo.Properties.Resources.whiteUL, 0, this.ClientRectangle.Height - Valnezo.Properties.Resources.whiteUL.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.whiteUR, this.ClientRectangle.Width - Valnezo.Properties.Resources.whiteOR.Width - 2, this.ClientRectangle.Height - Valnezo.Properties.Resources.whiteUL.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.whiteO, Valnezo.Properties.Resources.whiteOL.Width, 0, this.ClientRectangle.Width - Valnezo.Properties.Resources.whiteOL.Width - Valnezo.Properties.Resources.whiteOR.Width - 2, Valnezo.Properties.Resources.whiteO.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.whiteU, Valnezo.Properties.Resources.whiteUL.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.whiteU.Height, this.ClientRectangle.Width - Valnezo.Properties.Resources.whiteUL.Width - Valnezo.Properties.Resources.whiteUR.Width - 2, Valnezo.Properties.Resources.whiteU.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.whiteL, 0, Valnezo.Properties.Resources.whiteOL.Height, Valnezo.Properties.Resources.whiteL.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.whiteOL.Height - Valnezo.Properties.Resources.whiteUL.Height + 1);
-                    g.DrawImage(Valnezo.Properties.Resources.whiteR, this.ClientRectangle.Width - Valnezo.Properties.Resources.whiteR.Width - 2, Valnezo.Properties.Resources.whiteOR.Height, Valnezo.Properties.Resources.whiteR.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.whiteOR.Height - Valnezo.Properties.Resources.whiteUR.Height + 1);
-                    g.DrawImage(Valnezo.Properties.Resources.whiteM, Valnezo.Properties.Resources.whiteL.Width, Valnezo.Properties.Resources.whiteO.Height, this.ClientRectangle.Width - Valnezo.Properties.Resources.whiteOL.Width - Valnezo.Properties.Resources.whiteOR.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.whiteOR.Height - Valnezo.Properties.Resources.whiteUR.Height + 1);
+                        g.DrawImage(whiteOL, 0, 0);
+                        g.DrawImage(whiteOR, this.ClientRectangle.Width - whiteOR.Width - 2, 0);
+                        g.DrawImage(whiteUL, 0, this.ClientRectangle.Height - whiteUL.Height);
+                        g.DrawImage(whiteUR, this.ClientRectangle.Width - whiteOR.Width - 2, this.ClientRectangle.Height - whiteUL.Height);
+                        g.DrawImage(whiteO, whiteOL.Width, 0, this.ClientRectangle.Width - whiteOL.Width - whiteOR.Width - 2, whiteO.Height);
+                        g.DrawImage(whiteU, whiteUL.Width, this.ClientRectangle.Height - whiteU.Height, this.ClientRectangle.Width - whiteUL.Width - whiteUR.Width - 2, whiteU.Height);
+                        g.DrawImage(whiteL, 0, whiteOL.Height, whiteL.Width, this.ClientRectangle.Height - whiteOL.Height - whiteUL.Height + 1);
+                        g.DrawImage(whiteR, this.ClientRectangle.Width - whiteR.Width - 2, whiteOR.Height, whiteR.Width, this.ClientRectangle.Height - whiteOR.Height - whiteUR.Height + 1);
+                        g.DrawImage(whiteM, whiteL.Width, whiteO.Height, this.ClientRectangle.Width - whiteOL.Width - whiteOR.Width, this.ClientRectangle.Height - whiteOR.Height - whiteUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.Red:
-                    topBorderWidth = Valnezo.Properties.Resources.redO.Height;
-                    bottomBorderWidth = Valnezo.Properties.Resources.redU.Height;
-                    leftBorderWidth = Valnezo.Properties.Resources.redL.Width;
-                    rightBorderWidth = Valnezo.Properties.Resources.redR.Width;
+                    using (Bitmap redO = Valnezo.Properties.Resources.redO, redU = Valnezo.Properties.Resources.redU, redL = Valnezo.Properties.Resources.redL, redR = Valnezo.Properties.Resources.redR,
+                        redOL = Valnezo.Properties.Resources.redOL, redOR = Valnezo.Properties.Resources.redOR, redUL = Valnezo.Properties.Resources.redUL, redUR = Valnezo.Properties.Resources.redUR,
+                        redM = Valnezo.Properties.Resources.redM)
+                    {
+                        topBorderWidth = redO.Height;
+                        bottomBorderWidth = redU.Height;
+                        leftBorderWidth = redL.Width;
+                        rightBorderWidth = redR.Width;
 
-                    g.DrawImage(Valnezo.Properties.Resources.redOL, 0, 0);
-                    g.DrawImage(Valnezo.Properties.Resources.redOR, this.ClientRectangle.Width - Valnezo.Properties.Resources.redOR.Width - 2, 0);
-                    g.DrawImage(Valnezo.Properties.Resources.redUL, 0, this.ClientRectangle.Height - Valnezo.Properties.Resources.redUL.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.redUR, this.ClientRectangle.Width - Valnezo.Properties.Resources.redOR.Width - 2, this.ClientRectangle.Height - Valnezo.Properties.Resources.redUL.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.redO, Valnezo.Properties.Resources.redOL.Width, 0, this.ClientRectangle.Width - Valnezo.Properties.Resources.redOL.Width - Valnezo.Properties.Resources.redOR.Width - 2, Valnezo.Properties.Resources.redO.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.redU, Valnezo.Properties.Resources.redUL.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.redU.Height, this.ClientRectangle.Width - Valnezo.Properties.Resources.redUL.Width - Valnezo.Properties.Resources.redUR.Width - 2, Valnezo.Properties.Resources.redU.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.redL, 0, Valnezo.Properties.Resources.redOL.Height, Valnezo.Properties.Resources.redL.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.redOL.Height - Valnezo.Properties.Resources.redUL.Height + 1);
-                    g.DrawImage(Valnezo.Properties.Resources.redR, this.ClientRectangle.Width - Valnezo.Properties.Resources.redR.Width - 2, Valnezo.Properties.Resources.redOR.Height, Valnezo.Properties.Resources.redR.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.redOR.Height - Valnezo.Properties.Resources.redUR.Height + 1);
-                    g.DrawImage(Valnezo.Properties.Resources.redM, Valnezo.Properties.Resources.redL.Width, Valnezo.Properties.Resources.redO.Height, this.ClientRectangle.Width - Valnezo.Properties.Resources.redOL.Width - Valnezo.Properties.Resources.redOR.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.redOR.Height - Valnezo.Properties.Resources.redUR.Height + 1);
+                        g.DrawImage(redOL, 0, 0);
+                        g.DrawImage(redOR, this.ClientRectangle.Width - redOR.Width - 2, 0);
+                        g.DrawImage(redUL, 0, this.ClientRectangle.Height - redUL.Height);
+                        g.DrawImage(redUR, this.ClientRectangle.Width - redOR.Width - 2, this.ClientRectangle.Height - redUL.Height);
+                        g.DrawImage(redO, redOL.Width, 0, this.ClientRectangle.Width - redOL.Width - redOR.Width - 2, redO.Height);
+                        g.DrawImage(redU, redUL.Width, this.ClientRectangle.Height - redU.Height, this.ClientRectangle.Width - redUL.Width - redUR.Width - 2, redU.Height);
+                        g.DrawImage(redL, 0, redOL.Height, redL.Width, this.ClientRectangle.Height - redOL.Height - redUL.Height + 1);
+                        g.DrawImage(redR, this.ClientRectangle.Width - redR.Width - 2, redOR.Height, redR.Width, this.ClientRectangle.Height - redOR.Height - redUR.Height + 1);
+                        g.DrawImage(redM, redL.Width, redO.Height, this.ClientRectangle.Width - redOL.Width - redOR.Width, this.ClientRectangle.Height - redOR.Height - redUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.Inset:
-                    topBorderWidth = Valnezo.Properties.Resources.insetO.Height;
-                    bottomBorderWidth = Valnezo.Properties.Resources.insetU.Height;
-                    leftBorderWidth = Valnezo.Properties.Resources.insetL.Width;
-                    rightBorderWidth = Valnezo.Properties.Resources.insetR.Width;
+                    using (Bitmap insetO = Valnezo.Properties.Resources.insetO, insetU = Valnezo.Properties.Resources.insetU, insetL = Valnezo.Properties.Resources.insetL, insetR = Valnezo.Properties.Resources.insetR,
+                        insetOL = Valnezo.Properties.Resources.insetOL, insetOR = Valnezo.Properties.Resources.insetOR, insetUL = Valnezo.Properties.Resources.insetUL, insetUR = Valnezo.Properties.Resources.insetUR,
+                        insetM = Valnezo.Properties.Resources.insetM)
+                    {
+                        topBorderWidth = insetO.Height;
+                        bottomBorderWidth = insetU.Height;
+                        leftBorderWidth = insetL.Width;
+                        rightBorderWidth = insetR.Width;
 
-                    g.DrawImage(Valnezo.Properties.Resources.insetOL, 0, 0);
-                    g.DrawImage(Valnezo.Properties.Resources.insetOR, this.ClientRectangle.Width - Valnezo.Properties.Resources.insetOR.Width - 2, 0);
-                    g.DrawImage(Valnezo.Properties.Resources.insetUL, 0, this.ClientRectangle.Height - Valnezo.Properties.Resources.insetUL.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.insetUR, this.ClientRectangle.Width - Valnezo.Properties.Resources.insetOR.Width - 2, this.ClientRectangle.Height - Valnezo.Properties.Resources.insetUL.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.insetO, Valnezo.Properties.Resources.insetOL.Width, 0, this.ClientRectangle.Width - Valnezo.Properties.Resources.insetOL.Width - Valnezo.Properties.Resources.insetOR.Width - 2, Valnezo.Properties.Resources.insetO.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.insetU, Valnezo.Properties.Resources.insetUL.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.insetU.Height, this.ClientRectangle.Width - Valnezo.Properties.Resources.insetUL.Width - Valnezo.Properties.Resources.insetUR.Width - 2, Valnezo.Properties.Resources.insetU.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.insetL, 0, Valnezo.Properties.Resources.insetOL.Height, Valnezo.Properties.Resources.insetL.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.insetOL.Height - Valnezo.Properties.Resources.insetUL.Height + 1);
-                    g.DrawImage(Valnezo.Properties.Resources.insetR, this.ClientRectangle.Width - Valnezo.Properties.Resources.insetR.Width - 2, Valnezo.Properties.Resources.insetOR.Height, Valnezo.Properties.Resources.insetR.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.insetOR.Height - Valnezo.Properties.Resources.insetUR.Height + 1);
-                    g.DrawImage(Valnezo.Properties.Resources.insetM, Valnezo.Properties.Resources.insetL.Width, Valnezo.Properties.Resources.insetO.Height, this.ClientRectangle.Width - Valnezo.Properties.Resources.insetOL.Width - Valnezo.Properties.Resources.insetOR.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.insetOR.Height - Valnezo.Properties.Resources.insetUR.Height + 1);
+                        g.DrawImage(insetOL, 0, 0);
+                        g.DrawImage(insetOR, this.ClientRectangle.Width - insetOR.Width - 2, 0);
+                        g.DrawImage(insetUL, 0, this.ClientRectangle.Height - insetUL.Height);
+                        g.DrawImage(insetUR, this.ClientRectangle.Width - insetOR.Width - 2, this.ClientRectangle.Height - insetUL.Height);
+                        g.DrawImage(insetO, insetOL.Width, 0, this.ClientRectangle.Width - insetOL.Width - insetOR.Width - 2, insetO.Height);
+                        g.DrawImage(insetU, insetUL.Width, this.ClientRectangle.Height - insetU.Height, this.ClientRectangle.Width - insetUL.Width - insetUR.Width - 2, insetU.Height);
+                        g.DrawImage(insetL, 0, insetOL.Height, insetL.Width, this.ClientRectangle.Height - insetOL.Height - insetUL.Height + 1);
+                        g.DrawImage(insetR, this.ClientRectangle.Width - insetR.Width - 2, insetOR.Height, insetR.Width, this.ClientRectangle.Height - insetOR.Height - insetUR.Height + 1);
+                        g.DrawImage(insetM, insetL.Width, insetO.Height, this.ClientRectangle.Width - insetOL.Width - insetOR.Width, this.ClientRectangle.Height - insetOR.Height - insetUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.GreenInset:
-                    topBorderWidth = Valnezo.Properties.Resources.greenInsetO.Height;
-                    bottomBorderWidth = Valnezo.Properties.Resources.greenInsetU.Height;
-                    leftBorderWidth = Valnezo.Properties.Resources.greenInsetL.Width;
-                    rightBorderWidth = Valnezo.Properties.Resources.greenInsetR.Width;
+                    using (Bitmap greenInsetO = Valnezo.Properties.Resources.greenInsetO, greenInsetU = Valnezo.Properties.Resources.greenInsetU, greenInsetL = Valnezo.Properties.Resources.greenInsetL, greenInsetR = Valnezo.Properties.Resources.greenInsetR,
+                        greenInsetOL = Valnezo.Properties.Resources.greenInsetOL, greenInsetOR = Valnezo.Properties.Resources.greenInsetOR, greenInsetUL = Valnezo.Properties.Resources.greenInsetUL, greenInsetUR = Valnezo.Properties.Resources.greenInsetUR,
+                        greenInsetM = Valnezo.Properties.Resources.greenInsetM)
+                    {
+                        topBorderWidth = greenInsetO.Height;
+                        bottomBorderWidth = greenInsetU.Height;
+                        leftBorderWidth = greenInsetL.Width;
+                        rightBorderWidth = greenInsetR.Width;
 
-                    g.DrawImage(Valnezo.Properties.Resources.greenInsetOL, 0, 0);
-                    g.DrawImage(Valnezo.Properties.Resources.greenInsetOR, this.ClientRectangle.Width - Valnezo.Properties.Resources.greenInsetOR.Width - 2, 0);
-                    g.DrawImage(Valnezo.Properties.Resources.greenInsetUL, 0, this.ClientRectangle.Height - Valnezo.Properties.Resources.greenInsetUL.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.greenInsetUR, this.ClientRectangle.Width - Valnezo.Properties.Resources.greenInsetOR.Width - 2, this.ClientRectangle.Height - Valnezo.Properties.Resources.greenInsetUL.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.greenInsetO, Valnezo.Properties.Resources.greenInsetOL.Width, 0, this.ClientRectangle.Width - Valnezo.Properties.Resources.greenInsetOL.Width - Valnezo.Properties.Resources.greenInsetOR.Width - 2, Valnezo.Properties.Resources.greenInsetO.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.greenInsetU, Valnezo.Properties.Resources.greenInsetUL.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.greenInsetU.Height, this.ClientRectangle.Width - Valnezo.Properties.Resources.greenInsetUL.Width - Valnezo.Properties.Resources.greenInsetUR.Width - 2, Valnezo.Properties.Resources.greenInsetU.Height);
-                    g.DrawImage(Valnezo.Properties.Resources.greenInsetL, 0, Valnezo.Properties.Resources.greenInsetOL.Height, Valnezo.Properties.Resources.greenInsetL.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.greenInsetOL.Height - Valnezo.Properties.Resources.greenInsetUL.Height + 1);
-                    g.DrawImage(Valnezo.Properties.Resources.greenInsetR, this.ClientRectangle.Width - Valnezo.Properties.Resources.greenInsetR.Width - 2, Valnezo.Properties.Resources.greenInsetOR.Height, Valnezo.Properties.Resources.greenInsetR.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.greenInsetOR.Height - Valnezo.Properties.Resources.greenInsetUR.Height + 1);
-                    g.DrawImage(Valnezo.Properties.Resources.greenInsetM, Valnezo.Properties.Resources.greenInsetL.Width, Valnezo.Properties.Resources.greenInsetO.Height, this.ClientRectangle.Width - Valnezo.Properties.Resources.greenInsetOL.Width - Valnezo.Properties.Resources.greenInsetOR.Width, this.ClientRectangle.Height - Valnezo.Properties.Resources.greenInsetOR.Height - Valnezo.Properties.Resources.greenInsetUR.Height + 1);
+                        g.DrawImage(greenInsetOL, 0, 0);
+                        g.DrawImage(greenInsetOR, this.ClientRectangle.Width - greenInsetOR.Width - 2, 0);
+                        g.DrawImage(greenInsetUL, 0, this.ClientRectangle.Height - greenInsetUL.Height);
+                        g.DrawImage(greenInsetUR, this.ClientRectangle.Width - greenInsetOR.Width - 2, this.ClientRectangle.Height - greenInsetUL.Height);
+                        g.DrawImage(greenInsetO, greenInsetOL.Width, 0, this.ClientRectangle.Width - greenInsetOL.Width - greenInsetOR.Width - 2, greenInsetO.Height);
+                        g.DrawImage(greenInsetU, greenInsetUL.Width, this.ClientRectangle.Height - greenInsetU.Height, this.ClientRectangle.Width - greenInsetUL.Width - greenInsetUR.Width - 2, greenInsetU.Height);
+                        g.DrawImage(greenInsetL, 0, greenInsetOL.Height, greenInsetL.Width, this.ClientRectangle.Height - greenInsetOL.Height - greenInsetUL.Height + 1);
+                        g.DrawImage(greenInsetR, this.ClientRectangle.Width - greenInsetR.Width - 2, greenInsetOR.Height, greenInsetR.Width, this.ClientRectangle.Height - greenInsetOR.Height - greenInsetUR.Height + 1);
+                        g.DrawImage(greenInsetM, greenInsetL.Width, greenInsetO.Height, this.ClientRectangle.Width - greenInsetOL.Width - greenInsetOR.Width, this.ClientRectangle.Height - greenInsetOR.Height - greenInsetUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.Blue:
                     // This style uses no images, so the border widths keep their previous values

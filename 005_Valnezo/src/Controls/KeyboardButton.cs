@@ -542,51 +542,56 @@ namespace Valnezo.Controls
           }
           break;
         case UIColorStyle.White:
-          // The border insets are taken from the edge bitmaps, so image and caption placement
-          // below lines up with this skin's frame.
-          topBorderWidth  = Valnezo.Properties.Resources.whiteO.Height;
-          bottomBorderWidth  = Valnezo.Properties.Resources.whiteU.Height;
-          leftBorderWidth  = Valnezo.Properties.Resources.whiteL.Width;
-          rightBorderWidth  = Valnezo.Properties.Resources.whiteR.Width;
+          using (Bitmap whiteO = Valnezo.Properties.Resources.whiteO, whiteU = Valnezo.Properties.Resources.whiteU, whiteL = Valnezo.Properties.Resources.whiteL, whiteR = Valnezo.Properties.Resources.whiteR,
+            whiteOL = Valnezo.Properties.Resources.whiteOL, whiteOR = Valnezo.Properties.Resources.whiteOR, whiteUL = Valnezo.Properties.Resources.whiteUL, whiteUR = Valnezo.Properties.Resources.whiteUR,
+            whiteM = Valnezo.Properties.Resources.whiteM)
+          {
+            // The border insets are taken from the edge bitmaps, so image and caption placement
+            // below lines up with this skin's frame.
+            topBorderWidth  = whiteO.Height;
+            bottomBorderWidth  = whiteU.Height;
+            leftBorderWidth  = whiteL.Width;
+            rightBorderWidth  = whiteR.Width;
 
-          // Nine-slice drawing: the corners are drawn at natural size, the edges are stretched
-          // between the corners, and the middle fills the rest. The right-hand pieces are offset 2
-          // pixels in from the right edge. The vertical pieces are stretched one extra pixel so no
-          // gap shows against the bottom corners.
-          _Graphics.DrawImage(Valnezo.Properties.Resources.whiteOL, 0, 0);
-          _Graphics.DrawImage(Valnezo.Properties.Resources.whiteOR,
-            ClientRectangle.Width - Valnezo.Properties.Resources.whiteOR.Width - 2 , 0);
-          _Graphics.DrawImage(Valnezo.Properties.Resources.whiteUL,
-            0, ClientRectangle.Height - Valnezo.Properties.Resources.whiteUL.Height);
-          _Graphics.DrawImage(Valnezo.Properties.Resources.whiteUR,
-            ClientRectangle.Width - Valnezo.Properties.Resources.whiteOR.Width - 2, ClientRectangle.Height - Valnezo.Properties.Resources.whiteUL.Height);
+            // Nine-slice drawing: the corners are drawn at natural size, the edges are stretched
+            // between the corners, and the middle fills the rest. The right-hand pieces are offset 2
+            // pixels in from the right edge. The vertical pieces are stretched one extra pixel so no
+            // gap shows against the bottom corners.
+            _Graphics.DrawImage(whiteOL, 0, 0);
+            _Graphics.DrawImage(whiteOR,
+              ClientRectangle.Width - whiteOR.Width - 2 , 0);
+            _Graphics.DrawImage(whiteUL,
+              0, ClientRectangle.Height - whiteUL.Height);
+            _Graphics.DrawImage(whiteUR,
+              ClientRectangle.Width - whiteOR.Width - 2, ClientRectangle.Height - whiteUL.Height);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.whiteO,
-            Valnezo.Properties.Resources.whiteOL.Width, 0,
-            ClientRectangle.Width - Valnezo.Properties.Resources.whiteOL.Width - Valnezo.Properties.Resources.whiteOR.Width - 2,
-            Valnezo.Properties.Resources.whiteO.Height);
+            _Graphics.DrawImage(whiteO,
+              whiteOL.Width, 0,
+              ClientRectangle.Width - whiteOL.Width - whiteOR.Width - 2,
+              whiteO.Height);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.whiteU,
-            Valnezo.Properties.Resources.whiteUL.Width, ClientRectangle.Height - Valnezo.Properties.Resources.whiteU.Height,
-            ClientRectangle.Width - Valnezo.Properties.Resources.whiteUL.Width - Valnezo.Properties.Resources.whiteUR.Width - 2,
-            Valnezo.Properties.Resources.whiteU.Height);
+            _Graphics.DrawImage(whiteU,
+              whiteUL.Width, ClientRectangle.Height - whiteU.Height,
+              ClientRectangle.Width - whiteUL.Width - whiteUR.Width - 2,
+              whiteU.Height);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.whiteL,
-            0, Valnezo.Properties.Resources.whiteOL.Height,
-            Valnezo.Properties.Resources.whiteL.Width, ClientRectangle.Height - Valnezo.Properties.Resources.whiteOL.Height -
-            Valnezo.Properties.Resources.whiteUL.Height + 1);
+            _Graphics.DrawImage(whiteL,
+              0, whiteOL.Height,
+              whiteL.Width, ClientRectangle.Height - whiteOL.Height -
+              whiteUL.Height + 1);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.whiteR,
-            ClientRectangle.Width - Valnezo.Properties.Resources.whiteR.Width - 2, Valnezo.Properties.Resources.whiteOR.Height,
-            Valnezo.Properties.Resources.whiteR.Width, ClientRectangle.Height - Valnezo.Properties.Resources.whiteOR.Height -
-            Valnezo.Properties.Resources.whiteUR.Height + 1);
+            _Graphics.DrawImage(whiteR,
+              ClientRectangle.Width - whiteR.Width - 2, whiteOR.Height,
+              whiteR.Width, ClientRectangle.Height - whiteOR.Height -
+              whiteUR.Height + 1);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.whiteM,
-            Valnezo.Properties.Resources.whiteL.Width, Valnezo.Properties.Resources.whiteO.Height,
-            ClientRectangle.Width - Valnezo.Properties.Resources.whiteOL.Width - Valnezo.Properties.Resources.whiteOR.Width,
-            ClientRectangle.Height - Valnezo.Properties.Resources.whiteOR.Height - Valnezo.Properties.Resources.whiteUR.Height +
-            1);
+            _Graphics.DrawImage(whiteM,
+              whiteL.Width, whiteO.Height,
+              ClientRectangle.Width - whiteOL.Width - whiteOR.Width,
+              ClientRectangle.Height - whiteOR.Height - whiteUR.Height +
+              1);
           
+          }
           break;
         case UIColorStyle.Red:
           using ( Control c = new Control())
@@ -627,88 +632,98 @@ namespace Valnezo.Controls
           }
           break;
         case UIColorStyle.Inset:
-          // Same nine-slice layout as White, using the inset bitmaps.
-          topBorderWidth  = Valnezo.Properties.Resources.insetO.Height;
-          bottomBorderWidth  = Valnezo.Properties.Resources.insetU.Height;
-          leftBorderWidth  = Valnezo.Properties.Resources.insetL.Width;
-          rightBorderWidth  = Valnezo.Properties.Resources.insetR.Width;
+          using (Bitmap insetO = Valnezo.Properties.Resources.insetO, insetU = Valnezo.Properties.Resources.insetU, insetL = Valnezo.Properties.Resources.insetL, insetR = Valnezo.Properties.Resources.insetR,
+            insetOL = Valnezo.Properties.Resources.insetOL, insetOR = Valnezo.Properties.Resources.insetOR, insetUL = Valnezo.Properties.Resources.insetUL, insetUR = Valnezo.Properties.Resources.insetUR,
+            insetM = Valnezo.Properties.Resources.insetM)
+          {
+            // Same nine-slice layout as White, using the inset bitmaps.
+            topBorderWidth  = insetO.Height;
+            bottomBorderWidth  = insetU.Height;
+            leftBorderWidth  = insetL.Width;
+            rightBorderWidth  = insetR.Width;
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.insetOL, 0, 0);
-          _Graphics.DrawImage(Valnezo.Properties.Resources.insetOR,
-            ClientRectangle.Width - Valnezo.Properties.Resources.insetOR.Width - 2 , 0);
-          _Graphics.DrawImage(Valnezo.Properties.Resources.insetUL,
-            0, ClientRectangle.Height - Valnezo.Properties.Resources.insetUL.Height);
-          _Graphics.DrawImage(Valnezo.Properties.Resources.insetUR,
-            ClientRectangle.Width - Valnezo.Properties.Resources.insetOR.Width - 2, ClientRectangle.Height - Valnezo.Properties.Resources.insetUL.Height);
+            _Graphics.DrawImage(insetOL, 0, 0);
+            _Graphics.DrawImage(insetOR,
+              ClientRectangle.Width - insetOR.Width - 2 , 0);
+            _Graphics.DrawImage(insetUL,
+              0, ClientRectangle.Height - insetUL.Height);
+            _Graphics.DrawImage(insetUR,
+              ClientRectangle.Width - insetOR.Width - 2, ClientRectangle.Height - insetUL.Height);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.insetO,
-            Valnezo.Properties.Resources.insetOL.Width, 0,
-            ClientRectangle.Width - Valnezo.Properties.Resources.insetOL.Width - Valnezo.Properties.Resources.insetOR.Width - 2,
-            Valnezo.Properties.Resources.insetO.Height);
+            _Graphics.DrawImage(insetO,
+              insetOL.Width, 0,
+              ClientRectangle.Width - insetOL.Width - insetOR.Width - 2,
+              insetO.Height);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.insetU,
-            Valnezo.Properties.Resources.insetUL.Width, ClientRectangle.Height - Valnezo.Properties.Resources.insetU.Height,
-            ClientRectangle.Width - Valnezo.Properties.Resources.insetUL.Width - Valnezo.Properties.Resources.insetUR.Width - 2,
-            Valnezo.Properties.Resources.insetU.Height);
+            _Graphics.DrawImage(insetU,
+              insetUL.Width, ClientRectangle.Height - insetU.Height,
+              ClientRectangle.Width - insetUL.Width - insetUR.Width - 2,
+              insetU.Height);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.insetL,
-            0, Valnezo.Properties.Resources.insetOL.Height,
-            Valnezo.Properties.Resources.insetL.Width, ClientRectangle.Height - Valnezo.Properties.Resources.insetOL.Height -
-            Valnezo.Properties.Resources.insetUL.Height + 1);
+            _Graphics.DrawImage(insetL,
+              0, insetOL.Height,
+              insetL.Width, ClientRectangle.Height - insetOL.Height -
+              insetUL.Height + 1);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.insetR,
-            ClientRectangle.Width - Valnezo.Properties.Resources.insetR.Width - 2, Valnezo.Properties.Resources.insetOR.Height,
-            Valnezo.Properties.Resources.insetR.Width, ClientRectangle.Height - Valnezo.Properties.Resources.insetOR.Height -
-            Valnezo.Properties.Resources.insetUR.Height + 1);
+            _Graphics.DrawImage(insetR,
+              ClientRectangle.Width - insetR.Width - 2, insetOR.Height,
+              insetR.Width, ClientRectangle.Height - insetOR.Height -
+              insetUR.Height + 1);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.insetM,
-            Valnezo.Properties.Resources.insetL.Width, Valnezo.Properties.Resources.insetO.Height,
-            ClientRectangle.Width - Valnezo.Properties.Resources.insetOL.Width - Valnezo.Properties.Resources.insetOR.Width,
-            ClientRectangle.Height - Valnezo.Properties.Resources.insetOR.Height - Valnezo.Properties.Resources.insetUR.Height +
-            1);        
+            _Graphics.DrawImage(insetM,
+              insetL.Width, insetO.Height,
+              ClientRectangle.Width - insetOL.Width - insetOR.Width,
+              ClientRectangle.Height - insetOR.Height - insetUR.Height +
+              1);        
           
+          }
           break;
         case UIColorStyle.GreenInset:
-          // Same nine-slice layout as White, using the green inset bitmaps.
-          topBorderWidth  = Valnezo.Properties.Resources.greenInsetO.Height;
-          bottomBorderWidth  = Valnezo.Properties.Resources.greenInsetU.Height;
-          leftBorderWidth  = Valnezo.Properties.Resources.greenInsetL.Width;
-          rightBorderWidth  = Valnezo.Properties.Resources.greenInsetR.Width;
+          using (Bitmap greenInsetO = Valnezo.Properties.Resources.greenInsetO, greenInsetU = Valnezo.Properties.Resources.greenInsetU, greenInsetL = Valnezo.Properties.Resources.greenInsetL, greenInsetR = Valnezo.Properties.Resources.greenInsetR,
+            greenInsetOL = Valnezo.Properties.Resources.greenInsetOL, greenInsetOR = Valnezo.Properties.Resources.greenInsetOR, greenInsetUL = Valnezo.Properties.Resources.greenInsetUL, greenInsetUR = Valnezo.Properties.Resources.greenInsetUR,
+            greenInsetM = Valnezo.Properties.Resources.greenInsetM)
+          {
+            // Same nine-slice layout as White, using the green inset bitmaps.
+            topBorderWidth  = greenInsetO.Height;
+            bottomBorderWidth  = greenInsetU.Height;
+            leftBorderWidth  = greenInsetL.Width;
+            rightBorderWidth  = greenInsetR.Width;
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.greenInsetOL, 0, 0);
-          _Graphics.DrawImage(Valnezo.Properties.Resources.greenInsetOR,
-            ClientRectangle.Width - Valnezo.Properties.Resources.greenInsetOR.Width - 2 , 0);
-          _Graphics.DrawImage(Valnezo.Properties.Resources.greenInsetUL,
-            0, ClientRectangle.Height - Valnezo.Properties.Resources.greenInsetUL.Height);
-          _Graphics.DrawImage(Valnezo.Properties.Resources.greenInsetUR,
-            ClientRectangle.Width - Valnezo.Properties.Resources.greenInsetOR.Width - 2, ClientRectangle.Height - Valnezo.Properties.Resources.greenInsetUL.Height);
+            _Graphics.DrawImage(greenInsetOL, 0, 0);
+            _Graphics.DrawImage(greenInsetOR,
+              ClientRectangle.Width - greenInsetOR.Width - 2 , 0);
+            _Graphics.DrawImage(greenInsetUL,
+              0, ClientRectangle.Height - greenInsetUL.Height);
+            _Graphics.DrawImage(greenInsetUR,
+              ClientRectangle.Width - greenInsetOR.Width - 2, ClientRectangle.Height - greenInsetUL.Height);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.greenInsetO,
-            Valnezo.Properties.Resources.greenInsetOL.Width, 0,
-            ClientRectangle.Width - Valnezo.Properties.Resources.greenInsetOL.Width - Valnezo.Properties.Resources.greenInsetOR.Width - 2,
-            Valnezo.Properties.Resources.greenInsetO.Height);
+            _Graphics.DrawImage(greenInsetO,
+              greenInsetOL.Width, 0,
+              ClientRectangle.Width - greenInsetOL.Width - greenInsetOR.Width - 2,
+              greenInsetO.Height);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.greenInsetU,
-            Valnezo.Properties.Resources.greenInsetUL.Width, ClientRectangle.Height - Valnezo.Properties.Resources.greenInsetU.Height,
-            ClientRectangle.Width - Valnezo.Properties.Resources.greenInsetUL.Width - Valnezo.Properties.Resources.greenInsetUR.Width - 2,
-            Valnezo.Properties.Resources.greenInsetU.Height);
+            _Graphics.DrawImage(greenInsetU,
+              greenInsetUL.Width, ClientRectangle.Height - greenInsetU.Height,
+              ClientRectangle.Width - greenInsetUL.Width - greenInsetUR.Width - 2,
+              greenInsetU.Height);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.greenInsetL,
-            0, Valnezo.Properties.Resources.greenInsetOL.Height,
-            Valnezo.Properties.Resources.greenInsetL.Width, ClientRectangle.Height - Valnezo.Properties.Resources.greenInsetOL.Height -
-            Valnezo.Properties.Resources.greenInsetUL.Height + 1);
+            _Graphics.DrawImage(greenInsetL,
+              0, greenInsetOL.Height,
+              greenInsetL.Width, ClientRectangle.Height - greenInsetOL.Height -
+              greenInsetUL.Height + 1);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.greenInsetR,
-            ClientRectangle.Width - Valnezo.Properties.Resources.greenInsetR.Width - 2, Valnezo.Properties.Resources.greenInsetOR.Height,
-            Valnezo.Properties.Resources.greenInsetR.Width, ClientRectangle.Height - Valnezo.Properties.Resources.greenInsetOR.Height -
-            Valnezo.Properties.Resources.greenInsetUR.Height + 1);
+            _Graphics.DrawImage(greenInsetR,
+              ClientRectangle.Width - greenInsetR.Width - 2, greenInsetOR.Height,
+              greenInsetR.Width, ClientRectangle.Height - greenInsetOR.Height -
+              greenInsetUR.Height + 1);
 
-          _Graphics.DrawImage(Valnezo.Properties.Resources.greenInsetM,
-            Valnezo.Properties.Resources.greenInsetL.Width, Valnezo.Properties.Resources.greenInsetO.Height,
-            ClientRectangle.Width - Valnezo.Properties.Resources.greenInsetOL.Width - Valnezo.Properties.Resources.greenInsetOR.Width,
-            ClientRectangle.Height - Valnezo.Properties.Resources.greenInsetOR.Height - Valnezo.Properties.Resources.greenInsetUR.Height +
-            1);        
+            _Graphics.DrawImage(greenInsetM,
+              greenInsetL.Width, greenInsetO.Height,
+              ClientRectangle.Width - greenInsetOL.Width - greenInsetOR.Width,
+              ClientRectangle.Height - greenInsetOR.Height - greenInsetUR.Height +
+              1);        
           
+          }
           break;
         case UIColorStyle.Blue:
           using ( Control c = new Control())

@@ -207,100 +207,130 @@ namespace Valnezo.Controls
             switch (colorStyle)
             {
                 case UIColorStyle.LightGrey:
-                    // The border widths are taken from the skin images so the text placement below
-                    // stays inside the frame for each style.
-                    topBorderWidth = Resources.lightGreyO.Height;
-                    bottomBorderWidth = Resources.lightGreyU.Height;
-                    leftBorderWidth = Resources.lightGreyL.Width;
-                    rightBorderWidth = Resources.lightGreyR.Width;
-                    graphic.DrawImage(Resources.lightGreyOL, 0, 0); //OL
-                    // The right-hand pieces are shifted 2 pixels left of the client edge, and the
-                    // top and bottom strips are shortened by the same 2 pixels to meet them.
-                    graphic.DrawImage(Resources.lightGreyOR, ClientRectangle.Width - Resources.lightGreyOR.Width - 2, 0); //OR
-                    graphic.DrawImage(Resources.lightGreyUL, 0, ClientRectangle.Height - Resources.lightGreyUL.Height); //UL
-                    graphic.DrawImage(Resources.lightGreyUR, ClientRectangle.Width - Resources.lightGreyOR.Width - 2, ClientRectangle.Height - Resources.lightGreyUL.Height); //UR
-                    graphic.DrawImage(Resources.lightGreyO, Resources.lightGreyOL.Width, 0, ClientRectangle.Width - Resources.lightGreyOL.Width - Resources.lightGreyOR.Width - 2, Resources.lightGreyO.Height); //O
-                    graphic.DrawImage(Resources.lightGreyU, Resources.lightGreyUL.Width, ClientRectangle.Height - Resources.lightGreyU.Height, ClientRectangle.Width - Resources.lightGreyUL.Width - Resources.lightGreyUR.Width - 2, Resources.lightGreyU.Height); //U
-                    // The side strips and the middle are one pixel taller than the gap between the
-                    // corners, so they overlap and leave no seam.
-                    graphic.DrawImage(Resources.lightGreyL, 0, Resources.lightGreyOL.Height, Resources.lightGreyL.Width, ClientRectangle.Height - Resources.lightGreyOL.Height - Resources.lightGreyUL.Height + 1); //L
-                    graphic.DrawImage(Resources.lightGreyR, ClientRectangle.Width - Resources.lightGreyR.Width - 2, Resources.lightGreyOR.Height, Resources.lightGreyR.Width, ClientRectangle.Height - Resources.lightGreyOR.Height - Resources.lightGreyUR.Height + 1); //R
-                    graphic.DrawImage(Resources.lightGreyM, Resources.lightGreyL.Width, Resources.lightGreyO.Height, ClientRectangle.Width - Resources.lightGreyOL.Width - Resources.lightGreyOR.Width, ClientRectangle.Height - Resources.lightGreyOR.Height - Resources.lightGreyUR.Height + 1); //M
+                    using (Bitmap lightGreyO = Resources.lightGreyO, lightGreyU = Resources.lightGreyU, lightGreyL = Resources.lightGreyL, lightGreyR = Resources.lightGreyR,
+                        lightGreyOL = Resources.lightGreyOL, lightGreyOR = Resources.lightGreyOR, lightGreyUL = Resources.lightGreyUL, lightGreyUR = Resources.lightGreyUR,
+                        lightGreyM = Resources.lightGreyM)
+                    {
+                        // The border widths are taken from the skin images so the text placement below
+                        // stays inside the frame for each style.
+                        topBorderWidth = lightGreyO.Height;
+                        bottomBorderWidth = lightGreyU.Height;
+                        leftBorderWidth = lightGreyL.Width;
+                        rightBorderWidth = lightGreyR.Width;
+                        graphic.DrawImage(lightGreyOL, 0, 0); //OL
+                        // The right-hand pieces are shifted 2 pixels left of the client edge, and the
+                        // top and bottom strips are shortened by the same 2 pixels to meet them.
+                        graphic.DrawImage(lightGreyOR, ClientRectangle.Width - lightGreyOR.Width - 2, 0); //OR
+                        graphic.DrawImage(lightGreyUL, 0, ClientRectangle.Height - lightGreyUL.Height); //UL
+                        graphic.DrawImage(lightGreyUR, ClientRectangle.Width - lightGreyOR.Width - 2, ClientRectangle.Height - lightGreyUL.Height); //UR
+                        graphic.DrawImage(lightGreyO, lightGreyOL.Width, 0, ClientRectangle.Width - lightGreyOL.Width - lightGreyOR.Width - 2, lightGreyO.Height); //O
+                        graphic.DrawImage(lightGreyU, lightGreyUL.Width, ClientRectangle.Height - lightGreyU.Height, ClientRectangle.Width - lightGreyUL.Width - lightGreyUR.Width - 2, lightGreyU.Height); //U
+                        // The side strips and the middle are one pixel taller than the gap between the
+                        // corners, so they overlap and leave no seam.
+                        graphic.DrawImage(lightGreyL, 0, lightGreyOL.Height, lightGreyL.Width, ClientRectangle.Height - lightGreyOL.Height - lightGreyUL.Height + 1); //L
+                        graphic.DrawImage(lightGreyR, ClientRectangle.Width - lightGreyR.Width - 2, lightGreyOR.Height, lightGreyR.Width, ClientRectangle.Height - lightGreyOR.Height - lightGreyUR.Height + 1); //R
+                        graphic.DrawImage(lightGreyM, lightGreyL.Width, lightGreyO.Height, ClientRectangle.Width - lightGreyOL.Width - lightGreyOR.Width, ClientRectangle.Height - lightGreyOR.Height - lightGreyUR.Height + 1); //M
+                    }
                     break;
                 case UIColorStyle.DarkGrey:
-                    topBorderWidth = Resources.darkGreyO.Height;
-                    bottomBorderWidth = Resources.darkGreyU.Height;
-                    leftBorderWidth = Resources.darkGreyL.Width;
-                    rightBorderWidth = Resources.darkGreyR.Width;
-                    graphic.DrawImage(Resources.darkGreyOL, 0, 0); //OL
-                    graphic.DrawImage(Resources.darkGreyOR, ClientRectangle.Width - Resources.darkGreyOR.Width - 2, 0); //OR
-                    graphic.DrawImage(Resources.darkGreyUL, 0, ClientRectangle.Height - Resources.darkGreyUL.Height); //UL
-                    graphic.DrawImage(Resources.darkGreyUR, ClientRectangle.Width - Resources.darkGreyOR.Width - 2, ClientRectangle.Height - Resources.darkGreyUL.Height); //UR
-                    graphic.DrawImage(Resources.darkGreyO, Resources.darkGreyOL.Width, 0, ClientRectangle.Width - Resources.darkGreyOL.Width - Resources.darkGreyOR.Width - 2, Resources.darkGreyO.Height); //O
-                    graphic.DrawImage(Resources.darkGreyU, Resources.darkGreyUL.Width, ClientRectangle.Height - Resources.darkGreyU.Height, ClientRectangle.Width - Resources.darkGreyUL.Width - Resources.darkGreyUR.Width - 2, Resources.darkGreyU.Height); //U
-                    graphic.DrawImage(Resources.darkGreyL, 0, Resources.darkGreyOL.Height, Resources.darkGreyL.Width, ClientRectangle.Height - Resources.darkGreyOL.Height - Resources.darkGreyUL.Height + 1); //L
-                    graphic.DrawImage(Resources.darkGreyR, ClientRectangle.Width - Resources.darkGreyR.Width - 2, Resources.darkGreyOR.Height, Resources.darkGreyR.Width, ClientRectangle.Height - Resources.darkGreyOR.Height - Resources.darkGreyUR.Height + 1); //R
-                    graphic.DrawImage(Resources.darkGreyM, Resources.darkGreyL.Width, Resources.darkGreyO.Height, ClientRectangle.Width - Resources.darkGreyOL.Width - Resources.darkGreyOR.Width, ClientRectangle.Height - Resources.darkGreyOR.Height - Resources.darkGreyUR.Height + 1); //M
+                    using (Bitmap darkGreyO = Resources.darkGreyO, darkGreyU = Resources.darkGreyU, darkGreyL = Resources.darkGreyL, darkGreyR = Resources.darkGreyR,
+                        darkGreyOL = Resources.darkGreyOL, darkGreyOR = Resources.darkGreyOR, darkGreyUL = Resources.darkGreyUL, darkGreyUR = Resources.darkGreyUR,
+                        darkGreyM = Resources.darkGreyM)
+                    {
+                        topBorderWidth = darkGreyO.Height;
+                        bottomBorderWidth = darkGreyU.Height;
+                        leftBorderWidth = darkGreyL.Width;
+                        rightBorderWidth = darkGreyR.Width;
+                        graphic.DrawImage(darkGreyOL, 0, 0); //OL
+                        graphic.DrawImage(darkGreyOR, ClientRectangle.Width - darkGreyOR.Width - 2, 0); //OR
+                        graphic.DrawImage(darkGreyUL, 0, ClientRectangle.Height - darkGreyUL.Height); //UL
+                        graphic.DrawImage(darkGreyUR, ClientRectangle.Width - darkGreyOR.Width - 2, ClientRectangle.Height - darkGreyUL.Height); //UR
+                        graphic.DrawImage(darkGreyO, darkGreyOL.Width, 0, ClientRectangle.Width - darkGreyOL.Width - darkGreyOR.Width - 2, darkGreyO.Height); //O
+                        graphic.DrawImage(darkGreyU, darkGreyUL.Width, ClientRectangle.Height - darkGreyU.Height, ClientRectangle.Width - darkGreyUL.Width - darkGreyUR.Width - 2, darkGreyU.Height); //U
+                        graphic.DrawImage(darkGreyL, 0, darkGreyOL.Height, darkGreyL.Width, ClientRectangle.Height - darkGreyOL.Height - darkGreyUL.Height + 1); //L
+                        graphic.DrawImage(darkGreyR, ClientRectangle.Width - darkGreyR.Width - 2, darkGreyOR.Height, darkGreyR.Width, ClientRectangle.Height - darkGreyOR.Height - darkGreyUR.Height + 1); //R
+                        graphic.DrawImage(darkGreyM, darkGreyL.Width, darkGreyO.Height, ClientRectangle.Width - darkGreyOL.Width - darkGreyOR.Width, ClientRectangle.Height - darkGreyOR.Height - darkGreyUR.Height + 1); //M
+                    }
                     break;
                 case UIColorStyle.White:
-                    topBorderWidth = Resources.whiteO.Height;
-                    bottomBorderWidth = Resources.whiteU.Height;
-                    leftBorderWidth = Resources.whiteL.Width;
-                    rightBorderWidth = Resources.whiteR.Width;
-                    graphic.DrawImage(Resources.whiteOL, 0, 0); //OL
-                    graphic.DrawImage(Resources.whiteOR, ClientRectangle.Width - Resources.whiteOR.Width - 2, 0); //OR
-                    graphic.DrawImage(Resources.whiteUL, 0, ClientRectangle.Height - Resources.whiteUL.Height); //UL
-                    graphic.DrawImage(Resources.whiteUR, ClientRectangle.Width - Resources.whiteOR.Width - 2, ClientRectangle.Height - Resources.whiteUL.Height); //UR
-                    graphic.DrawImage(Resources.whiteO, Resources.whiteOL.Width, 0, ClientRectangle.Width - Resources.whiteOL.Width - Resources.whiteOR.Width - 2, Resources.whiteO.Height); //O
-                    graphic.DrawImage(Resources.whiteU, Resources.whiteUL.Width, ClientRectangle.Height - Resources.whiteU.Height, ClientRectangle.Width - Resources.whiteUL.Width - Resources.whiteUR.Width - 2, Resources.whiteU.Height); //U
-                    graphic.DrawImage(Resources.whiteL, 0, Resources.whiteOL.Height, Resources.whiteL.Width, ClientRectangle.Height - Resources.whiteOL.Height - Resources.whiteUL.Height + 1); //L
-                    graphic.DrawImage(Resources.whiteR, ClientRectangle.Width - Resources.whiteR.Width - 2, Resources.whiteOR.Height, Resources.whiteR.Width, ClientRectangle.Height - Resources.whiteOR.Height - Resources.whiteUR.Height + 1); //R
-                    graphic.DrawImage(Resources.whiteM, Resources.whiteL.Width, Resources.whiteO.Height, ClientRectangle.Width - Resources.whiteOL.Width - Resources.whiteOR.Width, ClientRectangle.Height - Resources.whiteOR.Height - Resources.whiteUR.Height + 1); //M
+                    using (Bitmap whiteO = Resources.whiteO, whiteU = Resources.whiteU, whiteL = Resources.whiteL, whiteR = Resources.whiteR,
+                        whiteOL = Resources.whiteOL, whiteOR = Resources.whiteOR, whiteUL = Resources.whiteUL, whiteUR = Resources.whiteUR,
+                        whiteM = Resources.whiteM)
+                    {
+                        topBorderWidth = whiteO.Height;
+                        bottomBorderWidth = whiteU.Height;
+                        leftBorderWidth = whiteL.Width;
+                        rightBorderWidth = whiteR.Width;
+                        graphic.DrawImage(whiteOL, 0, 0); //OL
+                        graphic.DrawImage(whiteOR, ClientRectangle.Width - whiteOR.Width - 2, 0); //OR
+                        graphic.DrawImage(whiteUL, 0, ClientRectangle.Height - whiteUL.Height); //UL
+                        graphic.DrawImage(whiteUR, ClientRectangle.Width - whiteOR.Width - 2, ClientRectangle.Height - whiteUL.Height); //UR
+                        graphic.DrawImage(whiteO, whiteOL.Width, 0, ClientRectangle.Width - whiteOL.Width - whiteOR.Width - 2, whiteO.Height); //O
+                        graphic.DrawImage(whiteU, whiteUL.Width, ClientRectangle.Height - whiteU.Height, ClientRectangle.Width - whiteUL.Width - whiteUR.Width - 2, whiteU.Height); //U
+                        graphic.DrawImage(whiteL, 0, whiteOL.Height, whiteL.Width, ClientRectangle.Height - whiteOL.Height - whiteUL.Height + 1); //L
+                        graphic.DrawImage(whiteR, ClientRectangle.Width - whiteR.Width - 2, whiteOR.Height, whiteR.Width, ClientRectangle.Height - whiteOR.Height - whiteUR.Height + 1); //R
+                        graphic.DrawImage(whiteM, whiteL.Width, whiteO.Height, ClientRectangle.Width - whiteOL.Width - whiteOR.Width, ClientRectangle.Height - whiteOR.Height - whiteUR.Height + 1); //M
+                    }
                     break;
                 case UIColorStyle.Red:
-                    topBorderWidth = Resources.redO.Height;
-                    bottomBorderWidth = Resources.redU.Height;
-                    leftBorderWidth = Resources.redL.Width;
-                    rightBorderWidth = Resources.redR.Width;
-                    graphic.DrawImage(Resources.redOL, 0, 0); //OL
-                    graphic.DrawImage(Resources.redOR, ClientRectangle.Width - Resources.redOR.Width - 2, 0); //OR
-                    graphic.DrawImage(Resources.redUL, 0, ClientRectangle.Height - Resources.redUL.Height); //UL
-                    graphic.DrawImage(Resources.redUR, ClientRectangle.Width - Resources.redOR.Width - 2, ClientRectangle.Height - Resources.redUL.Height); //UR
-                    graphic.DrawImage(Resources.redO, Resources.redOL.Width, 0, ClientRectangle.Width - Resources.redOL.Width - Resources.redOR.Width - 2, Resources.redO.Height); //O
-                    graphic.DrawImage(Resources.redU, Resources.redUL.Width, ClientRectangle.Height - Resources.redU.Height, ClientRectangle.Width - Resources.redUL.Width - Resources.redUR.Width - 2, Resources.redU.Height); //U
-                    graphic.DrawImage(Resources.redL, 0, Resources.redOL.Height, Resources.redL.Width, ClientRectangle.Height - Resources.redOL.Height - Resources.redUL.Height + 1); //L
-                    graphic.DrawImage(Resources.redR, ClientRectangle.Width - Resources.redR.Width - 2, Resources.redOR.Height, Resources.redR.Width, ClientRectangle.Height - Resources.redOR.Height - Resources.redUR.Height + 1); //R
-                    graphic.DrawImage(Resources.redM, Resources.redL.Width, Resources.redO.Height, ClientRectangle.Width - Resources.redOL.Width - Resources.redOR.Width, ClientRectangle.Height - Resources.redOR.Height - Resources.redUR.Height + 1); //M
+                    using (Bitmap redO = Resources.redO, redU = Resources.redU, redL = Resources.redL, redR = Resources.redR,
+                        redOL = Resources.redOL, redOR = Resources.redOR, redUL = Resources.redUL, redUR = Resources.redUR,
+                        redM = Resources.redM)
+                    {
+                        topBorderWidth = redO.Height;
+                        bottomBorderWidth = redU.Height;
+                        leftBorderWidth = redL.Width;
+                        rightBorderWidth = redR.Width;
+                        graphic.DrawImage(redOL, 0, 0); //OL
+                        graphic.DrawImage(redOR, ClientRectangle.Width - redOR.Width - 2, 0); //OR
+                        graphic.DrawImage(redUL, 0, ClientRectangle.Height - redUL.Height); //UL
+                        graphic.DrawImage(redUR, ClientRectangle.Width - redOR.Width - 2, ClientRectangle.Height - redUL.Height); //UR
+                        graphic.DrawImage(redO, redOL.Width, 0, ClientRectangle.Width - redOL.Width - redOR.Width - 2, redO.Height); //O
+                        graphic.DrawImage(redU, redUL.Width, ClientRectangle.Height - redU.Height, ClientRectangle.Width - redUL.Width - redUR.Width - 2, redU.Height); //U
+                        graphic.DrawImage(redL, 0, redOL.Height, redL.Width, ClientRectangle.Height - redOL.Height - redUL.Height + 1); //L
+                        graphic.DrawImage(redR, ClientRectangle.Width - redR.Width - 2, redOR.Height, redR.Width, ClientRectangle.Height - redOR.Height - redUR.Height + 1); //R
+                        graphic.DrawImage(redM, redL.Width, redO.Height, ClientRectangle.Width - redOL.Width - redOR.Width, ClientRectangle.Height - redOR.Height - redUR.Height + 1); //M
+                    }
                     break;
                 case UIColorStyle.Inset:
-                    topBorderWidth = Resources.insetO.Height;
-                    bottomBorderWidth = Resources.insetU.Height;
-                    leftBorderWidth = Resources.insetL.Width;
-                    rightBorderWidth = Resources.insetR.Width;
-                    graphic.DrawImage(Resources.insetOL, 0, 0); //OL
-                    graphic.DrawImage(Resources.insetOR, ClientRectangle.Width - Resources.insetOR.Width - 2, 0); //OR
-                    graphic.DrawImage(Resources.insetUL, 0, ClientRectangle.Height - Resources.insetUL.Height); //UL
-                    graphic.DrawImage(Resources.insetUR, ClientRectangle.Width - Resources.insetOR.Width - 2, ClientRectangle.Height - Resources.insetUL.Height); //UR
-                    graphic.DrawImage(Resources.insetO, Resources.insetOL.Width, 0, ClientRectangle.Width - Resources.insetOL.Width - Resources.insetOR.Width - 2, Resources.insetO.Height); //O
-                    graphic.DrawImage(Resources.insetU, Resources.insetUL.Width, ClientRectangle.Height - Resources.insetU.Height, ClientRectangle.Width - Resources.insetUL.Width - Resources.insetUR.Width - 2, Resources.insetU.Height); //U
-                    graphic.DrawImage(Resources.insetL, 0, Resources.insetOL.Height, Resources.insetL.Width, ClientRectangle.Height - Resources.insetOL.Height - Resources.insetUL.Height + 1); //L
-                    graphic.DrawImage(Resources.insetR, ClientRectangle.Width - Resources.insetR.Width - 2, Resources.insetOR.Height, Resources.insetR.Width, ClientRectangle.Height - Resources.insetOR.Height - Resources.insetUR.Height + 1); //R
-                    graphic.DrawImage(Resources.insetM, Resources.insetL.Width, Resources.insetO.Height, ClientRectangle.Width - Resources.insetOL.Width - Resources.insetOR.Width, ClientRectangle.Height - Resources.insetOR.Height - Resources.insetUR.Height + 1); //M
+                    using (Bitmap insetO = Resources.insetO, insetU = Resources.insetU, insetL = Resources.insetL, insetR = Resources.insetR,
+                        insetOL = Resources.insetOL, insetOR = Resources.insetOR, insetUL = Resources.insetUL, insetUR = Resources.insetUR,
+                        insetM = Resources.insetM)
+                    {
+                        topBorderWidth = insetO.Height;
+                        bottomBorderWidth = insetU.Height;
+                        leftBorderWidth = insetL.Width;
+                        rightBorderWidth = insetR.Width;
+                        graphic.DrawImage(insetOL, 0, 0); //OL
+                        graphic.DrawImage(insetOR, ClientRectangle.Width - insetOR.Width - 2, 0); //OR
+                        graphic.DrawImage(insetUL, 0, ClientRectangle.Height - insetUL.Height); //UL
+                        graphic.DrawImage(insetUR, ClientRectangle.Width - insetOR.Width - 2, ClientRectangle.Height - insetUL.Height); //UR
+                        graphic.DrawImage(insetO, insetOL.Width, 0, ClientRectangle.Width - insetOL.Width - insetOR.Width - 2, insetO.Height); //O
+                        graphic.DrawImage(insetU, insetUL.Width, ClientRectangle.Height - insetU.Height, ClientRectangle.Width - insetUL.Width - insetUR.Width - 2, insetU.Height); //U
+                        graphic.DrawImage(insetL, 0, insetOL.Height, insetL.Width, ClientRectangle.Height - insetOL.Height - insetUL.Height + 1); //L
+                        graphic.DrawImage(insetR, ClientRectangle.Width - insetR.Width - 2, insetOR.Height, insetR.Width, ClientRectangle.Height - insetOR.Height - insetUR.Height + 1); //R
+                        graphic.DrawImage(insetM, insetL.Width, insetO.Height, ClientRectangle.Width - insetOL.Width - insetOR.Width, ClientRectangle.Height - insetOR.Height - insetUR.Height + 1); //M
+                    }
                     break;
                 case UIColorStyle.GreenInset:
-                    topBorderWidth = Resources.greenInsetO.Height;
-                    bottomBorderWidth = Resources.greenInsetU.Height;
-                    leftBorderWidth = Resources.greenInsetL.Width;
-                    rightBorderWidth = Resources.greenInsetR.Width;
-                    graphic.DrawImage(Resources.greenInsetOL, 0, 0); //OL
-                    graphic.DrawImage(Resources.greenInsetOR, ClientRectangle.Width - Resources.greenInsetOR.Width - 2, 0); //OR
-                    graphic.DrawImage(Resources.greenInsetUL, 0, ClientRectangle.Height - Resources.greenInsetUL.Height); //UL
-                    graphic.DrawImage(Resources.greenInsetUR, ClientRectangle.Width - Resources.greenInsetOR.Width - 2, ClientRectangle.Height - Resources.greenInsetUL.Height); //UR
-                    graphic.DrawImage(Resources.greenInsetO, Resources.greenInsetOL.Width, 0, ClientRectangle.Width - Resources.greenInsetOL.Width - Resources.greenInsetOR.Width - 2, Resources.greenInsetO.Height); //O
-                    graphic.DrawImage(Resources.greenInsetU, Resources.greenInsetUL.Width, ClientRectangle.Height - Resources.greenInsetU.Height, ClientRectangle.Width - Resources.greenInsetUL.Width - Resources.greenInsetUR.Width - 2, Resources.greenInsetU.Height); //U
-                    graphic.DrawImage(Resources.greenInsetL, 0, Resources.greenInsetOL.Height, Resources.greenInsetL.Width, ClientRectangle.Height - Resources.greenInsetOL.Height - Resources.greenInsetUL.Height + 1); //L
-                    graphic.DrawImage(Resources.greenInsetR, ClientRectangle.Width - Resources.greenInsetR.Width - 2, Resources.greenInsetOR.Height, Resources.greenInsetR.Width, ClientRectangle.Height - Resources.greenInsetOR.Height - Resources.greenInsetUR.Height + 1); //R
-                    graphic.DrawImage(Resources.greenInsetM, Resources.greenInsetL.Width, Resources.greenInsetO.Height, ClientRectangle.Width - Resources.greenInsetOL.Width - Resources.greenInsetOR.Width, ClientRectangle.Height - Resources.greenInsetOR.Height - Resources.greenInsetUR.Height + 1); //M
+                    using (Bitmap greenInsetO = Resources.greenInsetO, greenInsetU = Resources.greenInsetU, greenInsetL = Resources.greenInsetL, greenInsetR = Resources.greenInsetR,
+                        greenInsetOL = Resources.greenInsetOL, greenInsetOR = Resources.greenInsetOR, greenInsetUL = Resources.greenInsetUL, greenInsetUR = Resources.greenInsetUR,
+                        greenInsetM = Resources.greenInsetM)
+                    {
+                        topBorderWidth = greenInsetO.Height;
+                        bottomBorderWidth = greenInsetU.Height;
+                        leftBorderWidth = greenInsetL.Width;
+                        rightBorderWidth = greenInsetR.Width;
+                        graphic.DrawImage(greenInsetOL, 0, 0); //OL
+                        graphic.DrawImage(greenInsetOR, ClientRectangle.Width - greenInsetOR.Width - 2, 0); //OR
+                        graphic.DrawImage(greenInsetUL, 0, ClientRectangle.Height - greenInsetUL.Height); //UL
+                        graphic.DrawImage(greenInsetUR, ClientRectangle.Width - greenInsetOR.Width - 2, ClientRectangle.Height - greenInsetUL.Height); //UR
+                        graphic.DrawImage(greenInsetO, greenInsetOL.Width, 0, ClientRectangle.Width - greenInsetOL.Width - greenInsetOR.Width - 2, greenInsetO.Height); //O
+                        graphic.DrawImage(greenInsetU, greenInsetUL.Width, ClientRectangle.Height - greenInsetU.Height, ClientRectangle.Width - greenInsetUL.Width - greenInsetUR.Width - 2, greenInsetU.Height); //U
+                        graphic.DrawImage(greenInsetL, 0, greenInsetOL.Height, greenInsetL.Width, ClientRectangle.Height - greenInsetOL.Height - greenInsetUL.Height + 1); //L
+                        graphic.DrawImage(greenInsetR, ClientRectangle.Width - greenInsetR.Width - 2, greenInsetOR.Height, greenInsetR.Width, ClientRectangle.Height - greenInsetOR.Height - greenInsetUR.Height + 1); //R
+                        graphic.DrawImage(greenInsetM, greenInsetL.Width, greenInsetO.Height, ClientRectangle.Width - greenInsetOL.Width - greenInsetOR.Width, ClientRectangle.Height - greenInsetOR.Height - greenInsetUR.Height + 1); //M
+                    }
                     break;
             }
             using (var textBrush = new SolidBrush(ForeColor))

@@ -230,109 +230,139 @@ namespace Valnezo.Controls
             switch (colorStyle)
             {
                 case UIColorStyle.LightGrey:
-                    topBorderWidth      = Properties.Resources.lightGreyO.Height;
-                    bottomBorderWidth   = Properties.Resources.lightGreyU.Height;
-                    leftBorderWidth     = Properties.Resources.lightGreyL.Width;
-                    rightBorderWidth    = Properties.Resources.lightGreyR.Width;
+                    using (Bitmap lightGreyO = Properties.Resources.lightGreyO, lightGreyU = Properties.Resources.lightGreyU, lightGreyL = Properties.Resources.lightGreyL, lightGreyR = Properties.Resources.lightGreyR,
+                        lightGreyOL = Properties.Resources.lightGreyOL, lightGreyOR = Properties.Resources.lightGreyOR, lightGreyUL = Properties.Resources.lightGreyUL, lightGreyUR = Properties.Resources.lightGreyUR,
+                        lightGreyM = Properties.Resources.lightGreyM)
+                    {
+                        topBorderWidth      = lightGreyO.Height;
+                        bottomBorderWidth   = lightGreyU.Height;
+                        leftBorderWidth     = lightGreyL.Width;
+                        rightBorderWidth    = lightGreyR.Width;
 
 
-                    g.DrawImage(Properties.Resources.lightGreyOL, 0, 0);
-                    // Right-hand pieces are placed 2 px in from the client edge, and the top and
-                    // bottom edges are shortened by the same 2 px so that they meet the right
-                    // corners. All image styles share this offset.
-                    g.DrawImage(Properties.Resources.lightGreyOR, ClientRectangle.Width - Properties.Resources.lightGreyOR.Width - 2, 0);
-                    g.DrawImage(Properties.Resources.lightGreyUL, 0, ClientRectangle.Height - Properties.Resources.lightGreyUL.Height);
-                    g.DrawImage(Properties.Resources.lightGreyUR, ClientRectangle.Width - Properties.Resources.lightGreyOR.Width - 2, ClientRectangle.Height - Properties.Resources.lightGreyUL.Height);
-                    g.DrawImage(Properties.Resources.lightGreyO, Properties.Resources.lightGreyOL.Width, 0, ClientRectangle.Width - Properties.Resources.lightGreyOL.Width - Properties.Resources.lightGreyOR.Width - 2, Properties.Resources.lightGreyO.Height);
-                    g.DrawImage(Properties.Resources.lightGreyU, Properties.Resources.lightGreyUL.Width, ClientRectangle.Height - Properties.Resources.lightGreyU.Height, ClientRectangle.Width - Properties.Resources.lightGreyUL.Width - Properties.Resources.lightGreyUR.Width - 2, Properties.Resources.lightGreyU.Height);
-                    // The side edges are stretched 1 px taller than the gap between the corners,
-                    // so there is no seam where they meet.
-                    g.DrawImage(Properties.Resources.lightGreyL, 0, Properties.Resources.lightGreyOL.Height, Properties.Resources.lightGreyL.Width, ClientRectangle.Height - Properties.Resources.lightGreyOL.Height - Properties.Resources.lightGreyUL.Height + 1);
-                    g.DrawImage(Properties.Resources.lightGreyR, ClientRectangle.Width - Properties.Resources.lightGreyR.Width - 2, Properties.Resources.lightGreyOR.Height, Properties.Resources.lightGreyR.Width, ClientRectangle.Height - Properties.Resources.lightGreyOR.Height - Properties.Resources.lightGreyUR.Height + 1);
-                    // The middle piece is not shortened by the 2 px offset, so it reaches 2 px
-                    // further right than the top and bottom edges. It is drawn last so it lies
-                    // over the inner side of the frame pieces.
-                    g.DrawImage(Properties.Resources.lightGreyM, Properties.Resources.lightGreyL.Width, Properties.Resources.lightGreyO.Height, ClientRectangle.Width - Properties.Resources.lightGreyOL.Width - Properties.Resources.lightGreyOR.Width, ClientRectangle.Height - Properties.Resources.lightGreyOR.Height - Properties.Resources.lightGreyUR.Height + 1);
+                        g.DrawImage(lightGreyOL, 0, 0);
+                        // Right-hand pieces are placed 2 px in from the client edge, and the top and
+                        // bottom edges are shortened by the same 2 px so that they meet the right
+                        // corners. All image styles share this offset.
+                        g.DrawImage(lightGreyOR, ClientRectangle.Width - lightGreyOR.Width - 2, 0);
+                        g.DrawImage(lightGreyUL, 0, ClientRectangle.Height - lightGreyUL.Height);
+                        g.DrawImage(lightGreyUR, ClientRectangle.Width - lightGreyOR.Width - 2, ClientRectangle.Height - lightGreyUL.Height);
+                        g.DrawImage(lightGreyO, lightGreyOL.Width, 0, ClientRectangle.Width - lightGreyOL.Width - lightGreyOR.Width - 2, lightGreyO.Height);
+                        g.DrawImage(lightGreyU, lightGreyUL.Width, ClientRectangle.Height - lightGreyU.Height, ClientRectangle.Width - lightGreyUL.Width - lightGreyUR.Width - 2, lightGreyU.Height);
+                        // The side edges are stretched 1 px taller than the gap between the corners,
+                        // so there is no seam where they meet.
+                        g.DrawImage(lightGreyL, 0, lightGreyOL.Height, lightGreyL.Width, ClientRectangle.Height - lightGreyOL.Height - lightGreyUL.Height + 1);
+                        g.DrawImage(lightGreyR, ClientRectangle.Width - lightGreyR.Width - 2, lightGreyOR.Height, lightGreyR.Width, ClientRectangle.Height - lightGreyOR.Height - lightGreyUR.Height + 1);
+                        // The middle piece is not shortened by the 2 px offset, so it reaches 2 px
+                        // further right than the top and bottom edges. It is drawn last so it lies
+                        // over the inner side of the frame pieces.
+                        g.DrawImage(lightGreyM, lightGreyL.Width, lightGreyO.Height, ClientRectangle.Width - lightGreyOL.Width - lightGreyOR.Width, ClientRectangle.Height - lightGreyOR.Height - lightGreyUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.DarkGrey:
-                    topBorderWidth = Properties.Resources.darkGreyO.Height;
-                    bottomBorderWidth = Properties.Resources.darkGreyU.Height;
-                    leftBorderWidth = Properties.Resources.darkGreyL.Width;
-                    rightBorderWidth = Properties.Resources.darkGreyR.Width;
+                    using (Bitmap darkGreyO = Properties.Resources.darkGreyO, darkGreyU = Properties.Resources.darkGreyU, darkGreyL = Properties.Resources.darkGreyL, darkGreyR = Properties.Resources.darkGreyR,
+                        darkGreyOL = Properties.Resources.darkGreyOL, darkGreyOR = Properties.Resources.darkGreyOR, darkGreyUL = Properties.Resources.darkGreyUL, darkGreyUR = Properties.Resources.darkGreyUR,
+                        darkGreyM = Properties.Resources.darkGreyM)
+                    {
+                        topBorderWidth = darkGreyO.Height;
+                        bottomBorderWidth = darkGreyU.Height;
+                        leftBorderWidth = darkGreyL.Width;
+                        rightBorderWidth = darkGreyR.Width;
 
-                    g.DrawImage(Properties.Resources.darkGreyOL, 0, 0);
-                    g.DrawImage(Properties.Resources.darkGreyOR, ClientRectangle.Width - Properties.Resources.darkGreyOR.Width - 2, 0);
-                    g.DrawImage(Properties.Resources.darkGreyUL, 0, ClientRectangle.Height - Properties.Resources.darkGreyUL.Height);
-                    g.DrawImage(Properties.Resources.darkGreyUR, ClientRectangle.Width - Properties.Resources.darkGreyOR.Width - 2, ClientRectangle.Height - Properties.Resources.darkGreyUL.Height);
-                    g.DrawImage(Properties.Resources.darkGreyO, Properties.Resources.darkGreyOL.Width, 0, ClientRectangle.Width - Properties.Resources.darkGreyOL.Width - Properties.Resources.darkGreyOR.Width - 2, Properties.Resources.darkGreyO.Height);
-                    g.DrawImage(Properties.Resources.darkGreyU, Properties.Resources.darkGreyUL.Width, ClientRectangle.Height - Properties.Resources.darkGreyU.Height, ClientRectangle.Width - Properties.Resources.darkGreyUL.Width - Properties.Resources.darkGreyUR.Width - 2, Properties.Resources.darkGreyU.Height);
-                    g.DrawImage(Properties.Resources.darkGreyL, 0, Properties.Resources.darkGreyOL.Height, Properties.Resources.darkGreyL.Width, ClientRectangle.Height - Properties.Resources.darkGreyOL.Height - Properties.Resources.darkGreyUL.Height + 1);
-                    g.DrawImage(Properties.Resources.darkGreyR, ClientRectangle.Width - Properties.Resources.darkGreyR.Width - 2, Properties.Resources.darkGreyOR.Height, Properties.Resources.darkGreyR.Width, ClientRectangle.Height - Properties.Resources.darkGreyOR.Height - Properties.Resources.darkGreyUR.Height + 1);
-                    g.DrawImage(Properties.Resources.darkGreyM, Properties.Resources.darkGreyL.Width, Properties.Resources.darkGreyO.Height, ClientRectangle.Width - Properties.Resources.darkGreyOL.Width - Properties.Resources.darkGreyOR.Width, ClientRectangle.Height - Properties.Resources.darkGreyOR.Height - Properties.Resources.darkGreyUR.Height + 1);
+                        g.DrawImage(darkGreyOL, 0, 0);
+                        g.DrawImage(darkGreyOR, ClientRectangle.Width - darkGreyOR.Width - 2, 0);
+                        g.DrawImage(darkGreyUL, 0, ClientRectangle.Height - darkGreyUL.Height);
+                        g.DrawImage(darkGreyUR, ClientRectangle.Width - darkGreyOR.Width - 2, ClientRectangle.Height - darkGreyUL.Height);
+                        g.DrawImage(darkGreyO, darkGreyOL.Width, 0, ClientRectangle.Width - darkGreyOL.Width - darkGreyOR.Width - 2, darkGreyO.Height);
+                        g.DrawImage(darkGreyU, darkGreyUL.Width, ClientRectangle.Height - darkGreyU.Height, ClientRectangle.Width - darkGreyUL.Width - darkGreyUR.Width - 2, darkGreyU.Height);
+                        g.DrawImage(darkGreyL, 0, darkGreyOL.Height, darkGreyL.Width, ClientRectangle.Height - darkGreyOL.Height - darkGreyUL.Height + 1);
+                        g.DrawImage(darkGreyR, ClientRectangle.Width - darkGreyR.Width - 2, darkGreyOR.Height, darkGreyR.Width, ClientRectangle.Height - darkGreyOR.Height - darkGreyUR.Height + 1);
+                        g.DrawImage(darkGreyM, darkGreyL.Width, darkGreyO.Height, ClientRectangle.Width - darkGreyOL.Width - darkGreyOR.Width, ClientRectangle.Height - darkGreyOR.Height - darkGreyUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.White:
-                    topBorderWidth = Properties.Resources.whiteO.Height;
-                    bottomBorderWidth = Properties.Resources.whiteU.Height;
-                    leftBorderWidth = Properties.Resources.whiteL.Width;
-                    rightBorderWidth = Properties.Resources.whiteR.Width;
+                    using (Bitmap whiteO = Properties.Resources.whiteO, whiteU = Properties.Resources.whiteU, whiteL = Properties.Resources.whiteL, whiteR = Properties.Resources.whiteR,
+                        whiteOL = Properties.Resources.whiteOL, whiteOR = Properties.Resources.whiteOR, whiteUL = Properties.Resources.whiteUL, whiteUR = Properties.Resources.whiteUR,
+                        whiteM = Properties.Resources.whiteM)
+                    {
+                        topBorderWidth = whiteO.Height;
+                        bottomBorderWidth = whiteU.Height;
+                        leftBorderWidth = whiteL.Width;
+                        rightBorderWidth = whiteR.Width;
 
-                    g.DrawImage(Properties.Resources.whiteOL, 0, 0);
-                    g.DrawImage(Properties.Resources.whiteOR, ClientRectangle.Width - Properties.Resources.whiteOR.Width - 2, 0);
-                    g.DrawImage(Properties.Resources.whiteUL, 0, ClientRectangle.Height - Properties.Resources.whiteUL.Height);
-                    g.DrawImage(Properties.Resources.whiteUR, ClientRectangle.Width - Properties.Resources.whiteOR.Width - 2, ClientRectangle.Height - Properties.Resources.whiteUL.Height);
-                    g.DrawImage(Properties.Resources.whiteO, Properties.Resources.whiteOL.Width, 0, ClientRectangle.Width - Properties.Resources.whiteOL.Width - Properties.Resources.whiteOR.Width - 2, Properties.Resources.whiteO.Height);
-                    g.DrawImage(Properties.Resources.whiteU, Properties.Resources.whiteUL.Width, ClientRectangle.Height - Properties.Resources.whiteU.Height, ClientRectangle.Width - Properties.Resources.whiteUL.Width - Properties.Resources.whiteUR.Width - 2, Properties.Resources.whiteU.Height);
-                    g.DrawImage(Properties.Resources.whiteL, 0, Properties.Resources.whiteOL.Height, Properties.Resources.whiteL.Width, ClientRectangle.Height - Properties.Resources.whiteOL.Height - Properties.Resources.whiteUL.Height + 1);
-                    g.DrawImage(Properties.Resources.whiteR, ClientRectangle.Width - Properties.Resources.whiteR.Width - 2, Properties.Resources.whiteOR.Height, Properties.Resources.whiteR.Width, ClientRectangle.Height - Properties.Resources.whiteOR.Height - Properties.Resources.whiteUR.Height + 1);
-                    g.DrawImage(Properties.Resources.whiteM, Properties.Resources.whiteL.Width, Properties.Resources.whiteO.Height, ClientRectangle.Width - Properties.Resources.whiteOL.Width - Properties.Resources.whiteOR.Width, ClientRectangle.Height - Properties.Resources.whiteOR.Height - Properties.Resources.whiteUR.Height + 1);
+                        g.DrawImage(whiteOL, 0, 0);
+                        g.DrawImage(whiteOR, ClientRectangle.Width - whiteOR.Width - 2, 0);
+                        g.DrawImage(whiteUL, 0, ClientRectangle.Height - whiteUL.Height);
+                        g.DrawImage(whiteUR, ClientRectangle.Width - whiteOR.Width - 2, ClientRectangle.Height - whiteUL.Height);
+                        g.DrawImage(whiteO, whiteOL.Width, 0, ClientRectangle.Width - whiteOL.Width - whiteOR.Width - 2, whiteO.Height);
+                        g.DrawImage(whiteU, whiteUL.Width, ClientRectangle.Height - whiteU.Height, ClientRectangle.Width - whiteUL.Width - whiteUR.Width - 2, whiteU.Height);
+                        g.DrawImage(whiteL, 0, whiteOL.Height, whiteL.Width, ClientRectangle.Height - whiteOL.Height - whiteUL.Height + 1);
+                        g.DrawImage(whiteR, ClientRectangle.Width - whiteR.Width - 2, whiteOR.Height, whiteR.Width, ClientRectangle.Height - whiteOR.Height - whiteUR.Height + 1);
+                        g.DrawImage(whiteM, whiteL.Width, whiteO.Height, ClientRectangle.Width - whiteOL.Width - whiteOR.Width, ClientRectangle.Height - whiteOR.Height - whiteUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.Red:
-                    topBorderWidth = Properties.Resources.redO.Height;
-                    bottomBorderWidth = Properties.Resources.redU.Height;
-                    leftBorderWidth = Properties.Resources.redL.Width;
-                    rightBorderWidth = Properties.Resources.redR.Width;
+                    using (Bitmap redO = Properties.Resources.redO, redU = Properties.Resources.redU, redL = Properties.Resources.redL, redR = Properties.Resources.redR,
+                        redOL = Properties.Resources.redOL, redOR = Properties.Resources.redOR, redUL = Properties.Resources.redUL, redUR = Properties.Resources.redUR,
+                        redM = Properties.Resources.redM)
+                    {
+                        topBorderWidth = redO.Height;
+                        bottomBorderWidth = redU.Height;
+                        leftBorderWidth = redL.Width;
+                        rightBorderWidth = redR.Width;
 
-                    g.DrawImage(Properties.Resources.redOL, 0, 0);
-                    g.DrawImage(Properties.Resources.redOR, ClientRectangle.Width - Properties.Resources.redOR.Width - 2, 0);
-                    g.DrawImage(Properties.Resources.redUL, 0, ClientRectangle.Height - Properties.Resources.redUL.Height);
-                    g.DrawImage(Properties.Resources.redUR, ClientRectangle.Width - Properties.Resources.redOR.Width - 2, ClientRectangle.Height - Properties.Resources.redUL.Height);
-                    g.DrawImage(Properties.Resources.redO, Properties.Resources.redOL.Width, 0, ClientRectangle.Width - Properties.Resources.redOL.Width - Properties.Resources.redOR.Width - 2, Properties.Resources.redO.Height);
-                    g.DrawImage(Properties.Resources.redU, Properties.Resources.redUL.Width, ClientRectangle.Height - Properties.Resources.redU.Height, ClientRectangle.Width - Properties.Resources.redUL.Width - Properties.Resources.redUR.Width - 2, Properties.Resources.redU.Height);
-                    g.DrawImage(Properties.Resources.redL, 0, Properties.Resources.redOL.Height, Properties.Resources.redL.Width, ClientRectangle.Height - Properties.Resources.redOL.Height - Properties.Resources.redUL.Height + 1);
-                    g.DrawImage(Properties.Resources.redR, ClientRectangle.Width - Properties.Resources.redR.Width - 2, Properties.Resources.redOR.Height, Properties.Resources.redR.Width, ClientRectangle.Height - Properties.Resources.redOR.Height - Properties.Resources.redUR.Height + 1);
-                    g.DrawImage(Properties.Resources.redM, Properties.Resources.redL.Width, Properties.Resources.redO.Height, ClientRectangle.Width - Properties.Resources.redOL.Width - Properties.Resources.redOR.Width, ClientRectangle.Height - Properties.Resources.redOR.Height - Properties.Resources.redUR.Height + 1);
+                        g.DrawImage(redOL, 0, 0);
+                        g.DrawImage(redOR, ClientRectangle.Width - redOR.Width - 2, 0);
+                        g.DrawImage(redUL, 0, ClientRectangle.Height - redUL.Height);
+                        g.DrawImage(redUR, ClientRectangle.Width - redOR.Width - 2, ClientRectangle.Height - redUL.Height);
+                        g.DrawImage(redO, redOL.Width, 0, ClientRectangle.Width - redOL.Width - redOR.Width - 2, redO.Height);
+                        g.DrawImage(redU, redUL.Width, ClientRectangle.Height - redU.Height, ClientRectangle.Width - redUL.Width - redUR.Width - 2, redU.Height);
+                        g.DrawImage(redL, 0, redOL.Height, redL.Width, ClientRectangle.Height - redOL.Height - redUL.Height + 1);
+                        g.DrawImage(redR, ClientRectangle.Width - redR.Width - 2, redOR.Height, redR.Width, ClientRectangle.Height - redOR.Height - redUR.Height + 1);
+                        g.DrawImage(redM, redL.Width, redO.Height, ClientRectangle.Width - redOL.Width - redOR.Width, ClientRectangle.Height - redOR.Height - redUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.Inset:
-                    topBorderWidth = Properties.Resources.insetO.Height;
-                    bottomBorderWidth = Properties.Resources.insetU.Height;
-                    leftBorderWidth = Properties.Resources.insetL.Width;
-                    rightBorderWidth = Properties.Resources.insetR.Width;
+                    using (Bitmap insetO = Properties.Resources.insetO, insetU = Properties.Resources.insetU, insetL = Properties.Resources.insetL, insetR = Properties.Resources.insetR,
+                        insetOL = Properties.Resources.insetOL, insetOR = Properties.Resources.insetOR, insetUL = Properties.Resources.insetUL, insetUR = Properties.Resources.insetUR,
+                        insetM = Properties.Resources.insetM)
+                    {
+                        topBorderWidth = insetO.Height;
+                        bottomBorderWidth = insetU.Height;
+                        leftBorderWidth = insetL.Width;
+                        rightBorderWidth = insetR.Width;
 
-                    g.DrawImage(Properties.Resources.insetOL, 0, 0);
-                    g.DrawImage(Properties.Resources.insetOR, ClientRectangle.Width - Properties.Resources.insetOR.Width - 2, 0);
-                    g.DrawImage(Properties.Resources.insetUL, 0, ClientRectangle.Height - Properties.Resources.insetUL.Height);
-                    g.DrawImage(Properties.Resources.insetUR, ClientRectangle.Width - Properties.Resources.insetOR.Width - 2, ClientRectangle.Height - Properties.Resources.insetUL.Height);
-                    g.DrawImage(Properties.Resources.insetO, Properties.Resources.insetOL.Width, 0, ClientRectangle.Width - Properties.Resources.insetOL.Width - Properties.Resources.insetOR.Width - 2, Properties.Resources.insetO.Height);
-                    g.DrawImage(Properties.Resources.insetU, Properties.Resources.insetUL.Width, ClientRectangle.Height - Properties.Resources.insetU.Height, ClientRectangle.Width - Properties.Resources.insetUL.Width - Properties.Resources.insetUR.Width - 2, Properties.Resources.insetU.Height);
-                    g.DrawImage(Properties.Resources.insetL, 0, Properties.Resources.insetOL.Height, Properties.Resources.insetL.Width, ClientRectangle.Height - Properties.Resources.insetOL.Height - Properties.Resources.insetUL.Height + 1);
-                    g.DrawImage(Properties.Resources.insetR, ClientRectangle.Width - Properties.Resources.insetR.Width - 2, Properties.Resources.insetOR.Height, Properties.Resources.insetR.Width, ClientRectangle.Height - Properties.Resources.insetOR.Height - Properties.Resources.insetUR.Height + 1);
-                    g.DrawImage(Properties.Resources.insetM, Properties.Resources.insetL.Width, Properties.Resources.insetO.Height, ClientRectangle.Width - Properties.Resources.insetOL.Width - Properties.Resources.insetOR.Width, ClientRectangle.Height - Properties.Resources.insetOR.Height - Properties.Resources.insetUR.Height + 1);
+                        g.DrawImage(insetOL, 0, 0);
+                        g.DrawImage(insetOR, ClientRectangle.Width - insetOR.Width - 2, 0);
+                        g.DrawImage(insetUL, 0, ClientRectangle.Height - insetUL.Height);
+                        g.DrawImage(insetUR, ClientRectangle.Width - insetOR.Width - 2, ClientRectangle.Height - insetUL.Height);
+                        g.DrawImage(insetO, insetOL.Width, 0, ClientRectangle.Width - insetOL.Width - insetOR.Width - 2, insetO.Height);
+                        g.DrawImage(insetU, insetUL.Width, ClientRectangle.Height - insetU.Height, ClientRectangle.Width - insetUL.Width - insetUR.Width - 2, insetU.Height);
+                        g.DrawImage(insetL, 0, insetOL.Height, insetL.Width, ClientRectangle.Height - insetOL.Height - insetUL.Height + 1);
+                        g.DrawImage(insetR, ClientRectangle.Width - insetR.Width - 2, insetOR.Height, insetR.Width, ClientRectangle.Height - insetOR.Height - insetUR.Height + 1);
+                        g.DrawImage(insetM, insetL.Width, insetO.Height, ClientRectangle.Width - insetOL.Width - insetOR.Width, ClientRectangle.Height - insetOR.Height - insetUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.GreenInset:
-                    topBorderWidth = Properties.Resources.greenInsetO.Height;
-                    bottomBorderWidth = Properties.Resources.greenInsetU.Height;
-                    leftBorderWidth = Properties.Resources.greenInsetL.Width;
-                    rightBorderWidth = Properties.Resources.greenInsetR.Width;
+                    using (Bitmap greenInsetO = Properties.Resources.greenInsetO, greenInsetU = Properties.Resources.greenInsetU, greenInsetL = Properties.Resources.greenInsetL, greenInsetR = Properties.Resources.greenInsetR,
+                        greenInsetOL = Properties.Resources.greenInsetOL, greenInsetOR = Properties.Resources.greenInsetOR, greenInsetUL = Properties.Resources.greenInsetUL, greenInsetUR = Properties.Resources.greenInsetUR,
+                        greenInsetM = Properties.Resources.greenInsetM)
+                    {
+                        topBorderWidth = greenInsetO.Height;
+                        bottomBorderWidth = greenInsetU.Height;
+                        leftBorderWidth = greenInsetL.Width;
+                        rightBorderWidth = greenInsetR.Width;
 
-                    g.DrawImage(Properties.Resources.greenInsetOL, 0, 0);
-                    g.DrawImage(Properties.Resources.greenInsetOR, ClientRectangle.Width - Properties.Resources.greenInsetOR.Width - 2, 0);
-                    g.DrawImage(Properties.Resources.greenInsetUL, 0, ClientRectangle.Height - Properties.Resources.greenInsetUL.Height);
-                    g.DrawImage(Properties.Resources.greenInsetUR, ClientRectangle.Width - Properties.Resources.greenInsetOR.Width - 2, ClientRectangle.Height - Properties.Resources.greenInsetUL.Height);
-                    g.DrawImage(Properties.Resources.greenInsetO, Properties.Resources.greenInsetOL.Width, 0, ClientRectangle.Width - Properties.Resources.greenInsetOL.Width - Properties.Resources.greenInsetOR.Width - 2, Properties.Resources.greenInsetO.Height);
-                    g.DrawImage(Properties.Resources.greenInsetU, Properties.Resources.greenInsetUL.Width, ClientRectangle.Height - Properties.Resources.greenInsetU.Height, ClientRectangle.Width - Properties.Resources.greenInsetUL.Width - Properties.Resources.greenInsetUR.Width - 2, Properties.Resources.greenInsetU.Height);
-                    g.DrawImage(Properties.Resources.greenInsetL, 0, Properties.Resources.greenInsetOL.Height, Properties.Resources.greenInsetL.Width, ClientRectangle.Height - Properties.Resources.greenInsetOL.Height - Properties.Resources.greenInsetUL.Height + 1);
-                    g.DrawImage(Properties.Resources.greenInsetR, ClientRectangle.Width - Properties.Resources.greenInsetR.Width - 2, Properties.Resources.greenInsetOR.Height, Properties.Resources.greenInsetR.Width, ClientRectangle.Height - Properties.Resources.greenInsetOR.Height - Properties.Resources.greenInsetUR.Height + 1);
-                    g.DrawImage(Properties.Resources.greenInsetM, Properties.Resources.greenInsetL.Width, Properties.Resources.greenInsetO.Height, ClientRectangle.Width - Properties.Resources.greenInsetOL.Width - Properties.Resources.greenInsetOR.Width, ClientRectangle.Height - Properties.Resources.greenInsetOR.Height - Properties.Resources.greenInsetUR.Height + 1);
+                        g.DrawImage(greenInsetOL, 0, 0);
+                        g.DrawImage(greenInsetOR, ClientRectangle.Width - greenInsetOR.Width - 2, 0);
+                        g.DrawImage(greenInsetUL, 0, ClientRectangle.Height - greenInsetUL.Height);
+                        g.DrawImage(greenInsetUR, ClientRectangle.Width - greenInsetOR.Width - 2, ClientRectangle.Height - greenInsetUL.Height);
+                        g.DrawImage(greenInsetO, greenInsetOL.Width, 0, ClientRectangle.Width - greenInsetOL.Width - greenInsetOR.Width - 2, greenInsetO.Height);
+                        g.DrawImage(greenInsetU, greenInsetUL.Width, ClientRectangle.Height - greenInsetU.Height, ClientRectangle.Width - greenInsetUL.Width - greenInsetUR.Width - 2, greenInsetU.Height);
+                        g.DrawImage(greenInsetL, 0, greenInsetOL.Height, greenInsetL.Width, ClientRectangle.Height - greenInsetOL.Height - greenInsetUL.Height + 1);
+                        g.DrawImage(greenInsetR, ClientRectangle.Width - greenInsetR.Width - 2, greenInsetOR.Height, greenInsetR.Width, ClientRectangle.Height - greenInsetOR.Height - greenInsetUR.Height + 1);
+                        g.DrawImage(greenInsetM, greenInsetL.Width, greenInsetO.Height, ClientRectangle.Width - greenInsetOL.Width - greenInsetOR.Width, ClientRectangle.Height - greenInsetOR.Height - greenInsetUR.Height + 1);
+                    }
                     break;
                 case UIColorStyle.Blue:
 

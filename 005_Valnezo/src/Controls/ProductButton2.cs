@@ -47,127 +47,157 @@ namespace Valnezo.Controls
             {
                 case UIColorStyle.LightGrey:
                     {
-                        // Border widths are taken from the current style's edge images on every
-                        // paint, so they hold the field defaults of 12 until the first paint.
-                        topBorderWidth = Resources.lightGreyO.Height;
-                        bottomBorderWidth = Resources.lightGreyU.Height;
-                        leftBorderWidth = Resources.lightGreyL.Width;
-                        rightBorderWidth = Resources.lightGreyR.Width;
-                        g.DrawImage(Resources.lightGreyOL, 0, 0);
-                        // The right column is placed 2 pixels in from the right edge. For example,
-                        // at the designer width of 321 with a 12-pixel-wide corner, x = 321 - 12 -
-                        // 2 = 307.
-                        g.DrawImage(Resources.lightGreyOR, ClientRectangle.Width - Resources.lightGreyOR.Width - 2, 0);
-                        g.DrawImage(Resources.lightGreyUL, 0, ClientRectangle.Height - Resources.lightGreyUL.Height);
-                        g.DrawImage(Resources.lightGreyUR, ClientRectangle.Width - Resources.lightGreyOR.Width - 2, ClientRectangle.Height - Resources.lightGreyUL.Height);
-                        // The top edge spans the gap between the two top corners, less the same
-                        // 2-pixel right inset, so it ends exactly where the right corner begins.
-                        g.DrawImage(Resources.lightGreyO, Resources.lightGreyOL.Width, 0, ClientRectangle.Width - Resources.lightGreyOL.Width - Resources.lightGreyOR.Width - 2, Resources.lightGreyO.Height);
-                        g.DrawImage(Resources.lightGreyU, Resources.lightGreyUL.Width, ClientRectangle.Height - Resources.lightGreyU.Height, ClientRectangle.Width - Resources.lightGreyUL.Width - Resources.lightGreyUR.Width - 2, Resources.lightGreyU.Height);
-                        // The +1 stretches the side edges one pixel further, so they overlap the
-                        // bottom corner and no gap row appears after rounding.
-                        g.DrawImage(Resources.lightGreyL, 0, Resources.lightGreyOL.Height, Resources.lightGreyL.Width, ClientRectangle.Height - Resources.lightGreyOL.Height - Resources.lightGreyUL.Height + 1);
-                        g.DrawImage(Resources.lightGreyR, ClientRectangle.Width - Resources.lightGreyR.Width - 2, Resources.lightGreyOR.Height, Resources.lightGreyR.Width, ClientRectangle.Height - Resources.lightGreyOR.Height - Resources.lightGreyUR.Height + 1);
-                        // The middle is drawn last, so it covers the inner area between all four
-                        // edges. Its width leaves out the 2-pixel inset, so it reaches one column
-                        // further right.
-                        g.DrawImage(Resources.lightGreyM, Resources.lightGreyL.Width, Resources.lightGreyO.Height, ClientRectangle.Width - Resources.lightGreyOL.Width - Resources.lightGreyOR.Width, ClientRectangle.Height - Resources.lightGreyOR.Height - Resources.lightGreyUR.Height + 1);
+                        using (Bitmap lightGreyO = Resources.lightGreyO, lightGreyU = Resources.lightGreyU, lightGreyL = Resources.lightGreyL, lightGreyR = Resources.lightGreyR,
+                            lightGreyOL = Resources.lightGreyOL, lightGreyOR = Resources.lightGreyOR, lightGreyUL = Resources.lightGreyUL, lightGreyUR = Resources.lightGreyUR,
+                            lightGreyM = Resources.lightGreyM)
+                        {
+                            // Border widths are taken from the current style's edge images on every
+                            // paint, so they hold the field defaults of 12 until the first paint.
+                            topBorderWidth = lightGreyO.Height;
+                            bottomBorderWidth = lightGreyU.Height;
+                            leftBorderWidth = lightGreyL.Width;
+                            rightBorderWidth = lightGreyR.Width;
+                            g.DrawImage(lightGreyOL, 0, 0);
+                            // The right column is placed 2 pixels in from the right edge. For example,
+                            // at the designer width of 321 with a 12-pixel-wide corner, x = 321 - 12 -
+                            // 2 = 307.
+                            g.DrawImage(lightGreyOR, ClientRectangle.Width - lightGreyOR.Width - 2, 0);
+                            g.DrawImage(lightGreyUL, 0, ClientRectangle.Height - lightGreyUL.Height);
+                            g.DrawImage(lightGreyUR, ClientRectangle.Width - lightGreyOR.Width - 2, ClientRectangle.Height - lightGreyUL.Height);
+                            // The top edge spans the gap between the two top corners, less the same
+                            // 2-pixel right inset, so it ends exactly where the right corner begins.
+                            g.DrawImage(lightGreyO, lightGreyOL.Width, 0, ClientRectangle.Width - lightGreyOL.Width - lightGreyOR.Width - 2, lightGreyO.Height);
+                            g.DrawImage(lightGreyU, lightGreyUL.Width, ClientRectangle.Height - lightGreyU.Height, ClientRectangle.Width - lightGreyUL.Width - lightGreyUR.Width - 2, lightGreyU.Height);
+                            // The +1 stretches the side edges one pixel further, so they overlap the
+                            // bottom corner and no gap row appears after rounding.
+                            g.DrawImage(lightGreyL, 0, lightGreyOL.Height, lightGreyL.Width, ClientRectangle.Height - lightGreyOL.Height - lightGreyUL.Height + 1);
+                            g.DrawImage(lightGreyR, ClientRectangle.Width - lightGreyR.Width - 2, lightGreyOR.Height, lightGreyR.Width, ClientRectangle.Height - lightGreyOR.Height - lightGreyUR.Height + 1);
+                            // The middle is drawn last, so it covers the inner area between all four
+                            // edges. Its width leaves out the 2-pixel inset, so it reaches one column
+                            // further right.
+                            g.DrawImage(lightGreyM, lightGreyL.Width, lightGreyO.Height, ClientRectangle.Width - lightGreyOL.Width - lightGreyOR.Width, ClientRectangle.Height - lightGreyOR.Height - lightGreyUR.Height + 1);
 
 
+                        }
                         break;
                     }
                 case UIColorStyle.DarkGrey:
                     {
-                        // DarkGrey uses the same nine-part layout and offsets as LightGrey, with
-                        // the dark image set.
-                        topBorderWidth = Resources.darkGreyO.Height;
-                        bottomBorderWidth = Resources.darkGreyU.Height;
-                        leftBorderWidth = Resources.darkGreyL.Width;
-                        rightBorderWidth = Resources.darkGreyR.Width;
-                        g.DrawImage(Resources.darkGreyOL, 0, 0);
-                        g.DrawImage(Resources.darkGreyOR, ClientRectangle.Width - Resources.darkGreyOR.Width - 2, 0);
-                        g.DrawImage(Resources.darkGreyUL, 0, ClientRectangle.Height - Resources.darkGreyUL.Height);
-                        g.DrawImage(Resources.darkGreyUR, ClientRectangle.Width - Resources.darkGreyOR.Width - 2, ClientRectangle.Height - Resources.darkGreyUL.Height);
-                        g.DrawImage(Resources.darkGreyO, Resources.darkGreyOL.Width, 0, ClientRectangle.Width - Resources.darkGreyOL.Width - Resources.darkGreyOR.Width - 2, Resources.darkGreyO.Height);
-                        g.DrawImage(Resources.darkGreyU, Resources.darkGreyUL.Width, ClientRectangle.Height - Resources.darkGreyU.Height, ClientRectangle.Width - Resources.darkGreyUL.Width - Resources.darkGreyUR.Width - 2, Resources.darkGreyU.Height);
-                        g.DrawImage(Resources.darkGreyL, 0, Resources.darkGreyOL.Height, Resources.darkGreyL.Width, ClientRectangle.Height - Resources.darkGreyOL.Height - Resources.darkGreyUL.Height + 1);
-                        g.DrawImage(Resources.darkGreyR, ClientRectangle.Width - Resources.darkGreyR.Width - 2, Resources.darkGreyOR.Height, Resources.darkGreyR.Width, ClientRectangle.Height - Resources.darkGreyOR.Height - Resources.darkGreyUR.Height + 1);
-                        g.DrawImage(Resources.darkGreyM, Resources.darkGreyL.Width, Resources.darkGreyO.Height, ClientRectangle.Width - Resources.darkGreyOL.Width - Resources.darkGreyOR.Width, ClientRectangle.Height - Resources.darkGreyOR.Height - Resources.darkGreyUR.Height + 1);
+                        using (Bitmap darkGreyO = Resources.darkGreyO, darkGreyU = Resources.darkGreyU, darkGreyL = Resources.darkGreyL, darkGreyR = Resources.darkGreyR,
+                            darkGreyOL = Resources.darkGreyOL, darkGreyOR = Resources.darkGreyOR, darkGreyUL = Resources.darkGreyUL, darkGreyUR = Resources.darkGreyUR,
+                            darkGreyM = Resources.darkGreyM)
+                        {
+                            // DarkGrey uses the same nine-part layout and offsets as LightGrey, with
+                            // the dark image set.
+                            topBorderWidth = darkGreyO.Height;
+                            bottomBorderWidth = darkGreyU.Height;
+                            leftBorderWidth = darkGreyL.Width;
+                            rightBorderWidth = darkGreyR.Width;
+                            g.DrawImage(darkGreyOL, 0, 0);
+                            g.DrawImage(darkGreyOR, ClientRectangle.Width - darkGreyOR.Width - 2, 0);
+                            g.DrawImage(darkGreyUL, 0, ClientRectangle.Height - darkGreyUL.Height);
+                            g.DrawImage(darkGreyUR, ClientRectangle.Width - darkGreyOR.Width - 2, ClientRectangle.Height - darkGreyUL.Height);
+                            g.DrawImage(darkGreyO, darkGreyOL.Width, 0, ClientRectangle.Width - darkGreyOL.Width - darkGreyOR.Width - 2, darkGreyO.Height);
+                            g.DrawImage(darkGreyU, darkGreyUL.Width, ClientRectangle.Height - darkGreyU.Height, ClientRectangle.Width - darkGreyUL.Width - darkGreyUR.Width - 2, darkGreyU.Height);
+                            g.DrawImage(darkGreyL, 0, darkGreyOL.Height, darkGreyL.Width, ClientRectangle.Height - darkGreyOL.Height - darkGreyUL.Height + 1);
+                            g.DrawImage(darkGreyR, ClientRectangle.Width - darkGreyR.Width - 2, darkGreyOR.Height, darkGreyR.Width, ClientRectangle.Height - darkGreyOR.Height - darkGreyUR.Height + 1);
+                            g.DrawImage(darkGreyM, darkGreyL.Width, darkGreyO.Height, ClientRectangle.Width - darkGreyOL.Width - darkGreyOR.Width, ClientRectangle.Height - darkGreyOR.Height - darkGreyUR.Height + 1);
+                        }
                         break;
                     }
                 case UIColorStyle.White:
                     {
-                        // White uses the same nine-part layout and offsets, with the white image
-                        // set.
-                        topBorderWidth = Resources.whiteO.Height;
-                        bottomBorderWidth = Resources.whiteU.Height;
-                        leftBorderWidth = Resources.whiteL.Width;
-                        rightBorderWidth = Resources.whiteR.Width;
-                        g.DrawImage(Resources.whiteOL, 0, 0);
-                        g.DrawImage(Resources.whiteOR, ClientRectangle.Width - Resources.whiteOR.Width - 2, 0);
-                        g.DrawImage(Resources.whiteUL, 0, ClientRectangle.Height - Resources.whiteUL.Height);
-                        g.DrawImage(Resources.whiteUR, ClientRectangle.Width - Resources.whiteOR.Width - 2, ClientRectangle.Height - Resources.whiteUL.Height);
-                        g.DrawImage(Resources.whiteO, Resources.whiteOL.Width, 0, ClientRectangle.Width - Resources.whiteOL.Width - Resources.whiteOR.Width - 2, Resources.whiteO.Height);
-                        g.DrawImage(Resources.whiteU, Resources.whiteUL.Width, ClientRectangle.Height - Resources.whiteU.Height, ClientRectangle.Width - Resources.whiteUL.Width - Resources.whiteUR.Width - 2, Resources.whiteU.Height);
-                        g.DrawImage(Resources.whiteL, 0, Resources.whiteOL.Height, Resources.whiteL.Width, ClientRectangle.Height - Resources.whiteOL.Height - Resources.whiteUL.Height + 1);
-                        g.DrawImage(Resources.whiteR, ClientRectangle.Width - Resources.whiteR.Width - 2, Resources.whiteOR.Height, Resources.whiteR.Width, ClientRectangle.Height - Resources.whiteOR.Height - Resources.whiteUR.Height + 1);
-                        g.DrawImage(Resources.whiteM, Resources.whiteL.Width, Resources.whiteO.Height, ClientRectangle.Width - Resources.whiteOL.Width - Resources.whiteOR.Width, ClientRectangle.Height - Resources.whiteOR.Height - Resources.whiteUR.Height + 1);
+                        using (Bitmap whiteO = Resources.whiteO, whiteU = Resources.whiteU, whiteL = Resources.whiteL, whiteR = Resources.whiteR,
+                            whiteOL = Resources.whiteOL, whiteOR = Resources.whiteOR, whiteUL = Resources.whiteUL, whiteUR = Resources.whiteUR,
+                            whiteM = Resources.whiteM)
+                        {
+                            // White uses the same nine-part layout and offsets, with the white image
+                            // set.
+                            topBorderWidth = whiteO.Height;
+                            bottomBorderWidth = whiteU.Height;
+                            leftBorderWidth = whiteL.Width;
+                            rightBorderWidth = whiteR.Width;
+                            g.DrawImage(whiteOL, 0, 0);
+                            g.DrawImage(whiteOR, ClientRectangle.Width - whiteOR.Width - 2, 0);
+                            g.DrawImage(whiteUL, 0, ClientRectangle.Height - whiteUL.Height);
+                            g.DrawImage(whiteUR, ClientRectangle.Width - whiteOR.Width - 2, ClientRectangle.Height - whiteUL.Height);
+                            g.DrawImage(whiteO, whiteOL.Width, 0, ClientRectangle.Width - whiteOL.Width - whiteOR.Width - 2, whiteO.Height);
+                            g.DrawImage(whiteU, whiteUL.Width, ClientRectangle.Height - whiteU.Height, ClientRectangle.Width - whiteUL.Width - whiteUR.Width - 2, whiteU.Height);
+                            g.DrawImage(whiteL, 0, whiteOL.Height, whiteL.Width, ClientRectangle.Height - whiteOL.Height - whiteUL.Height + 1);
+                            g.DrawImage(whiteR, ClientRectangle.Width - whiteR.Width - 2, whiteOR.Height, whiteR.Width, ClientRectangle.Height - whiteOR.Height - whiteUR.Height + 1);
+                            g.DrawImage(whiteM, whiteL.Width, whiteO.Height, ClientRectangle.Width - whiteOL.Width - whiteOR.Width, ClientRectangle.Height - whiteOR.Height - whiteUR.Height + 1);
+                        }
                         break;
                     }
                 case UIColorStyle.Red:
                     {
-                        // Red uses the same nine-part layout and offsets, with the red image set.
-                        topBorderWidth = Resources.redO.Height;
-                        bottomBorderWidth = Resources.redU.Height;
-                        leftBorderWidth = Resources.redL.Width;
-                        rightBorderWidth = Resources.redR.Width;
-                        g.DrawImage(Resources.redOL, 0, 0);
-                        g.DrawImage(Resources.redOR, ClientRectangle.Width - Resources.redOR.Width - 2, 0);
-                        g.DrawImage(Resources.redUL, 0, ClientRectangle.Height - Resources.redUL.Height);
-                        g.DrawImage(Resources.redUR, ClientRectangle.Width - Resources.redOR.Width - 2, ClientRectangle.Height - Resources.redUL.Height);
-                        g.DrawImage(Resources.redO, Resources.redOL.Width, 0, ClientRectangle.Width - Resources.redOL.Width - Resources.redOR.Width - 2, Resources.redO.Height);
-                        g.DrawImage(Resources.redU, Resources.redUL.Width, ClientRectangle.Height - Resources.redU.Height, ClientRectangle.Width - Resources.redUL.Width - Resources.redUR.Width - 2, Resources.redU.Height);
-                        g.DrawImage(Resources.redL, 0, Resources.redOL.Height, Resources.redL.Width, ClientRectangle.Height - Resources.redOL.Height - Resources.redUL.Height + 1);
-                        g.DrawImage(Resources.redR, ClientRectangle.Width - Resources.redR.Width - 2, Resources.redOR.Height, Resources.redR.Width, ClientRectangle.Height - Resources.redOR.Height - Resources.redUR.Height + 1);
-                        g.DrawImage(Resources.redM, Resources.redL.Width, Resources.redO.Height, ClientRectangle.Width - Resources.redOL.Width - Resources.redOR.Width, ClientRectangle.Height - Resources.redOR.Height - Resources.redUR.Height + 1);
+                        using (Bitmap redO = Resources.redO, redU = Resources.redU, redL = Resources.redL, redR = Resources.redR,
+                            redOL = Resources.redOL, redOR = Resources.redOR, redUL = Resources.redUL, redUR = Resources.redUR,
+                            redM = Resources.redM)
+                        {
+                            // Red uses the same nine-part layout and offsets, with the red image set.
+                            topBorderWidth = redO.Height;
+                            bottomBorderWidth = redU.Height;
+                            leftBorderWidth = redL.Width;
+                            rightBorderWidth = redR.Width;
+                            g.DrawImage(redOL, 0, 0);
+                            g.DrawImage(redOR, ClientRectangle.Width - redOR.Width - 2, 0);
+                            g.DrawImage(redUL, 0, ClientRectangle.Height - redUL.Height);
+                            g.DrawImage(redUR, ClientRectangle.Width - redOR.Width - 2, ClientRectangle.Height - redUL.Height);
+                            g.DrawImage(redO, redOL.Width, 0, ClientRectangle.Width - redOL.Width - redOR.Width - 2, redO.Height);
+                            g.DrawImage(redU, redUL.Width, ClientRectangle.Height - redU.Height, ClientRectangle.Width - redUL.Width - redUR.Width - 2, redU.Height);
+                            g.DrawImage(redL, 0, redOL.Height, redL.Width, ClientRectangle.Height - redOL.Height - redUL.Height + 1);
+                            g.DrawImage(redR, ClientRectangle.Width - redR.Width - 2, redOR.Height, redR.Width, ClientRectangle.Height - redOR.Height - redUR.Height + 1);
+                            g.DrawImage(redM, redL.Width, redO.Height, ClientRectangle.Width - redOL.Width - redOR.Width, ClientRectangle.Height - redOR.Height - redUR.Height + 1);
+                        }
                         break;
                     }
                 case UIColorStyle.Inset:
                     {
-                        // Inset uses the same nine-part layout and offsets, with the inset image
-                        // set.
-                        topBorderWidth = Resources.insetO.Height;
-                        bottomBorderWidth = Resources.insetU.Height;
-                        leftBorderWidth = Resources.insetL.Width;
-                        rightBorderWidth = Resources.insetR.Width;
-                        g.DrawImage(Resources.insetOL, 0, 0);
-                        g.DrawImage(Resources.insetOR, ClientRectangle.Width - Resources.insetOR.Width - 2, 0);
-                        g.DrawImage(Resources.insetUL, 0, ClientRectangle.Height - Resources.insetUL.Height);
-                        g.DrawImage(Resources.insetUR, ClientRectangle.Width - Resources.insetOR.Width - 2, ClientRectangle.Height - Resources.insetUL.Height);
-                        g.DrawImage(Resources.insetO, Resources.insetOL.Width, 0, ClientRectangle.Width - Resources.insetOL.Width - Resources.insetOR.Width - 2, Resources.insetO.Height);
-                        g.DrawImage(Resources.insetU, Resources.insetUL.Width, ClientRectangle.Height - Resources.insetU.Height, ClientRectangle.Width - Resources.insetUL.Width - Resources.insetUR.Width - 2, Resources.insetU.Height);
-                        g.DrawImage(Resources.insetL, 0, Resources.insetOL.Height, Resources.insetL.Width, ClientRectangle.Height - Resources.insetOL.Height - Resources.insetUL.Height + 1);
-                        g.DrawImage(Resources.insetR, ClientRectangle.Width - Resources.insetR.Width - 2, Resources.insetOR.Height, Resources.insetR.Width, ClientRectangle.Height - Resources.insetOR.Height - Resources.insetUR.Height + 1);
-                        g.DrawImage(Resources.insetM, Resources.insetL.Width, Resources.insetO.Height, ClientRectangle.Width - Resources.insetOL.Width - Resources.insetOR.Width, ClientRectangle.Height - Resources.insetOR.Height - Resources.insetUR.Height + 1);
+                        using (Bitmap insetO = Resources.insetO, insetU = Resources.insetU, insetL = Resources.insetL, insetR = Resources.insetR,
+                            insetOL = Resources.insetOL, insetOR = Resources.insetOR, insetUL = Resources.insetUL, insetUR = Resources.insetUR,
+                            insetM = Resources.insetM)
+                        {
+                            // Inset uses the same nine-part layout and offsets, with the inset image
+                            // set.
+                            topBorderWidth = insetO.Height;
+                            bottomBorderWidth = insetU.Height;
+                            leftBorderWidth = insetL.Width;
+                            rightBorderWidth = insetR.Width;
+                            g.DrawImage(insetOL, 0, 0);
+                            g.DrawImage(insetOR, ClientRectangle.Width - insetOR.Width - 2, 0);
+                            g.DrawImage(insetUL, 0, ClientRectangle.Height - insetUL.Height);
+                            g.DrawImage(insetUR, ClientRectangle.Width - insetOR.Width - 2, ClientRectangle.Height - insetUL.Height);
+                            g.DrawImage(insetO, insetOL.Width, 0, ClientRectangle.Width - insetOL.Width - insetOR.Width - 2, insetO.Height);
+                            g.DrawImage(insetU, insetUL.Width, ClientRectangle.Height - insetU.Height, ClientRectangle.Width - insetUL.Width - insetUR.Width - 2, insetU.Height);
+                            g.DrawImage(insetL, 0, insetOL.Height, insetL.Width, ClientRectangle.Height - insetOL.Height - insetUL.Height + 1);
+                            g.DrawImage(insetR, ClientRectangle.Width - insetR.Width - 2, insetOR.Height, insetR.Width, ClientRectangle.Height - insetOR.Height - insetUR.Height + 1);
+                            g.DrawImage(insetM, insetL.Width, insetO.Height, ClientRectangle.Width - insetOL.Width - insetOR.Width, ClientRectangle.Height - insetOR.Height - insetUR.Height + 1);
+                        }
                         break;
                     }
                 case UIColorStyle.GreenInset:
                     {
-                        // GreenInset uses the same nine-part layout and offsets, with the green
-                        // inset image set.
-                        topBorderWidth = Resources.greenInsetO.Height;
-                        bottomBorderWidth = Resources.greenInsetU.Height;
-                        leftBorderWidth = Resources.greenInsetL.Width;
-                        rightBorderWidth = Resources.greenInsetR.Width;
-                        g.DrawImage(Resources.greenInsetOL, 0, 0);
-                        g.DrawImage(Resources.greenInsetOR, ClientRectangle.Width - Resources.greenInsetOR.Width - 2, 0);
-                        g.DrawImage(Resources.greenInsetUL, 0, ClientRectangle.Height - Resources.greenInsetUL.Height);
-                        g.DrawImage(Resources.greenInsetUR, ClientRectangle.Width - Resources.greenInsetOR.Width - 2, ClientRectangle.Height - Resources.greenInsetUL.Height);
-                        g.DrawImage(Resources.greenInsetO, Resources.greenInsetOL.Width, 0, ClientRectangle.Width - Resources.greenInsetOL.Width - Resources.greenInsetOR.Width - 2, Resources.greenInsetO.Height);
-                        g.DrawImage(Resources.greenInsetU, Resources.greenInsetUL.Width, ClientRectangle.Height - Resources.greenInsetU.Height, ClientRectangle.Width - Resources.greenInsetUL.Width - Resources.greenInsetUR.Width - 2, Resources.greenInsetU.Height);
-                        g.DrawImage(Resources.greenInsetL, 0, Resources.greenInsetOL.Height, Resources.greenInsetL.Width, ClientRectangle.Height - Resources.greenInsetOL.Height - Resources.greenInsetUL.Height + 1);
-                        g.DrawImage(Resources.greenInsetR, ClientRectangle.Width - Resources.greenInsetR.Width - 2, Resources.greenInsetOR.Height, Resources.greenInsetR.Width, ClientRectangle.Height - Resources.greenInsetOR.Height - Resources.greenInsetUR.Height + 1);
-                        g.DrawImage(Resources.greenInsetM, Resources.greenInsetL.Width, Resources.greenInsetO.Height, ClientRectangle.Width - Resources.greenInsetOL.Width - Resources.greenInsetOR.Width, ClientRectangle.Height - Resources.greenInsetOR.Height - Resources.greenInsetUR.Height + 1);
+                        using (Bitmap greenInsetO = Resources.greenInsetO, greenInsetU = Resources.greenInsetU, greenInsetL = Resources.greenInsetL, greenInsetR = Resources.greenInsetR,
+                            greenInsetOL = Resources.greenInsetOL, greenInsetOR = Resources.greenInsetOR, greenInsetUL = Resources.greenInsetUL, greenInsetUR = Resources.greenInsetUR,
+                            greenInsetM = Resources.greenInsetM)
+                        {
+                            // GreenInset uses the same nine-part layout and offsets, with the green
+                            // inset image set.
+                            topBorderWidth = greenInsetO.Height;
+                            bottomBorderWidth = greenInsetU.Height;
+                            leftBorderWidth = greenInsetL.Width;
+                            rightBorderWidth = greenInsetR.Width;
+                            g.DrawImage(greenInsetOL, 0, 0);
+                            g.DrawImage(greenInsetOR, ClientRectangle.Width - greenInsetOR.Width - 2, 0);
+                            g.DrawImage(greenInsetUL, 0, ClientRectangle.Height - greenInsetUL.Height);
+                            g.DrawImage(greenInsetUR, ClientRectangle.Width - greenInsetOR.Width - 2, ClientRectangle.Height - greenInsetUL.Height);
+                            g.DrawImage(greenInsetO, greenInsetOL.Width, 0, ClientRectangle.Width - greenInsetOL.Width - greenInsetOR.Width - 2, greenInsetO.Height);
+                            g.DrawImage(greenInsetU, greenInsetUL.Width, ClientRectangle.Height - greenInsetU.Height, ClientRectangle.Width - greenInsetUL.Width - greenInsetUR.Width - 2, greenInsetU.Height);
+                            g.DrawImage(greenInsetL, 0, greenInsetOL.Height, greenInsetL.Width, ClientRectangle.Height - greenInsetOL.Height - greenInsetUL.Height + 1);
+                            g.DrawImage(greenInsetR, ClientRectangle.Width - greenInsetR.Width - 2, greenInsetOR.Height, greenInsetR.Width, ClientRectangle.Height - greenInsetOR.Height - greenInsetUR.Height + 1);
+                            g.DrawImage(greenInsetM, greenInsetL.Width, greenInsetO.Height, ClientRectangle.Width - greenInsetOL.Width - greenInsetOR.Width, ClientRectangle.Height - greenInsetOR.Height - greenInsetUR.Height + 1);
+                        }
                         break;
                     }
             }
