@@ -22,7 +22,7 @@ namespace Valnezo.Logging
             Warning = 4,
             Error = 8,
             Critical = 16,
-            DEBUG = Debug, INFO = Info, SYSTEM = Error
+            SYSTEM = Error
         }
 
         [Serializable()]

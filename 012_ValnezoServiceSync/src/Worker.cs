@@ -24,12 +24,12 @@ namespace Valnezo.Service.Sync
         /// </summary>
         private void Work(object sender, ElapsedEventArgs e)
         {
-            Broker.Drop(new LogMessage("Sync Service Heartbeat", LogMessage.Types.DEBUG));
+            Broker.Drop(new LogMessage("Sync Service Heartbeat", LogMessage.Types.Debug));
         }
 
         public void Start() {
             timer.Start();
-            Broker.Drop(new LogMessage("Sync Service started", LogMessage.Types.INFO));
+            Broker.Drop(new LogMessage("Sync Service started", LogMessage.Types.Info));
         }
         
         public void Stop()
@@ -37,7 +37,7 @@ namespace Valnezo.Service.Sync
             // Stopping the timer halts further heartbeats, though a tick already in progress may
             // still finish.
             timer.Stop();
-            Broker.Drop(new LogMessage("Sync Service stopped", LogMessage.Types.INFO));
+            Broker.Drop(new LogMessage("Sync Service stopped", LogMessage.Types.Info));
         }
     }
 }
