@@ -642,7 +642,6 @@ namespace Valnezo.LocalDatabase.Tables {
             {
                 using (MySqlConnection connection = Valnezo.LocalDatabase.Manager.NewConnection)
                 {
-                    if (connection == null) throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                     if (connection != null)
                     {
                         Guid newId = EnsureNonExistingId(TableName);
@@ -671,6 +670,8 @@ namespace Valnezo.LocalDatabase.Tables {
                             result = NachId(newId);
                         }
                     }
+                    else
+                        throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                     Manager.Release(connection);
                 }
             }

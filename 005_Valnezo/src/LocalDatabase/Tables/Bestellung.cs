@@ -994,7 +994,6 @@ namespace Valnezo.LocalDatabase.Tables
                 {
                     using (MySqlConnection conn = Manager.NewConnection)
                     {
-                        if (conn == null) throw new InvalidOperationException();
                         if (conn != null)
                         {
                             using (MySqlCommand cmd = new MySqlCommand("INSERT INTO `orders` SET `crdate`=NOW(),`id`=@id,`paid`=@paid,`customer`=@customer,`customer_string`=@customer_string,`product`=@product,`product_string`=@product_string,`user`=@user,`user_string`=@user_string,`payment`=@payment,`terminal`=@terminal,`terminal_string`=@terminal_string,`menge`=@menge,`portion`=@portion,`price`=@price,`vat`=@vat,`vat_price`=@vat_price,`sum`=@sum,`code`=@code,`number`=@number,`number_formatted`=@number_formatted,`number_offset`=@number_offset,`reference`=@reference", conn))
@@ -1059,6 +1058,8 @@ namespace Valnezo.LocalDatabase.Tables
                                 bestellung = ById(number);
                             }
                         }
+                        else
+                            throw new InvalidOperationException();
                         Manager.Release(conn);
                     }
                 }

@@ -732,8 +732,6 @@ namespace Valnezo.LocalDatabase.Tables
                 {
                     using (MySqlConnection connection = Manager.NewConnection)
                     {
-                        if (connection == null)
-                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                         if (connection != null)
                             using (MySqlCommand command = new MySqlCommand("INSERT INTO `" + TableName + "` SET `crdate`=NOW(),product_guid = @product, min_amount = @minamount, price = @price, discount = @discount, `guid` = @guid", connection))
                             {
@@ -749,6 +747,8 @@ namespace Valnezo.LocalDatabase.Tables
                                 command.ExecuteNonQuery();
                                 created = true;
                             }
+                        else
+                            throw new InvalidOperationException("Keine Verbindung zur lokalen Datenbank.");
                         Manager.Release(connection);
                     }
                 }
