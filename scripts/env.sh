@@ -10,6 +10,7 @@ command -v mariadbd >/dev/null || command -v mysqld >/dev/null || need+=(mariadb
 command -v gcc >/dev/null || need+=(gcc)
 command -v openssl >/dev/null || need+=(openssl)
 command -v cupsd >/dev/null || need+=(cups-daemon cups-client)
+command -v pdftotext >/dev/null || need+=(poppler-utils)   # the tests read the documents' text
 if [ ${#need[@]} -gt 0 ]; then
   apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null || exit 1
 fi

@@ -249,9 +249,16 @@ namespace Valnezo.Tests
             Ausführen(Entfernt, zeile, ("@g", lokalNeuer.ToByteArray()), ("@n", "alt"), ("@t", new DateTime(2024, 1, 1)));
             Ausführen(Lokal, zeile, ("@g", entferntGelöscht.ToByteArray()), ("@n", "gelöscht"), ("@t", new DateTime(2024, 1, 1)));
             Ausführen(Entfernt, zeile.Replace("tstamp = @t", "tstamp = '0000-00-00 00:00:00', deleted = 1"), ("@g", entferntGelöscht.ToByteArray()), ("@n", "gelöscht"), ("@t", new DateTime(2024, 1, 1)));
+            // The same for cart lines: the newer side wins.
+            const string posten = "INSERT INTO cart_items SET guid = @g, product_name = @n, tstamp = @t, crdate = @t";
+            Ausführen(Lokal, posten, ("@g", entferntNeuer.ToByteArray()), ("@n", "alt"), ("@t", new DateTime(2024, 1, 1)));
+            Ausführen(Entfernt, posten, ("@g", entferntNeuer.ToByteArray()), ("@n", "neu von entfernt"), ("@t", new DateTime(2024, 2, 1)));
+            Ausführen(Lokal, posten, ("@g", lokalNeuer.ToByteArray()), ("@n", "neu von lokal"), ("@t", new DateTime(2024, 3, 1)));
+            Ausführen(Entfernt, posten, ("@g", lokalNeuer.ToByteArray()), ("@n", "alt"), ("@t", new DateTime(2024, 1, 1)));
             try
             {
                 Feiertag.Sync();
+                WarenkorbPosten.Sync();
 
                 Assert.True(Global.SyncResult.Feiertag, Global.SyncResult.FeiertagMessage);
                 Assert.Equal("Lokal-" + Marke, Wert(Entfernt, "SELECT name FROM feiertage WHERE guid = @g", ("@g", nurLokal.ToByteArray())));
@@ -259,6 +266,10 @@ namespace Valnezo.Tests
                 Assert.Equal("neu von entfernt", Feiertag.NachId(entferntNeuer, true).Name);
                 Assert.Equal("neu von lokal", Wert(Entfernt, "SELECT name FROM feiertage WHERE guid = @g", ("@g", lokalNeuer.ToByteArray())));
                 Assert.Null(Wert(Lokal, "SELECT name FROM feiertage WHERE guid = @g", ("@g", entferntGelöscht.ToByteArray())));
+
+                Assert.True(Global.SyncResult.WarenkorbPosten, Global.SyncResult.WarenkorbPostenMessage);
+                Assert.Equal("neu von entfernt", Wert(Lokal, "SELECT product_name FROM cart_items WHERE guid = @g", ("@g", entferntNeuer.ToByteArray())));
+                Assert.Equal("neu von lokal", Wert(Entfernt, "SELECT product_name FROM cart_items WHERE guid = @g", ("@g", lokalNeuer.ToByteArray())));
             }
             finally
             {
@@ -266,6 +277,8 @@ namespace Valnezo.Tests
                 {
                     Ausführen(Lokal, "DELETE FROM feiertage WHERE guid = @g", ("@g", g.ToByteArray()));
                     Ausführen(Entfernt, "DELETE FROM feiertage WHERE guid = @g", ("@g", g.ToByteArray()));
+                    Ausführen(Lokal, "DELETE FROM cart_items WHERE guid = @g", ("@g", g.ToByteArray()));
+                    Ausführen(Entfernt, "DELETE FROM cart_items WHERE guid = @g", ("@g", g.ToByteArray()));
                 }
             }
         }
@@ -304,6 +317,41 @@ namespace Valnezo.Tests
                 Ausführen(Lokal, "DELETE FROM invoices WHERE customer_guid = @k", ("@k", kunde.ToByteArray()));
                 Ausführen(Lokal, "DELETE FROM carts WHERE customer_guid = @k", ("@k", kunde.ToByteArray()));
                 Ausführen(Lokal, "DELETE FROM customer WHERE guid = @k", ("@k", kunde.ToByteArray()));
+            }
+        }
+
+        [Fact]
+        public void ECBelegWirdGelöscht()
+        {
+            ECBeleg beleg = OhneDialog(() => ECBeleg.Create(new byte[] { 1, 2, 3 }));
+            Guid id = beleg.Id.Value;
+            beleg.Delete();
+            Assert.Equal(0L, Wert(Lokal, "SELECT COUNT(*) FROM card_proofs WHERE id = @g", ("@g", id.ToByteArray())));
+            Assert.Null(ECBeleg.NachId(id));
+        }
+
+        [Fact]
+        public void StornoRechnungOhneKunde()
+        {
+            Global.ProgressForm = new Fortschritt();
+            Guid rechnung = Guid.NewGuid(), einkauf = Guid.NewGuid();
+            Ausführen(Lokal, "INSERT INTO invoices SET guid = @g, sum = 50, number_formatted = @n", ("@g", rechnung.ToByteArray()), ("@n", "R-" + Marke));
+            Ausführen(Lokal, "INSERT INTO carts SET guid = @g, invoice_guid = @r, paid = 1, storno = 0, sum = 50", ("@g", einkauf.ToByteArray()), ("@r", rechnung.ToByteArray()));
+            Rechnung storno = null;
+            try
+            {
+                storno = OhneDialog(() => new Bills.StornoRechnung(Rechnung.NachId(rechnung, true)).CreateStornoRechnung());
+                Assert.StartsWith("%PDF-", System.Text.Encoding.ASCII.GetString(Dokument.NachId(storno.RechnungA4PdfGuid).Daten, 0, 5));
+                Assert.Equal(1L, Convert.ToInt64(Wert(Lokal, "SELECT storno FROM carts WHERE guid = @g", ("@g", einkauf.ToByteArray()))));
+            }
+            finally
+            {
+                foreach (string db in new[] { Lokal, Entfernt })
+                {
+                    foreach (Guid g in new[] { rechnung, storno?.Id ?? Guid.Empty })
+                        Ausführen(db, "DELETE FROM invoices WHERE guid = @g", ("@g", g.ToByteArray()));
+                    Ausführen(db, "DELETE FROM carts WHERE guid = @g", ("@g", einkauf.ToByteArray()));
+                }
             }
         }
 

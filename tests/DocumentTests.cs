@@ -86,13 +86,14 @@ namespace Valnezo.Tests
 			Dokument note = Dokument.NachId(cart.Record.LieferscheinA4PdfGuid);
 			Assert.StartsWith("%PDF-", Encoding.ASCII.GetString(slip.Daten, 0, 5));
 			Assert.StartsWith("%PDF-", Encoding.ASCII.GetString(note.Daten, 0, 5));
+			Assert.Contains("Innenbauteil", PdfText(slip)); // the recipe's type of use
 		}
 
 		[Fact]
 		public void DeliveryNoteIsMade()
 		{
 			Configuration.Print.Layout = 0;
-			var cart = Sale();
+			var cart = Sale(0m, c => c.AddFixed(50m, 19m));
 			string bon = Encoding.UTF8.GetString(Dokument.NachId(cart.Record.LieferscheinBonHtmlGuid).Daten);
 			Assert.Contains("Beton C25/30", bon);
 			Assert.Contains(cart.Record.NumberFormatted, bon);
@@ -100,6 +101,21 @@ namespace Valnezo.Tests
 			Assert.Matches("MwSt\\.&nbsp;19[.,]0+&nbsp;%", bon);
 			Dokument pdf = Dokument.NachId(cart.Record.LieferscheinA4PdfGuid);
 			Assert.StartsWith("%PDF-", Encoding.ASCII.GetString(pdf.Daten, 0, 5));
+			// The fixed price counts into the total, and so shows without a minus.
+			Assert.DoesNotMatch("-\\D?50[.,]00", PdfText(pdf));
+		}
+
+		/// <summary>The text of a stored PDF, as pdftotext (poppler-utils) reads it.</summary>
+		private static string PdfText(Dokument pdf)
+		{
+			string file = Path.GetTempFileName();
+			File.WriteAllBytes(file, pdf.Daten);
+			var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", $"\"{file}\" -") { UseShellExecute = false, RedirectStandardOutput = true });
+			string text = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			File.Delete(file);
+			Assert.Contains("C25/30", text);
+			return text;
 		}
 
 		[Fact]
@@ -186,7 +202,8 @@ namespace Valnezo.Tests
 		{
 			Global.ProgressForm = Global.ProgressForm ?? new NoProgress();
 			Execute("INSERT INTO beton SET guid = @g, name = 'C25/30', weight = 2400, component_count = 3, component1 = 400, component1_name = 'Zement', component1_order = 1, " +
-				"component2 = 1500, component2_name = 'Kies', component2_order = 2, component3 = 180, component3_name = 'Wasser', component3_order = 3, mixtime = 90", beton);
+				"component2 = 1500, component2_name = 'Kies', component2_order = 2, component3 = 180, component3_name = 'Wasser', component3_order = 3, mixtime = 90, " +
+				"consistency_class = 'F3', type_of_use = 'Innenbauteil'", beton);
 			Assert.True(Artikel.Create("Beton C25/30", "DOC" + marke, "", "m³", 2, 19m, 119m, 0m, beton, Guid.Empty, Guid.Empty, null, true, QuantityCodes.Unknown));
 			artikel = Artikel.ByPLU("DOC" + marke);
 			Benutzer.Create("doc-" + marke, "", "Dokument-Test", Guid.Empty, true); // no PIN and disabled: nobody can log in as it

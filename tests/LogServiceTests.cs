@@ -240,6 +240,14 @@ namespace Valnezo.Tests
                     var keys = deliveries.SelectMany(d => d.Keys).ToList();
                     Assert.Equal(keys.Distinct().Count(), keys.Count);
                 }
+
+                // Polls that fail while the service is down do not end the polling.
+                Stop(worker);
+                Thread.Sleep(500);
+                worker = StartWorker();
+                var afterRestart = Unique("after restart");
+                Broker.Drop(new LogMessage(afterRestart, LogMessage.Types.Info));
+                Assert.True(WaitFor(() => delivered(afterRestart), 10));
             }
             finally { open.Set(); Stop(worker); }
         }

@@ -86,6 +86,14 @@ namespace Valnezo.Tests
             var reciept = Assert.Single(reciepts);
             Assert.Contains("Kundenbeleg", reciept);
             Assert.Contains("Betrag: 12,34 EUR", reciept);
+
+            // A print file that stays locked leaves out the receipt, not the completion.
+            using (File.Open(Configuration.Zvt.PrintFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                Client.Bezahlung(5m);
+                Assert.True(WaitFor(() => completed == 2, 15));
+            }
+            Assert.Single(reciepts);
         }
 
         [Fact]

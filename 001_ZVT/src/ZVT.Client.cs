@@ -439,14 +439,15 @@ namespace ZVT {
       String ret = "";
       byte[] data = new byte[0];
       bool done = false;
+      int tries = 0;
       // The print file is read again every 100 ms until the read succeeds. While the file is
-      // missing or locked, the calling thread is held here without limit.
+      // missing or locked, it is tried for 5 seconds; then the receipt stays empty.
       do {
         try {
           data = System.IO.File.ReadAllBytes(Valnezo.Configuration.Zvt.PrintFile);
           done = true;
         } catch { System.Threading.Thread.Sleep(100); }
-      } while (!done);
+      } while (!done && ++tries < 50);
       var ptr = 0;
       // The loop stops while at least one byte is still unread, so a lone trailing byte is
       // ignored. A length field that points past the end of the file makes the copy throw

@@ -61,22 +61,28 @@ namespace Valnezo.Logging
 
         /// <summary>
         /// Runs on a timer thread every 100 ms. Stopping the timer while fetching keeps ticks from
-        /// overlapping, but an exception before Start leaves polling stopped.
+        /// overlapping; it is started again even when the fetch or a handler throws.
         /// </summary>
         private static void CheckForMessages(object sender, ElapsedEventArgs e)
         {
             if (NewMessages != null)
             {
                 timer.Stop();
-                var messages = brokerProxy.GetMessagesAfter(lastIndex);
-                if (messages.Count() > 0)
+                try
                 {
-                    // The highest returned key becomes the next cursor, so ids are assumed to
-                    // increase.
-                    lastIndex = messages.Keys.Max();
-                    NewMessages(messages);
+                    var messages = brokerProxy.GetMessagesAfter(lastIndex);
+                    if (messages.Count() > 0)
+                    {
+                        // The highest returned key becomes the next cursor, so ids are assumed to
+                        // increase.
+                        lastIndex = messages.Keys.Max();
+                        NewMessages(messages);
+                    }
                 }
-                timer.Start();
+                finally
+                {
+                    timer.Start();
+                }
             }
         }
 

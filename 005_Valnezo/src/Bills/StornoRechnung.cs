@@ -1891,8 +1891,7 @@ namespace Valnezo.Bills
 
         /// <summary>
         /// Creates the cancellation bill from the orders, cancels the orders, stores the PDF for
-        /// the customer and syncs. Customer must be non-null, because Customer.Id is read for the
-        /// document.
+        /// the customer (none for a bill without customer) and syncs.
         /// </summary>
         public LocalDatabase.Tables.Rechnung CreateStornoRechnung()
         {
@@ -1920,7 +1919,7 @@ namespace Valnezo.Bills
             Bill.Html = "";
             // Pdf returns the cached file if one was rendered earlier on this instance, even with
             // a different number.
-            LocalDatabase.Tables.Dokument doc = LocalDatabase.Tables.Dokument.Create(Customer.Id, "Rechnung " + Bill.NumberFormatted + ".pdf", File.ReadAllBytes(Pdf(Bill.NumberFormatted)));
+            LocalDatabase.Tables.Dokument doc = LocalDatabase.Tables.Dokument.Create(Customer?.Id, "Rechnung " + Bill.NumberFormatted + ".pdf", File.ReadAllBytes(Pdf(Bill.NumberFormatted)));
             Bill.RechnungA4PdfGuid = doc.Id.Value;
             Bill.Save();
             // The bills and then the documents are synced only after the bill has its PDF

@@ -561,16 +561,16 @@ namespace BRANELOR.Kasse.Forms
 
                                 Manager.Add("NFC", "UUID gescannt: " + uuid, Log.Type.Information);
 
+                                // With ShortUUID, only the last 8 characters are kept; a
+                                // 14-character UUID keeps its characters 7 to 14. This must
+                                // happen before the comparison with lastUuid and the lookup.
+                                if (Configuration.Nfc.ShortUUID && uuid.Length > 8)
+                                    uuid = uuid.Substring(uuid.Length - 8, 8);
+
                                 // "0000", an empty reply and the UUID handled last are ignored. A
                                 // card left on the reader is therefore processed once, not on
                                 // every poll.
                                 if (uuid != "0000" && uuid != "" && lastUuid != uuid) {
-                                    // With ShortUUID, only the last 8 characters are kept; a
-                                    // 14-character UUID keeps its characters 7 to 14. This must
-                                    // happen before the lookup and before lastUuid is stored.
-                                    if (Configuration.Nfc.ShortUUID && uuid.Length > 8)
-                                        uuid = uuid.Substring(uuid.Length - 8, 8);
-
                                     // Stored before the lookup, so an unknown card shows its error
                                     // once instead of logging again on every poll.
                                     lastUuid = uuid;

@@ -680,7 +680,7 @@ namespace BRANELOR.Kasse.Forms
                 row.Cells[1].AddParagraph("Lieferschein-Nr.:");
                 row.Cells[2].AddParagraph(Record.NumberFormatted);
                 row.Cells[3].AddParagraph("Art der Verwendung:");
-                row.Cells[4].AddParagraph(Rezept.ConsistencyClass);
+                row.Cells[4].AddParagraph(Rezept.TypeOfUse);
 
                 row = row2 = table.AddRow();
                 row2.Format.Alignment = ParagraphAlignment.Left;

@@ -1050,7 +1050,7 @@ namespace BRANELOR.Kasse.Forms
                             row.Cells[5].AddParagraph($"");
                             row.Cells[5].VerticalAlignment = VerticalAlignment.Bottom;
 
-                            row.Cells[6].AddParagraph(!Configuration.Print.Lieferscheine.ShowPrices && Bezahlung == PaymentType.Invoice ? "" : $"-{(UseNetPrices ? nettoTotal : gross):C2}");
+                            row.Cells[6].AddParagraph(!Configuration.Print.Lieferscheine.ShowPrices && Bezahlung == PaymentType.Invoice ? "" : $"{(UseNetPrices ? nettoTotal : gross):C2}");
                             row.Cells[6].VerticalAlignment = VerticalAlignment.Bottom;
                             row.Cells[6].Format.Alignment = ParagraphAlignment.Right;
                             row.Cells[7].AddParagraph(!Configuration.Print.Lieferscheine.ShowPrices && Bezahlung == PaymentType.Invoice ? "" : $"{availableTaxes[tax]}");

@@ -242,7 +242,7 @@ namespace Valnezo.LocalDatabase.Tables
                         ret = new ECBeleg();
                         Cache.Add(gId, ret);
                     }
-                    ret.Id = gId;
+                    ret.OriginalId = ret.Id = gId;
                     // A missing or unreadable column leaves the date null instead of failing the
                     // whole row.
                     try { ret.CreateDate = result.GetDateTime("crdate"); } catch { ret.CreateDate = null; }

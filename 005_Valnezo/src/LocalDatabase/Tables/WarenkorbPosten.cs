@@ -1133,8 +1133,8 @@ namespace Valnezo.LocalDatabase.Tables
                     /** Sources bestimmen **/
                     Int32 key = 0;
                     // Rows only present locally go to localUpdate and are later inserted remotely.
-                    // For rows present on both sides, the newer local timestamp is collected in
-                    // updateLocalData and the newer remote one in updateRemoteData; equal
+                    // For rows present on both sides, a newer local timestamp is collected in
+                    // updateRemoteData and a newer remote one in updateLocalData; equal
                     // timestamps are left alone.
                     foreach (Guid gKey in localData.Keys)
                     {
@@ -1145,11 +1145,11 @@ namespace Valnezo.LocalDatabase.Tables
                         }
                         else if (remoteData[gKey] < localData[gKey])
                         {
-                            updateLocalData.Add(gKey);
+                            updateRemoteData.Add(gKey);
                         }
                         else if (remoteData[gKey] > localData[gKey])
                         {
-                            updateRemoteData.Add(gKey);
+                            updateLocalData.Add(gKey);
                         }
                     }
                     key = 0;
