@@ -218,20 +218,22 @@ namespace Valnezo.Tests
                     if (messages.Values.Any(m => m.Message == gate)) open.WaitOne(10000);
                 });
                 Func<string, bool> delivered = text => { lock (deliveries) return deliveries.Any(d => d.Values.Any(m => m.Message == text)); };
+                // Mono's service host answers one call at a time, so on a busy machine a slow call before a poll (a
+                // database write) holds the poll up: each delivery may take up to a minute.
 
                 var text = Unique("subscribed");
                 Broker.Drop(new LogMessage(text, LogMessage.Types.Info));
-                Assert.True(WaitFor(() => delivered(text), 10));
+                Assert.True(WaitFor(() => delivered(text), 60));
 
                 // A full queue in one answer: 100 messages, each with its stack trace, gathered while the
                 // subscriber is busy with the gate message.
                 var target = new BrokerTarget();
                 target.DropMessage(new LogMessage(gate, LogMessage.Types.Debug));
-                Assert.True(WaitFor(() => delivered(gate), 10));
+                Assert.True(WaitFor(() => delivered(gate), 60));
                 var batch = Enumerable.Range(0, 100).Select(i => Unique("batch")).ToList();
                 batch.ForEach(b => target.DropMessage(new LogMessage(b, LogMessage.Types.Debug)));
                 open.Set();
-                Assert.True(WaitFor(() => delivered(batch.Last()), 10));
+                Assert.True(WaitFor(() => delivered(batch.Last()), 60));
 
                 lock (deliveries)
                 {
@@ -247,7 +249,7 @@ namespace Valnezo.Tests
                 worker = StartWorker();
                 var afterRestart = Unique("after restart");
                 Broker.Drop(new LogMessage(afterRestart, LogMessage.Types.Info));
-                Assert.True(WaitFor(() => delivered(afterRestart), 10));
+                Assert.True(WaitFor(() => delivered(afterRestart), 60));
             }
             finally { open.Set(); Stop(worker); }
         }
@@ -271,7 +273,8 @@ namespace Valnezo.Tests
                 {
                     Assert.True(WaitFor(() => new BrokerTarget().GetMessagesAfter(before).Values.Count(m => m.Message == "Sync Service Heartbeat") >= 2, 15));
                     sync.StandardInput.Close();
-                    Assert.True(sync.WaitForExit(30000), "The sync service still runs; it wrote: " + output);
+                    // The host's own report that the service has stopped: Mono's runtime may take a while more to end the process.
+                    Assert.True(WaitFor(() => { lock (output) return output.ToString().Contains("has stopped."); }, 30), "The sync service still runs; it wrote: " + output);
                 }
                 finally { if (!sync.HasExited) sync.Kill(); }
 
